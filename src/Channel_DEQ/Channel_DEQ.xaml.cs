@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using 上位机控制程序1.Page.Animation;
 using 上位机控制程序1.Udp;
 
 namespace 上位机控制程序1.MyControls

@@ -10,7 +10,7 @@ namespace 上位机控制程序1.Designer_Page
     /// <summary>
     /// EQGroup_Page.xaml 的交互逻辑
     /// </summary>
-    public partial class EQGroup_Page : Page
+    public partial class EQGroup_Page : System.Windows.Controls.Page
     {
 
         public EQGroup_Table EQG_Table;

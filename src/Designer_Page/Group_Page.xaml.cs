@@ -19,7 +19,7 @@ namespace 上位机控制程序1.Designer_Page
     /// <summary>
     /// Group_Page.xaml 的交互逻辑
     /// </summary>
-    public partial class Group_Page : Page
+    public partial class Group_Page : System.Windows.Controls.Page
     {
         public Group_Page()
         {

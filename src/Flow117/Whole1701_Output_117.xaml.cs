@@ -7,8 +7,6 @@ using System.Windows.Media.Effects;
 using System.Windows.Input;
 using System.Windows.Controls.Primitives;
 using 上位机控制程序1.MyWindows1;
-using 上位机控制程序1.MyTools1;
-using 上位机控制程序1.Main;
 using 上位机控制程序1.FileTools;
 
 namespace 上位机控制程序1.FlowChart.Flow117

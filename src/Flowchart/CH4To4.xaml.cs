@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using CommClass;
 using 上位机控制程序1.MyWindows;
 using 上位机控制程序1.Page;
 using 上位机控制程序1.Udp;

@@ -417,7 +417,7 @@ namespace 上位机控制程序1.MyWindows1
             ling.isSend = false;
             ling.out_All = false;
             ling.isSend = true;
-            Udp.LinkFunction.FchooseAll(ling);
+            LinkFunction.FchooseAll(ling);
         }
 
         //峰值复制、增益复制
@@ -556,12 +556,12 @@ namespace 上位机控制程序1.MyWindows1
                     
                     DH.Function_code = 55;
                     DH.Status_code = 0;
-                    DH.Link = Udp.LinkFunction.getLinkNum(Udp.LinkFunction.LinkName.link_OutRMS, DH.chx);
+                    DH.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutRMS, DH.chx);
                     Udp.UDP.send(DH, QuanJu.RMS_Copydata);
                     break;
                 case 1:
                     DH.Function_code = 54;
-                    DH.Link = Udp.LinkFunction.getLinkNum(Udp.LinkFunction.LinkName.link_Outpeak, DH.chx);
+                    DH.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_Outpeak, DH.chx);
                     Udp.UDP.send(DH,  QuanJu.Peak_Copydata);
                     break;
             }

@@ -9,8 +9,6 @@ using System.IO;
 using System.Threading;
 using Microsoft.Win32;
 using 上位机控制程序1.MyWindows;
-using 上位机控制程序1.Modules;
-using 上位机控制程序1.lanMix_user_control;
 using System.Net.Sockets;
 using System.Speech.Recognition;
 using 上位机控制程序1.Udp;
@@ -21,7 +19,7 @@ using System.Resources;
 namespace 上位机控制程序1.Mypages
 {
     /// <summary> 预设页面 </summary>
-    public partial class PresetPage : Page
+    public partial class PresetPage : System.Windows.Controls.Page
     {
         public PresetPage()
         {

@@ -6,7 +6,7 @@ namespace 上位机控制程序1.Mypages
     /// <summary>
     /// RankPage.xaml 的交互逻辑
     /// </summary>
-    public partial class RankPage : Page
+    public partial class RankPage : System.Windows.Controls.Page
     {
         public RankPage()
         {

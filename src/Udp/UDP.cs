@@ -737,8 +737,8 @@ namespace 上位机控制程序1.Udp
                     }
                 case (byte)Struct_test.Gongneng.Oupt_UVF://调整同调表
                     {
-                        Struct_test.Source_data sourceData = (Struct_test.Source_data)UDP_tool.BytesToStuct(body, typeof(Struct_test.Source_data));
-                        RD_All.setDzDy(sourceData.Source, header.chx);
+                        Struct_test.Source_data sourceData2 = (Struct_test.Source_data)UDP_tool.BytesToStuct(body, typeof(Struct_test.Source_data));
+                        RD_All.setDzDy(sourceData2.Source, header.chx);
                         break;
                     }
                 case (byte)Struct_test.Gongneng.Lock_settings:

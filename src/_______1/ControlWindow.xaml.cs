@@ -1,4 +1,4 @@
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -18,7 +18,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Text;
 using System.Windows.Threading;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using System.Runtime.InteropServices;
 using 上位机控制程序1.MyControls;
 
@@ -1072,12 +1072,12 @@ namespace 上位机控制程序1
 
             if (Marshal.SizeOf(typeof(Syncdata_400_100)) == Syndata.Length)
             {
-                Syncdata_400_100 q12D1 = (Syncdata_400_100)BytesToStuct(Syndata, typeof(Syncdata_400_100));  //旧格式
+                Syncdata_400_100 q12D1 = (Syncdata_400_100)UDP_tool.BytesToStuct(Syndata, typeof(Syncdata_400_100));  //旧格式
 
                 byte[] Syndata1 = Clipboard.Opendata_Stream("(*.sd)|*.sd|(*.txt)|*.txt");
                 if (Marshal.SizeOf(typeof(Syncdata_Q12D)) == Syndata1.Length)      //新格式
                 {
-                    Syncdata_Q12D q12D = (Syncdata_Q12D)BytesToStuct(Syndata1, typeof(Syncdata_Q12D));
+                    Syncdata_Q12D q12D = (Syncdata_Q12D)UDP_tool.BytesToStuct(Syndata1, typeof(Syncdata_Q12D));
 
                     q12D.Input.EQ5_xianlu = q12D1.Input.EQ5_xianlu;
                     q12D.Input.EQ5_huatong1 = q12D1.Input.EQ5_huatong1;
@@ -1094,7 +1094,7 @@ namespace 上位机控制程序1
                         q12D.Outs[i].peak_data_out = q12D1.Outs[i].peak_data_out;
                         q12D.Outs[i].mute_out = q12D1.Outs[i].mute_out;
                     }
-                    Syndata1 = StructToBytes(q12D);
+                    Syndata1 = UDP_tool.StructToBytes(q12D);
 
 
                     Clipboard.Savedata_Stream(Syndata1, "sd", "(*.sd)|*.sd");

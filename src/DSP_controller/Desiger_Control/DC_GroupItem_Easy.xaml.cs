@@ -1,5 +1,4 @@
 using 上位机控制程序1.Designer;
-using 上位机控制程序1.TB_Control;
 using 上位机控制程序1.Variable;
 using System;
 using System.Windows;

@@ -1,6 +1,5 @@
 using 上位机控制程序1.MyWindows1;
 using 上位机控制程序1.Page;
-using 上位机控制程序1.Template;
 using 上位机控制程序1.Variable;
 using System;
 using System.Windows;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using 上位机控制程序1.Myclass;
 
 namespace 上位机控制程序1.FlowChart
 {

@@ -7,7 +7,7 @@ using 上位机控制程序1.FileTools;
 using 上位机控制程序1.MyControls1;
 using 上位机控制程序1.MyWindows;
 using 上位机控制程序1.Udp;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 
 namespace 上位机控制程序1.MainViews
 {

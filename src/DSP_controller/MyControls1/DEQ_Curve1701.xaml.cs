@@ -5,7 +5,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using 上位机控制程序1.Variable;
 using 上位机控制程序1.Udp;
 using 上位机控制程序1.Page;

@@ -3,7 +3,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using System.Windows.Media.Animation;
 
 namespace 上位机控制程序1.MyControls1

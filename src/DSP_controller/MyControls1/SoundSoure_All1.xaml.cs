@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Data;
 using 上位机控制程序1.Page;
-using QuanJu;
+using static 上位机控制程序1.QuanJu;
 
 namespace 上位机控制程序1.MyControls1
 {

@@ -5,7 +5,7 @@ using System.Windows.Input;
 
 using 上位机控制程序1.MyTool;
 using 上位机控制程序1.Udp;
-using 上位机控制程序1.Struct_test;
+using static 上位机控制程序1.Struct_test;
 
 namespace 上位机控制程序1.MyWindows
 {

@@ -6,7 +6,7 @@ using 上位机控制程序1.Virtuals;
 namespace 上位机控制程序1.Mypages
 {
     /// <summary>APPSetPage.xaml 的交互逻辑</summary>
-    public partial class APPSetPage : Page
+    public partial class APPSetPage : System.Windows.Controls.Page
     {
         public int windowH = 150;
         public APPSetPage()

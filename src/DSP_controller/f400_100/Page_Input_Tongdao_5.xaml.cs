@@ -13,7 +13,6 @@ using System.Windows.Shapes;
 using 上位机控制程序1.Page;
 using 上位机控制程序1.MyTool;
 using 上位机控制程序1.Udp;
-using 上位机控制程序1.Function;
 using System.Threading;
 using System.Threading.Tasks;
 namespace 上位机控制程序1.F400_100

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using 上位机控制程序1.MyWindows;
-using 上位机控制程序1.MyClasses;
 using 上位机控制程序1.MyControls;
 using System.Windows.Data;
 using System.Windows.Input;

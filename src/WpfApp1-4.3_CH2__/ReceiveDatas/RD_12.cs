@@ -83,9 +83,9 @@ namespace 上位机控制程序1.ReceiveDatas
             a.CH1To2.BassPolarity = SB.Inverted_data_out[bass].Inverted == 1 ? true : false;
             a.CH1To2.HighPolarity = SB.Inverted_data_out[treble].Inverted == 1 ? true : false;
 
-            a.CH1To2.GainInput = Math.Round(SB.gain_in.gain,1);
-            a.CH1To2.HighGain = Math.Round(SB.gain_out[treble].gain,1);
-            a.CH1To2.BassGain = Math.Round(SB.gain_out[bass].gain,1);
+            a.CH1To2.GainInput = Math.Round((double)SB.gain_in.gain,1);
+            a.CH1To2.HighGain = Math.Round((double)SB.gain_out[treble].gain,1);
+            a.CH1To2.BassGain = Math.Round((double)SB.gain_out[bass].gain,1);
 
             a.CH1To2.DelayInput = Math.Round(SB.delay_in.delay, 2);
             a.CH1To2.HighDelay = Math.Round(SB.delay_out[treble].delay, 2);
@@ -292,9 +292,9 @@ namespace 上位机控制程序1.ReceiveDatas
             a.CH1To2.BassPolarity = SB.Inverted_data_out[bass].Inverted == 1 ? true : false;
             a.CH1To2.HighPolarity = SB.Inverted_data_out[treble].Inverted == 1 ? true : false;
 
-            a.CH1To2.GainInput = Math.Round(SB.gain_in.gain, 1);
-            a.CH1To2.HighGain = Math.Round(SB.gain_out[treble].gain, 1);
-            a.CH1To2.BassGain = Math.Round(SB.gain_out[bass].gain, 1);
+            a.CH1To2.GainInput = Math.Round((double)SB.gain_in.gain, 1);
+            a.CH1To2.HighGain = Math.Round((double)SB.gain_out[treble].gain, 1);
+            a.CH1To2.BassGain = Math.Round((double)SB.gain_out[bass].gain, 1);
 
             a.CH1To2.DelayInput = Math.Round(SB.delay_in.delay, 2);
             a.CH1To2.HighDelay = Math.Round(SB.delay_out[treble].delay, 2);

@@ -5,13 +5,8 @@ using System.Windows.Data;
 using 上位机控制程序1.Variable;
 using 上位机控制程序1.Udp;
 
-using Struct_test;
-using 上位机控制程序1.Device_Fun;
-using 上位机控制程序1.Setting;
-using 上位机控制程序1.Tools;
+using static 上位机控制程序1.Struct_test;
 using 上位机控制程序1.Virtuals;
-using 上位机控制程序1.DBTools;
-using 上位机控制程序1.JsonTool;
 
 namespace 上位机控制程序1
 {

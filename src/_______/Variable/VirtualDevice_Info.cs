@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using 上位机控制程序1;
 using 上位机控制程序1.Udp;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using 上位机控制程序1.Virtuals;
 
 namespace 上位机控制程序1.Variable

@@ -15,7 +15,7 @@ namespace 上位机控制程序1.Designer_Page
     /// <summary>
     /// Group_Page_Easy.xaml 的交互逻辑
     /// </summary>
-    public partial class Group_Page_Easy : Page
+    public partial class Group_Page_Easy : System.Windows.Controls.Page
     {
         //显示模式依赖属性
         public static readonly DependencyProperty tabIndexProperty = DependencyProperty.Register("tabIndex", typeof(int), typeof(Group_Page_Easy), new UIPropertyMetadata(0, tabIndexPropertyChanged));

@@ -6,13 +6,8 @@ using System.Windows.Input;
 using System.Windows.Shapes;
 using System.Windows.Media.Animation;
 using System.IO;
-using 上位机控制程序1.SCENE;
-using GeneralCommunication;
-using 上位机控制程序1.Flow;
 using 上位机控制程序1.MyControls1;
-using 上位机控制程序1.SerialOrEthernet;
 using System.Data.SqlClient;
-using Gif.Components;
 
 namespace 上位机控制程序1.FlowChart
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using 上位机控制程序1.Page;
 using 上位机控制程序1.Variable;
 using 上位机控制程序1.Udp;

@@ -9,7 +9,7 @@ namespace 上位机控制程序1.Mypages
     /// <summary>
     /// LimiterPage.xaml 的交互逻辑
     /// </summary>
-    public partial class LimiterPage : Page
+    public partial class LimiterPage : System.Windows.Controls.Page
     {
         private List<DEQPage> DEQPages = new List<DEQPage>();
         public LimiterPage()

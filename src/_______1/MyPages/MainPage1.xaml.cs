@@ -13,7 +13,7 @@ namespace 上位机控制程序1.Mypages
     /// <summary>
     /// MainPage1.xaml 的交互逻辑
     /// </summary>
-    public partial class MainPage1 : Page
+    public partial class MainPage1 : System.Windows.Controls.Page
     {
          Main_Table main_Table = null;
         Device_Info deviceInfo = null;

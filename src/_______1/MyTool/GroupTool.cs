@@ -17,7 +17,6 @@ using System.Speech.Synthesis;
 using 上位机控制程序1.Mypages;
 using 上位机控制程序1.MyWindows;
 using 上位机控制程序1.MyControls1;
-using 上位机控制程序1.MyPages1;
 using 上位机控制程序1.MyWindows1;
 
 namespace 上位机控制程序1.MyTool

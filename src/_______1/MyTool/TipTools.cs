@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
-using 上位机控制程序1.MyDevice;
 using 上位机控制程序1.Mypages;
 using 上位机控制程序1.MyWindows;
 
@@ -10,7 +9,6 @@ using 上位机控制程序1.MyControls;
 using 上位机控制程序1.MyTool;
 using 上位机控制程序1.Variable;
 using 上位机控制程序1.MyControls1;
-using 上位机控制程序1.MyPages1;
 namespace 上位机控制程序1.MyTool
 {
     class TipTools

@@ -5,9 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Microsoft.Win32;
 using System.IO;
-using OrientIcon;
 using System.Threading;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using 上位机控制程序1.Udp;
 
 namespace 上位机控制程序1.MyWindows

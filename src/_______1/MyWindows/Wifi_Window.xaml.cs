@@ -1,4 +1,3 @@
-using OrientIcon;
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -7,7 +6,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using 上位机控制程序1.Udp;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using Microsoft.Win32;
 using System.IO;
 

@@ -4,8 +4,6 @@ using System.Windows.Input;
 using 上位机控制程序1.MyControls1;
 using 上位机控制程序1.MyTool;
 using 上位机控制程序1.Mypages;
-using 上位机控制程序1.MyPages1;
-using 上位机控制程序1.Mypages1;
 
 namespace 上位机控制程序1.MyWindows1
 {

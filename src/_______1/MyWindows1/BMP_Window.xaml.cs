@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.IO;
 using 上位机控制程序1.Udp;
 using Microsoft.Win32;
-using 上位机控制程序1.Properties;
 namespace 上位机控制程序1.MyWindows1
 {
     /// <summary>

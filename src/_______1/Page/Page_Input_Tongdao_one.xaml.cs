@@ -31,7 +31,7 @@ namespace 上位机控制程序1.Page
         public EQ_Math eq_math=new EQ_Math(10);
 
         public List<Thumb> thumbs = new List<Thumb> (); 
-        Structs.Struct_test.structHeader sh = new Structs.Struct_test.structHeader();
+        Struct_test.structHeader sh = new Struct_test.structHeader();
         #region 鼠标滚轮
         bool pulleyStop = true;//判断鼠标滚轮是否暂停
         bool pulleySearchStop = true;//判断搜索是否暂停
@@ -446,12 +446,12 @@ namespace 上位机控制程序1.Page
             {//频率拖动，存了所有的message。发送时只需要发第一个
                 Canvas.SetTop(thumb, canvas1.ActualHeight / 2 - thumb.Height / 2);
                 sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.FRE;
-                Structs.Struct_test.freq_data chFreq = new Structs.Struct_test.freq_data
+                Struct_test.freq_data chFreq = new Struct_test.freq_data
                 {
                     freq_datas = (float)eq_math.XForHZ(eq_math.EQ_duan_list[num].EQduan_Hz)//转化为float类型，不然会出错
                 };
 
-                sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+                sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
 
                 if (delayCount > 10)
                 {
@@ -470,11 +470,11 @@ namespace 上位机控制程序1.Page
                     Canvas.SetTop(thumb, canvas1.ActualHeight / 2 - thumb.Height / 2);//不可以拖动的给一个固到定值
 
                 sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.FREQandBOOST;
-                Structs.Struct_test.filter_freq_and_boost_data channelData = new Structs.Struct_test.filter_freq_and_boost_data();
+                Struct_test.filter_freq_and_boost_data channelData = new Struct_test.filter_freq_and_boost_data();
                 channelData.f_boost.boost_datas = (float)eq_math.YFordb(eq_math.EQ_duan_list[num].EQduan_Boost);
                 channelData.f_freq.freq_datas = (float)eq_math.XForHZ(eq_math.EQ_duan_list[num].EQduan_Hz);
 
-                sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+                sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
 
                 if (delayCount > 10)
                 {
@@ -559,7 +559,7 @@ namespace 上位机控制程序1.Page
             sh.Segment = (byte)0;
             sh.Status_code = (byte)QuanJu.STRUCT_STATUS_FLAG.GET;
 
-            sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+            sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
 
 
             //代码里面修改 My_EQ 显示的值，会触发一遍第 “1节 修改 My_EQ 的值与EQ_Type绑定的变量”对应的代码
@@ -712,18 +712,18 @@ namespace 上位机控制程序1.Page
             sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.TYPE;
             sh.Segment = (byte)num;
             sh.Status_code = (byte)QuanJu.STRUCT_STATUS_FLAG.SET;
-            Structs.Struct_test.type_data type_datas = new Structs.Struct_test.type_data();
+            Struct_test.type_data type_datas = new Struct_test.type_data();
             if (eq_math.My_EQs[num].bypass.IsChecked==false)
                 type_datas.type_datas = (SByte)s.SelectedIndex;
             else
                 type_datas.type_datas = (SByte)(s.SelectedIndex * -1 - 1);
 
-            sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+            sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
             if (sh.Link == (byte)LinkFunction.LinkValue.alone)//type type  
             {
                 send(sh, type_datas);
                 sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.BOOST;
-                Structs.Struct_test.boost_data boost_datas = new Structs.Struct_test.boost_data();
+                Struct_test.boost_data boost_datas = new Struct_test.boost_data();
                 boost_datas.boost_datas = (float)eq_math.YFordb(eq_math.EQ_duan_list[num].EQduan_Boost);
                 send(sh, boost_datas);
             }
@@ -734,7 +734,7 @@ namespace 上位机控制程序1.Page
                 {
                     send(sh, type_datas);
                     sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.BOOST;
-                    Structs.Struct_test.boost_data boost_datas = new Structs.Struct_test.boost_data();
+                    Struct_test.boost_data boost_datas = new Struct_test.boost_data();
                     boost_datas.boost_datas = (float)eq_math.YFordb(eq_math.EQ_duan_list[num].EQduan_Boost);
                     MainWindow.Sleep(5);
                     send(sh, boost_datas);
@@ -759,9 +759,9 @@ namespace 上位机控制程序1.Page
             sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.TYPE;
             sh.Segment = (byte)i_checked;
             sh.Status_code = (byte)QuanJu.STRUCT_STATUS_FLAG.SET;
-            Structs.Struct_test.type_data m_type_data = new Structs.Struct_test.type_data();
+            Struct_test.type_data m_type_data = new Struct_test.type_data();
             m_type_data.type_datas = (SByte)bypass_com1.SelectedIndex;
-            sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+            sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
             if (sh.Link == (byte)LinkFunction.LinkValue.alone)//link 为 alone ，所有的参数都要修改
                 send(sh, m_type_data);
             else
@@ -790,9 +790,9 @@ namespace 上位机控制程序1.Page
             sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.TYPE;
             sh.Segment = (byte)i_checked;
             sh.Status_code = (byte)QuanJu.STRUCT_STATUS_FLAG.SET;
-            Structs.Struct_test.type_data m_type_data = new Structs.Struct_test.type_data();
+            Struct_test.type_data m_type_data = new Struct_test.type_data();
             m_type_data.type_datas = (SByte)(bypass_com.SelectedIndex * -1 - 1);
-            sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+            sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
             if (sh.Link == (byte)LinkFunction.LinkValue.alone)//link 为 alone ，所有的参数都要修改
                 send(sh, m_type_data);
             else
@@ -833,10 +833,10 @@ namespace 上位机控制程序1.Page
                 sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.FRE;
                 sh.Segment = (byte)duan;
                 sh.Status_code = (byte)QuanJu.STRUCT_STATUS_FLAG.SET;
-                Structs.Struct_test.freq_data freq_datas = new Structs.Struct_test.freq_data();
+                Struct_test.freq_data freq_datas = new Struct_test.freq_data();
                 freq_datas.freq_datas = dTemp;
 
-                sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+                sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
                 if (sh.Link == (byte)LinkFunction.LinkValue.alone)//link 为 alone ，所有的参数都要修改
                     send(sh, freq_datas.freq_datas);
                 else
@@ -880,10 +880,10 @@ namespace 上位机控制程序1.Page
                         sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.BOOST;
                         sh.Segment = (byte)i_duan;
                         sh.Status_code = (byte)QuanJu.STRUCT_STATUS_FLAG.SET;
-                        Structs.Struct_test.boost_data boost_datas = new Structs.Struct_test.boost_data();
+                        Struct_test.boost_data boost_datas = new Struct_test.boost_data();
                         boost_datas.boost_datas = (float)dTemp;
 
-                        sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+                        sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
                         if (sh.Link == (byte)LinkFunction.LinkValue.alone)//link 为 alone 是，所有点都发
                             send(sh, boost_datas.boost_datas);
                         else
@@ -922,10 +922,10 @@ namespace 上位机控制程序1.Page
                         sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.Q_FACTOR;
                         sh.Segment = (byte)i_duan;
                         sh.Status_code = (byte)QuanJu.STRUCT_STATUS_FLAG.SET;
-                        Structs.Struct_test.Q_data q_datas = new Structs.Struct_test.Q_data();
+                        Struct_test.Q_data q_datas = new Struct_test.Q_data();
                         q_datas.Q_datas = (float)dTemp;
 
-                        sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+                        sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
                         if (sh.Link == (byte)LinkFunction.LinkValue.alone)//link 为 alone ，所有的参数都要修改
                             send(sh, q_datas.Q_datas);
                         else
@@ -952,14 +952,14 @@ namespace 上位机控制程序1.Page
 
             //对应通道进行设置，生成一个新的构造函数
             if (QuanJu.TestFalge)
-                Function.DemoData.EQ_Reset(sh.chx, sh.in_out_flag==(byte)QuanJu.STRUCT_IN_OUT_FLAG.FLAG_IN);
+                DemoData.EQ_Reset(sh.chx, sh.in_out_flag==(byte)QuanJu.STRUCT_IN_OUT_FLAG.FLAG_IN);
 
             sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.CHANNEL_RESTORE;
             sh.Segment = (byte)0;
             sh.Status_code = (byte)QuanJu.STRUCT_STATUS_FLAG.NONE;
-            Structs.Struct_test.CH_reset_data CH_reset_datas = new Structs.Struct_test.CH_reset_data();
+            Struct_test.CH_reset_data CH_reset_datas = new Struct_test.CH_reset_data();
             CH_reset_datas.reset_datas = 1;
-            sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+            sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
             if (sh.Link == (byte)LinkFunction.LinkValue.alone)//link 为 alone ，所有的参数都要修改
                 send(sh, CH_reset_datas.reset_datas);
             else
@@ -979,7 +979,7 @@ namespace 上位机控制程序1.Page
             sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.CHANNEL_Bypass;
             sh.Segment = (byte)0;
             sh.Status_code = (byte)QuanJu.STRUCT_STATUS_FLAG.SET;
-            Structs.Struct_test.CH_bypass_data CH_bypass_datas = new Structs.Struct_test.CH_bypass_data();
+            Struct_test.CH_bypass_data CH_bypass_datas = new Struct_test.CH_bypass_data();
             if (cb.IsChecked == true)//选中
             {
                 CH_bypass_datas.bypass_datas = 1;
@@ -987,7 +987,7 @@ namespace 上位机控制程序1.Page
                 eq_math.polyline.Stroke = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#FFC1C1C1"));
                 canvas1.IsEnabled = false;
                 eq_math.CH_bypass_ON(10);
-                sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+                sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
                 if (sh.Link == (byte)LinkFunction.LinkValue.alone)//link 为 alone ，所有的参数都要修改
                     send(sh, CH_bypass_datas.bypass_datas);
                 else
@@ -1003,7 +1003,7 @@ namespace 上位机控制程序1.Page
                 eq_math.polyline.Stroke = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#FF219CF1"));
                 canvas1.IsEnabled = true;
                 eq_math.CH_bypass_OFF(10);
-                sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+                sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
                 if (sh.Link == (byte)LinkFunction.LinkValue.alone)//link 为 alone ，所有的参数都要修改
                     send(sh, CH_bypass_datas.bypass_datas);
                 else
@@ -1040,9 +1040,9 @@ namespace 上位机控制程序1.Page
                     sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.BOOST;
                     sh.Segment = (byte)i_duan;
                     sh.Status_code = (byte)QuanJu.STRUCT_STATUS_FLAG.SET;
-                    Structs.Struct_test.boost_data boost_datas = new Structs.Struct_test.boost_data();
+                    Struct_test.boost_data boost_datas = new Struct_test.boost_data();
                     boost_datas.boost_datas = (float)dTemp;
-                    sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+                    sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
                     if (sh.Link == (byte)LinkFunction.LinkValue.alone)//link 为 alone ，所有的参数都要修改
                         send(sh, boost_datas.boost_datas);
                     else
@@ -1080,10 +1080,10 @@ namespace 上位机控制程序1.Page
             sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.FRE;
             sh.Segment = (byte)duan;
             sh.Status_code = (byte)QuanJu.STRUCT_STATUS_FLAG.SET;
-            Structs.Struct_test.freq_data freq_datas = new Structs.Struct_test.freq_data();
+            Struct_test.freq_data freq_datas = new Struct_test.freq_data();
             freq_datas.freq_datas = dTemp;
 
-            sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+            sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
             if (sh.Link == (byte)LinkFunction.LinkValue.alone)//link 为 alone ，所有的参数都要修改
                 send(sh, freq_datas.freq_datas);
             else
@@ -1127,10 +1127,10 @@ namespace 上位机控制程序1.Page
                     sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.Q_FACTOR;
                     sh.Segment = (byte)i_duan;
                     sh.Status_code = (byte)QuanJu.STRUCT_STATUS_FLAG.SET;
-                    Structs.Struct_test.Q_data q_datas = new Structs.Struct_test.Q_data();
+                    Struct_test.Q_data q_datas = new Struct_test.Q_data();
                     q_datas.Q_datas = (float)dTemp;
 
-                    sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+                    sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
                     if (sh.Link == (byte)LinkFunction.LinkValue.alone)//link 为 alone ，所有的参数都要修改
                         send(sh, q_datas.Q_datas);
                     else
@@ -1171,12 +1171,12 @@ namespace 上位机控制程序1.Page
                 sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.Q_FACTOR;
                 sh.Segment = (byte)duan;
                 sh.Status_code = (byte)QuanJu.STRUCT_STATUS_FLAG.SET;
-                Structs.Struct_test.Q_data Q_datas = new Structs.Struct_test.Q_data();
+                Struct_test.Q_data Q_datas = new Struct_test.Q_data();
                 Q_datas.Q_datas = (float)dTemp;
                 //解决第一次拖动thumb发送Q_datas.Q_datas为NAN的错误,原理是 GetChildObject找到的是My_EQ2，有初始值，但是tag获取不到值，tag=null
                 if (QuanJu.onlyone_flag2 == 1 || QuanJu.onlyone_flag == 1)
                 {
-                    sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+                    sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
                     if (sh.Link == (byte)LinkFunction.LinkValue.alone)//link 为 alone ，所有的参数都要修改
                         send(sh, Q_datas.Q_datas);
                     else
@@ -1307,7 +1307,7 @@ namespace 上位机控制程序1.Page
             float fTemp = (float)eq_math.XForHZ(eq_math.EQ_duan_list[QuanJu.This_DUAN].EQduan_Hz);
             if (thumb.Tag.ToString() == "0" || thumb.Tag.ToString() == "9")
             {
-                sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+                sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
                 sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.FRE;
                 if (sh.Link == (byte)LinkFunction.LinkValue.alone)//link 为 alone ，所有的参数都要修改
                     send(sh, fTemp);
@@ -1320,11 +1320,11 @@ namespace 上位机控制程序1.Page
             else
             {
                 sh.Function_code = (byte)QuanJu.STRUCT_FUNCTION_FLAG_input.FREQandBOOST;
-                Structs.Struct_test.filter_freq_and_boost_data channelData = new Structs.Struct_test.filter_freq_and_boost_data();
+                Struct_test.filter_freq_and_boost_data channelData = new Struct_test.filter_freq_and_boost_data();
                 channelData.f_boost.boost_datas = (float)eq_math.YFordb(eq_math.EQ_duan_list[QuanJu.This_DUAN].EQduan_Boost);
                 channelData.f_freq.freq_datas = fTemp;
 
-                sh.Link = MyTool.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
+                sh.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, sh.chx);
                 if (sh.Link == (byte)LinkFunction.LinkValue.alone)//link 为 alone 是，所有点都发
                     send(sh, channelData);
                 else
@@ -1344,7 +1344,7 @@ namespace 上位机控制程序1.Page
                 eq_math.polyline_XiangWei.Visibility = Visibility.Hidden;
         }
 
-        private void send(Structs.Struct_test.structHeader heder, Object obj)
+        private void send(Struct_test.structHeader heder, Object obj)
         {
             if (init_flag == 1 && senddata_flag == 0)
             {//此处发送的是header+body（body的结构体形式不同，所以发送body数据）

@@ -12,7 +12,6 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Controls.Primitives;
 using 上位机控制程序1.Udp;
-using 上位机控制程序1.Tool;
 using 上位机控制程序1.MyTool;
 using MessageBox = System.Windows.MessageBox;
 using DataGrid = System.Windows.Controls.DataGrid;
@@ -474,7 +473,7 @@ namespace 上位机控制程序1.Page
             }
             if (cpcr!=0 && thisit.Tag.ToString()=="0")
             {
-                if (Tool.Uesr.IsMIDARA_Software())
+                if (Uesr.IsMIDARA_Software())
                 {
 
                     if (nLeft <= (EqMath_H.HzForX(40) - 15))

@@ -167,7 +167,7 @@ namespace 上位机控制程序1.ReceiveDatas
 
             QuanJu.Basic1.RotaryLock = Syns.encoder_to_lock.Rotary_lock == (byte)1;
 
-            QuanJu.Basic1.ScenarioModeName = Variable.Clipboard.BytestoString(Syns.Scene_mode_name);
+            QuanJu.Basic1.ScenarioModeName = Clipboard.BytestoString(Syns.Scene_mode_name);
         }
         public static void setRENTANIXSynData(SynData_RENTANIX Syns)
         {
@@ -347,7 +347,7 @@ namespace 上位机控制程序1.ReceiveDatas
 
             QuanJu.CH1.GainInput = Syns.gain_in;
             QuanJu.Basic1.RunState = Syns.Standbys == 1;
-            QuanJu.Basic1.ScenarioModeName = Variable.Clipboard.BytestoString(Syns.Scene_mode_name);
+            QuanJu.Basic1.ScenarioModeName = Clipboard.BytestoString(Syns.Scene_mode_name);
         }
     }
 }

@@ -493,8 +493,8 @@ namespace 上位机控制程序1.Udp
                     }
                     else if (body.Length == 5)//矩阵混音
                     {
-                        Struct_test.routing_matrix finger_mute_data = (Struct_test.routing_matrix)UDP_tool.BytesToStuct(body, typeof(Struct_test.routing_matrix));
-                        RD_All.setSound_MixData(finger_mute_data, header.chx, header.Segment);
+                        Struct_test.routing_matrix finger_routing_data = (Struct_test.routing_matrix)UDP_tool.BytesToStuct(body, typeof(Struct_test.routing_matrix));
+                        RD_All.setSound_MixData(finger_routing_data, header.chx, header.Segment);
                     }
                     break;
                 case (byte)Struct_test.Gongneng.gain_data_code:

@@ -6,7 +6,7 @@ using System.Net;
 using System.Threading;
 using NATUPNPLib;
 using System.Net.NetworkInformation;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using 上位机控制程序1.FileTools;
 using 上位机控制程序1.MyTool;
 using 上位机控制程序1.Variable;

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using System.Threading;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using System.Net;
 using System.Windows;
 using System.Net.NetworkInformation;

@@ -1,5 +1,5 @@
 using 上位机控制程序1.Udp;
-using QuanJu;
+using static 上位机控制程序1.QuanJu;
 using System.Windows;
 using System.Windows.Data;
 

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using 上位机控制程序1.Udp;
-using static 上位机控制程序1.Variable.Struct_test;
+using static 上位机控制程序1.Struct_test;
 
 namespace 上位机控制程序1.Variable
 {
@@ -288,55 +288,55 @@ namespace 上位机控制程序1.Variable
                 switch (e.Property.Name)
                 {
                     case "VolumeOut":
-                        UDP.SendStruct(Gongneng.VolOut, (byte)index, in_out_flag.Out, 0, new Variable.Struct_test.vol_data() { vol = (float)val });
+                        UDP.SendStruct(Gongneng.VolOut, (byte)index, in_out_flag.Out, 0, new Struct_test.vol_data() { vol = (float)val });
 
                         break;
                     case "GainOut":
                         obj_type = LinkFunction.getLinkNum(LinkFunction.LinkName.link_Outgain, index);
 
-                        UDP.SendStruct(Gongneng.GainOut, (byte)index, in_out_flag.Out, obj_type, new Variable.Struct_test.gain_data() { gain = (sbyte)s_val });
+                        UDP.SendStruct(Gongneng.GainOut, (byte)index, in_out_flag.Out, obj_type, new Struct_test.gain_data() { gain = (sbyte)s_val });
 
                         break;
                     case "DelayOut":
                         obj_type = LinkFunction.getLinkNum(LinkFunction.LinkName.link_Outdelay, index);
 
-                        UDP.SendStruct(Gongneng.DelayOut, (byte)index, in_out_flag.Out, obj_type, new Variable.Struct_test.delay_data() { delay = (float)val });
+                        UDP.SendStruct(Gongneng.DelayOut, (byte)index, in_out_flag.Out, obj_type, new Struct_test.delay_data() { delay = (float)val });
                         break;
                     case "Peak_Value":
                         obj_type = LinkFunction.getLinkNum(LinkFunction.LinkName.link_Outpeak, index);
-                        UDP.SendStruct(Gongneng.f_PeakLimiter, (byte)index, in_out_flag.Out, obj_type, new Variable.Struct_test.peak_Limiter_Threshold() { peak_Limiter_Thresholds = (float)val });
+                        UDP.SendStruct(Gongneng.f_PeakLimiter, (byte)index, in_out_flag.Out, obj_type, new Struct_test.peak_Limiter_Threshold() { peak_Limiter_Thresholds = (float)val });
 
                         break;
                     case "Peak_KeepTime":
                         obj_type = LinkFunction.getLinkNum(LinkFunction.LinkName.link_Outpeak, index);
-                        UDP.SendStruct(Gongneng.h_PeakLimiter, (byte)index, in_out_flag.Out, obj_type, new Variable.Struct_test.peak_Limiter_hold() { peak_Limiter_holds = s_val });
+                        UDP.SendStruct(Gongneng.h_PeakLimiter, (byte)index, in_out_flag.Out, obj_type, new Struct_test.peak_Limiter_hold() { peak_Limiter_holds = s_val });
                         break;
                     case "Peak_endTime":
                         obj_type = LinkFunction.getLinkNum(LinkFunction.LinkName.link_Outpeak, index);
-                        UDP.SendStruct(Gongneng.r_PeakLimiter, (byte)index, in_out_flag.Out, obj_type, new Variable.Struct_test.peak_Limiter_Decay() { peak_Limiter_Decays = s_val });
+                        UDP.SendStruct(Gongneng.r_PeakLimiter, (byte)index, in_out_flag.Out, obj_type, new Struct_test.peak_Limiter_Decay() { peak_Limiter_Decays = s_val });
 
                         break;
                  
                     case "RMS_Value":
                         obj_type = LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutRMS, index);
 
-                        UDP.SendStruct(Gongneng.f_AverageLimiter, (byte)index, in_out_flag.Out, obj_type, new Variable.Struct_test.RMS_Limiter_Threshold() { RMS_Limiter_Thresholds = (float)val });
+                        UDP.SendStruct(Gongneng.f_AverageLimiter, (byte)index, in_out_flag.Out, obj_type, new Struct_test.RMS_Limiter_Threshold() { RMS_Limiter_Thresholds = (float)val });
 
                         break;
                     case "RMS_StartTime":
                         obj_type = LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutRMS, index);
-                        UDP.SendStruct(Gongneng.h_AverageLimiter, (byte)index, in_out_flag.Out, obj_type, new Variable.Struct_test.RMS_Limiter_Attack() { RMS_Limiter_Attacks = (short)s_val });
+                        UDP.SendStruct(Gongneng.h_AverageLimiter, (byte)index, in_out_flag.Out, obj_type, new Struct_test.RMS_Limiter_Attack() { RMS_Limiter_Attacks = (short)s_val });
                         break;
                     case "RMS_endTime":
                         obj_type = LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutRMS, index);
-                        UDP.SendStruct(Gongneng.r_AverageLimiter, (byte)index, in_out_flag.Out, obj_type, new Variable.Struct_test.RMS_Limiter_Release() { RMS_Limiter_Releases = (byte)s_val });
+                        UDP.SendStruct(Gongneng.r_AverageLimiter, (byte)index, in_out_flag.Out, obj_type, new Struct_test.RMS_Limiter_Release() { RMS_Limiter_Releases = (byte)s_val });
                         break;
                     case "LoadData":
                         UDP.SendStruct(Gongneng.OutputLoad, (byte)index, in_out_flag.Out, 0, (float)val);
                        
                         break;
                     case "FilterHZ":
-                        UDP.SendStruct(Gongneng.FilterHZ_fre, (byte)index, in_out_flag.Out, 0, new Variable.Back_SW_Filter() { filterHz = (float)val });
+                        UDP.SendStruct(Gongneng.FilterHZ_fre, (byte)index, in_out_flag.Out, 0, new Back_SW_Filter() { filterHz = (float)val });
                         break;
                     default:
                         break;
@@ -404,13 +404,13 @@ namespace 上位机控制程序1.Variable
                     {
                         case "Peak_Bypass":
                             type = LinkFunction.getLinkNum(LinkFunction.LinkName.link_Outpeak, index);
-                            UDP.SendStruct(Gongneng.BypassPeakOut, (byte)index, in_out_flag.Out, type, new Variable.Struct_test.peak_Limiter_Bypass() { peak_Limiter_bypass = (byte)b_val });
+                            UDP.SendStruct(Gongneng.BypassPeakOut, (byte)index, in_out_flag.Out, type, new Struct_test.peak_Limiter_Bypass() { peak_Limiter_bypass = (byte)b_val });
 
                             break;
                         case "RMS_Bypass":
 
                             type = LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutRMS, index);
-                            UDP.SendStruct(Gongneng.Bypass_production, (byte)index, in_out_flag.Out, type, new Variable.Struct_test.RMS_Limiter_Bypass() { RMS_Limiter_bypass = (byte)b_val });
+                            UDP.SendStruct(Gongneng.Bypass_production, (byte)index, in_out_flag.Out, type, new Struct_test.RMS_Limiter_Bypass() { RMS_Limiter_bypass = (byte)b_val });
                             break;
                         case "RMS_Auto":
                             type = LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutRMS, index);
@@ -423,7 +423,7 @@ namespace 上位机控制程序1.Variable
                             {
                                 autoVal = 1;
                             }
-                            UDP.SendStruct(Gongneng.Average_automatic, (byte)index, in_out_flag.Out, type, new Variable.Struct_test.RMS_Limiter_Auto() { RMS_Limiter_auto = autoVal });
+                            UDP.SendStruct(Gongneng.Average_automatic, (byte)index, in_out_flag.Out, type, new Struct_test.RMS_Limiter_Auto() { RMS_Limiter_auto = autoVal });
 
                             //声道联调   1-16通道平均攻击时间自动
                             Clipboard.getCH_RMS_Auto(index);
@@ -441,18 +441,18 @@ namespace 上位机控制程序1.Variable
                             int mutegav = LinkFunction.getLinkNum(LinkFunction.LinkName.link_Outmute, index);
                             if (QuanJu.VALLALOR_tcpSever.dic_clients.Count > 0)
                             {
-                                UDP.SendStruct(Gongneng.Setting_mute, Responsed.No, (byte)index, in_out_flag.Out, mutegav, new Variable.Struct_test.mute_data() { mute = b_val_muteOut });
+                                UDP.SendStruct(Gongneng.Setting_mute, Responsed.No, (byte)index, in_out_flag.Out, mutegav, new Struct_test.mute_data() { mute = b_val_muteOut });
 
                             }
                             else
                             {
-                                UDP.SendStruct(Gongneng.Setting_mute, (byte)index, in_out_flag.Out, mutegav, new Variable.Struct_test.mute_data() { mute = b_val_muteOut });
+                                UDP.SendStruct(Gongneng.Setting_mute, (byte)index, in_out_flag.Out, mutegav, new Struct_test.mute_data() { mute = b_val_muteOut });
                             }
 
                             break;
                         case "Polarity":
                             b_val = Convert.ToByte(val);
-                            UDP.SendStruct(Gongneng.Setting_Reverse, (byte)index, in_out_flag.Out, LinkFunction.getLinkNum(LinkFunction.LinkName.link_Outinvert, index), new Variable.Struct_test.Inverted_data() { Inverted = (byte)b_val });
+                            UDP.SendStruct(Gongneng.Setting_Reverse, (byte)index, in_out_flag.Out, LinkFunction.getLinkNum(LinkFunction.LinkName.link_Outinvert, index), new Struct_test.Inverted_data() { Inverted = (byte)b_val });
 
                             break;
                         case "bridgeOut":
@@ -465,10 +465,10 @@ namespace 上位机控制程序1.Variable
                             {
                                 b_val_bridgeOut = 0;
                             }
-                            UDP.SendStruct(Gongneng.Setting_BridgeEnabled, (byte)(index / 2), in_out_flag.Out, new Variable.Struct_test.Bridge_data() { Bridge = b_val_bridgeOut });
+                            UDP.SendStruct(Gongneng.Setting_BridgeEnabled, (byte)(index / 2), in_out_flag.Out, new Struct_test.Bridge_data() { Bridge = b_val_bridgeOut });
                             break;
                         case "CPCR":
-                            UDP.SendStruct(Gongneng.f_ConverseCR_CutDY, (byte)index, in_out_flag.Out, LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutCPCR, index), new Variable.Struct_test.DZ_DY() { CPCR = (byte)b_val });
+                            UDP.SendStruct(Gongneng.f_ConverseCR_CutDY, (byte)index, in_out_flag.Out, LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutCPCR, index), new Struct_test.DZ_DY() { CPCR = (byte)b_val });
                             break;
                         case "NoiseSwitch":
 
@@ -499,7 +499,7 @@ namespace 上位机控制程序1.Variable
                     {
                         case "CPCR":
                             if (Uesr.IsFlow("J")) return;
-                            UDP.SendStruct(Gongneng.f_ConverseCR_CutDY,Responsed.No, (byte)index, in_out_flag.Out, LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutCPCR, index), new Variable.Struct_test.DZ_DY() { CPCR = (byte)val });
+                            UDP.SendStruct(Gongneng.f_ConverseCR_CutDY,Responsed.No, (byte)index, in_out_flag.Out, LinkFunction.getLinkNum(LinkFunction.LinkName.link_OutCPCR, index), new Struct_test.DZ_DY() { CPCR = (byte)val });
 
                             break;
                         default:

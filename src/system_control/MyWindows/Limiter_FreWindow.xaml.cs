@@ -1,4 +1,4 @@
-using QuanJu;
+using static 上位机控制程序1.QuanJu;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -11,8 +11,8 @@ namespace 上位机控制程序1.MyWindows
     /// </summary>
     public partial class Limiter_FreWindow : Window
     {
-        private Variable.Limiter_Fre LF;
-        public Limiter_FreWindow(Variable.Limiter_Fre lf)
+        private Limiter_Fre LF;
+        public Limiter_FreWindow(Limiter_Fre lf)
         {
             InitializeComponent();
             this.WindowStartupLocation = WindowStartupLocation.CenterScreen;

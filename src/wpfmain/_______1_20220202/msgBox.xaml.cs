@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
-using static 上位机控制程序1.Window1;
 
 namespace 上位机控制程序1
 {

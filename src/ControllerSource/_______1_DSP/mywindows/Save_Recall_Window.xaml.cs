@@ -1,9 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using System.Text;
-using CP;
 using 上位机控制程序1.Udp;
 using 上位机控制程序1.MyControls;
 

@@ -1,6 +1,5 @@
 using System.Windows;
-using CP;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using System.Windows.Controls;
 using 上位机控制程序1.Udp;
 using System.Windows.Input;
@@ -8,7 +7,6 @@ using System.Windows.Data;
 using System.Timers;
 using 上位机控制程序1.MyControls;
 using System.Windows.Media.Effects;
-using Id3or4_Helps;
 
 namespace 上位机控制程序1.MyWindows
 {

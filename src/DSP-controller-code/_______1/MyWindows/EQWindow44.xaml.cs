@@ -336,7 +336,7 @@ public partial class EQWindow44
         SendStruct.chx = (byte)tabcontrol.SelectedIndex;
         SendStruct.Status_code = 0;
         SendStruct.Function_code = 0x34;
-        SendStruct.Link = Udp.LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, tabcontrol.SelectedIndex);
+        SendStruct.Link = LinkFunction.getLinkNum(LinkFunction.LinkName.link_InEQ, tabcontrol.SelectedIndex);
         if (isInput)
             SendStruct.in_out_flag = 0;
         else SendStruct.in_out_flag = 1;

@@ -6,7 +6,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Input;
 using 上位机控制程序1.Page;
 using 上位机控制程序1.MyWindows;
-using 上位机控制程序1.Page_CH;
 namespace 上位机控制程序1.FlowChart
 {
     /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Controls;
 using System.Runtime.InteropServices;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using System.Windows;
 using System.Windows.Media.Effects;
 using System.Windows.Media.Animation;

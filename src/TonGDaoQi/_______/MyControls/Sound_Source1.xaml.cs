@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using 上位机控制程序1.MyWindows;
-using QuanJu;
+using static 上位机控制程序1.QuanJu;
 
 namespace 上位机控制程序1.MyControls
 {

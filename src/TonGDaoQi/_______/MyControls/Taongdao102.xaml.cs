@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using QuanJu;
+using static 上位机控制程序1.QuanJu;
 
 namespace 上位机控制程序1.MyControls
 {

@@ -132,7 +132,7 @@ namespace 上位机控制程序1.MyWindows1
             //调整【粘贴】按钮的显示
             if (Copy_Mode != -1)
             {
-                int CPCR = MyWindows1.Clipboard.getCHOutput(tabcontrol.SelectedIndex).CPCR;
+                int CPCR = Clipboard.getCHOutput(tabcontrol.SelectedIndex).CPCR;
                 bool dd = Copy_Mode == CPCR || ((Copy_Mode != 0)&&(CPCR!=0));
                 bt_past.IsEnabled = dd;
             }
@@ -228,7 +228,7 @@ namespace 上位机控制程序1.MyWindows1
                 bt_past.IsEnabled = isSuccess;
                 if (isSuccess)//如果读取成功，则保存此时的通道类型
                 {
-                    Copy_Mode = MyWindows1.Clipboard.getCHOutput(tabcontrol.SelectedIndex).CPCR;
+                    Copy_Mode = Clipboard.getCHOutput(tabcontrol.SelectedIndex).CPCR;
                 }
             }
             else
@@ -270,7 +270,7 @@ namespace 上位机控制程序1.MyWindows1
             if (isSuccess)
             {
                 byte[] b = UDP_tool.StructToBytes(QuanJu.inEQ_Copydata);//将数据转成流
-                isSuccess = MyWindows1.Clipboard.Savedata_Stream(b, "eq8", "(*.eq8)|*.eq8");//保存文件
+                isSuccess = Clipboard.Savedata_Stream(b, "eq8", "(*.eq8)|*.eq8");//保存文件
                 if (isSuccess)
                 {
                     UDP_tool.showTip((int)Tip_index.保存_index, isSuccess);
@@ -284,7 +284,7 @@ namespace 上位机控制程序1.MyWindows1
         //导入
         private void bt_import_Click(object sender, RoutedEventArgs e)
         {
-            byte[] b = MyWindows1.Clipboard.Opendata_Stream("(*.eq8)|*.eq8");//读取文件，并读取流数据
+            byte[] b = Clipboard.Opendata_Stream("(*.eq8)|*.eq8");//读取文件，并读取流数据
             if (b == null)
             {
                 return;
@@ -359,14 +359,14 @@ namespace 上位机控制程序1.MyWindows1
             int length = inTongdao.Length;//相同连接的通道总数
             if (length > 0)
             {
-                chu = MyWindows1.Clipboard.getCHOutput(inTongdao[0]).CPCR;
+                chu = Clipboard.getCHOutput(inTongdao[0]).CPCR;
             }
             for (int i = 0; i < 8; i++)
             {
                 int type=-1;
                 if (length > 0)
                 {
-                    type = MyWindows1.Clipboard.getCHOutput(i).CPCR;
+                    type = Clipboard.getCHOutput(i).CPCR;
                     isEnabled = ((chu == type) || (chu != 0 && type != 0));
                 }
                 switch (i)
@@ -451,7 +451,7 @@ namespace 上位机控制程序1.MyWindows1
             }
             else
             {
-                if (MyWindows1.Uesr.ISVN(117))
+                if (Uesr.ISVN(117))
                 {
                     //修改标题字母
                     ti_outputEQ1.Header = "A";
@@ -469,7 +469,7 @@ namespace 上位机控制程序1.MyWindows1
                 {
                     gd_Links.Visibility = Visibility.Visible;
                 }
-                if (MyWindows1.Uesr.IsFlow("C") || MyWindows1.Uesr.IsFlow("h"))
+                if (Uesr.IsFlow("C") || Uesr.IsFlow("h"))
                 {
                     //能量连接不可用
                     gd_Links.Visibility = Visibility.Collapsed;
@@ -477,8 +477,8 @@ namespace 上位机控制程序1.MyWindows1
                 }
 
             }
-            T_name1.Visibility = MyWindows1.Uesr.ISVN(117) ? Visibility.Visible : Visibility.Collapsed;
-            if (!MyWindows1.Uesr.IsWhole())
+            T_name1.Visibility = Uesr.ISVN(117) ? Visibility.Visible : Visibility.Collapsed;
+            if (!Uesr.IsWhole())
             {
                 la_Type.Visibility = Visibility.Collapsed;
             }
@@ -506,7 +506,7 @@ namespace 上位机控制程序1.MyWindows1
         /// </summary>
         private void InitIsShowFentetroData()
         {
-            if (MyWindows1.Uesr.IsFentetro_Software() && MyWindows1.Uesr.IsFlow("H"))
+            if (Uesr.IsFentetro_Software() && Uesr.IsFlow("H"))
             {
                 this.Width = 1271;
                 SP_Fentetro.Visibility = System.Windows.Visibility.Visible;
@@ -531,11 +531,11 @@ namespace 上位机控制程序1.MyWindows1
         /// <param name="td"></param>
         public void InitFentetroData(int td)
         {
-            if (!MyWindows1.Uesr.IsFentetro_Software() || !MyWindows1.Uesr.IsFlow("H"))
+            if (!Uesr.IsFentetro_Software() || !Uesr.IsFlow("H"))
             {
                 return;
             }
-            Channels_out channelOut = MyWindows1.Clipboard.getCHOutput(td);
+            Channels_out channelOut = Clipboard.getCHOutput(td);
             Binding b_delay = new Binding("DelayOut") { Source = channelOut };
             b_delay.Mode = BindingMode.TwoWay;
             b_delay.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;

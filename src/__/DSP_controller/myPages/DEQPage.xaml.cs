@@ -5,13 +5,12 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using 上位机控制程序1.Struct;
 using 上位机控制程序1.Udp;
 using 上位机控制程序1.MyControls1;
 using 上位机控制程序1.Mypages;
 using 上位机控制程序1.Variable;
 using 上位机控制程序1.Page;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 
 namespace 上位机控制程序1.Mypages
 {

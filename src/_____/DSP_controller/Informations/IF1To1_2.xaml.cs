@@ -1,12 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using 上位机控制程序1.Commonds;
 using 上位机控制程序1.MyControls;
-using 上位机控制程序1.Tools;
 using 上位机控制程序1.Variable;
 using System.Windows.Data;
-using 上位机控制程序1.DSP;
-using Variate = 上位机控制程序1.Variable.Variate;
 using System.Dynamic;
 
 namespace 上位机控制程序1.Informations

@@ -1,10 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using 上位机控制程序1.DSP;
 using 上位机控制程序1.MyControls;
 using 上位机控制程序1.Variable;
-using Variate = 上位机控制程序1.Variable.Variate;
 namespace 上位机控制程序1.Informations
 {
     public partial class IF1To3 : UserControl

@@ -4,12 +4,10 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using 上位机控制程序1.FileTools;
-using 上位机控制程序1.FlowChart.General;
 using 上位机控制程序1.MyWindows;
 using 上位机控制程序1.MyWindows1;
 using 上位机控制程序1.MyControls1;
 using System.Collections.Generic;
-using 上位机控制程序1.MyTreeView.SubClass;
 
 namespace 上位机控制程序1.FlowChart.IXRATRA
 {

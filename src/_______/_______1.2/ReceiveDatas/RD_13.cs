@@ -1,18 +1,15 @@
 using 上位机控制程序1.Variable;
-using static 上位机控制程序1.InformRWClick;
 using static 上位机控制程序1.QuanJu;
-using static 上位机控制程序1.Variable.Initialize;
 using static 上位机控制程序1.Virtuals.VirtualTool;
 using 上位机控制程序1.BackGroudns;
 using 上位机控制程序1.F400_100;
 using 上位机控制程序1.MyWindows1;
 using 上位机控制程序1.Page;
-using 上位机控制程序1.Pages;
 using 上位机控制程序1.Udp;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using static Struct_test;
+using static 上位机控制程序1.Struct_test;
 using 上位机控制程序1.MyWindows;
 
 namespace 上位机控制程序1.ReceiveDatas

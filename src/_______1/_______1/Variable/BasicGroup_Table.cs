@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Controls;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using System.ComponentModel;
 
 namespace 上位机控制程序1.Variable

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Windows.Controls;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 
 namespace 上位机控制程序1.Variable
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Controls;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 using 上位机控制程序1.Page;
 using 上位机控制程序1.Variable;
 
@@ -23,16 +23,16 @@ namespace 上位机控制程序1.ReceiveDatas
                 switch (i)
                 {
                     case 0:
-                        ch = QuanJu.CH1_DEQ;ch = QuanJu.CH1;chout = QuanJu.CH_out1;
+                        ch = QuanJu.CH1;chout = QuanJu.CH_out1;
                         break;
                     case 1:
-                        ch = QuanJu.CH2_DEQ;ch = QuanJu.CH2;chout = QuanJu.CH_out2;
+                        ch = QuanJu.CH2;chout = QuanJu.CH_out2;
                         break;
                     case 2:
-                        ch = QuanJu.CH3_DEQ;ch = QuanJu.CH3;chout = QuanJu.CH_out3;
+                        ch = QuanJu.CH3;chout = QuanJu.CH_out3;
                         break;
                     case 3:
-                        ch = QuanJu.CH4_DEQ;ch = QuanJu.CH4;chout = QuanJu.CH_out4;
+                        ch = QuanJu.CH4;chout = QuanJu.CH_out4;
                         break;
                     default:
                         return;
@@ -201,16 +201,16 @@ namespace 上位机控制程序1.ReceiveDatas
                 switch (i)
                 {
                     case 0:
-                        ch = QuanJu.CH1_DEQ;ch = QuanJu.CH1;chout = QuanJu.CH_out1;
+                        ch = QuanJu.CH1;chout = QuanJu.CH_out1;
                         break;
                     case 1:
-                        ch = QuanJu.CH2_DEQ;ch = QuanJu.CH2;chout = QuanJu.CH_out2;
+                        ch = QuanJu.CH2;chout = QuanJu.CH_out2;
                         break;
                     case 2:
-                        ch = QuanJu.CH3_DEQ;ch = QuanJu.CH3;chout = QuanJu.CH_out3;
+                        ch = QuanJu.CH3;chout = QuanJu.CH_out3;
                         break;
                     case 3:
-                        ch = QuanJu.CH4_DEQ;ch = QuanJu.CH4;chout = QuanJu.CH_out4;
+                        ch = QuanJu.CH4;chout = QuanJu.CH_out4;
                         break;
                     default:
                         return;

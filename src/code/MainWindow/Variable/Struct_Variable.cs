@@ -3,9 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using 上位机控制程序1.XamlData;
 using 上位机控制程序1.Udp;
-using 上位机控制程序1.CustomControls;
-using 上位机控制程序1.AllWindow;
-using 上位机控制程序1.RightMenu;
 
 namespace 上位机控制程序1.Variable
 {

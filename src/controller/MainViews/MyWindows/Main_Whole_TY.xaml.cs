@@ -2,12 +2,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using 上位机控制程序1.Udp;
-using 上位机控制程序1.Functions;
 using 上位机控制程序1.MyControls1;
 using System.Text;
 using 上位机控制程序1.MyWindows;
 using 上位机控制程序1.FileTools;
-using Struct_test;
+using static 上位机控制程序1.Struct_test;
 
 namespace 上位机控制程序1.MainViews
 {

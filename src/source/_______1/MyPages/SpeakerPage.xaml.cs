@@ -28,7 +28,7 @@ namespace 上位机控制程序1.Mypages
     /// <summary>
     /// SpeakerPage.xaml 的交互逻辑
     /// </summary>
-    public partial class SpeakerPage : Page
+    public partial class SpeakerPage : System.Windows.Controls.Page
     {
         public bool firstShow = false;
         private SaveSpeakerDevice_Info currentFName = null;

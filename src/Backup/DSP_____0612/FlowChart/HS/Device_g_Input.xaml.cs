@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using 上位机控制程序1.ConstDefinition;
 using 上位机控制程序1.MyWindows;
 
 namespace 上位机控制程序1.FlowChart.HS

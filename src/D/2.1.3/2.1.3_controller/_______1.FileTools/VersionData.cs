@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using Struct_test;
-using Struct_Virtual;
+using static 上位机控制程序1.Struct_test;
 using 上位机控制程序1.Mypages;
 using 上位机控制程序1.Udp;
 using 上位机控制程序1.Variable;

@@ -19,7 +19,7 @@ namespace 上位机控制程序1.Designer_Page
     /// <summary>
     /// Workspace_Page.xaml 的交互逻辑
     /// </summary>
-    public partial class Workspace_Page : Page
+    public partial class Workspace_Page : System.Windows.Controls.Page
     {
         //删除类别
         private const int Device = 0, BasicGroup = 1, EQGroup = 2;

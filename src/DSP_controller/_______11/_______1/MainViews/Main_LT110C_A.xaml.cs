@@ -1,6 +1,5 @@
 using 上位机控制程序1.FileTools;
 using 上位机控制程序1.MyWindows;
-using 上位机控制程序1.ThreadTools;
 using 上位机控制程序1.Udp;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,9 +1,6 @@
-using 上位机控制程序1.ThreadTools;
 using 上位机控制程序1.Udp;
 using 上位机控制程序1.FileTools;
-using 上位机控制程序1.MyOopTools;
 using 上位机控制程序1.MyWindows;
-using 上位机控制程序1.MyButtons1;
 using 上位机控制程序1.MyControls1;
 using System.Windows;
 using System.Windows.Data;

@@ -8,7 +8,6 @@ using 上位机控制程序1.MyWindows;
 using 上位机控制程序1.MyWindows1;
 using 上位机控制程序1.MyControls;
 using 上位机控制程序1.MyControls1;
-using 上位机控制程序1.config;
 
 namespace 上位机控制程序1.FlowChart
 {

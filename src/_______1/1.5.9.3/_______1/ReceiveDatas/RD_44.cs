@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows.Controls;
 using 上位机控制程序1.Page;
-using 上位机控制程序1.Struct_test;
+using static 上位机控制程序1.Struct_test;
 using 上位机控制程序1.Udp;
 using 上位机控制程序1.Variable;
 
@@ -103,7 +103,7 @@ namespace 上位机控制程序1.ReceiveDatas
                CH_D_in.EQ_HP_Fre = CH_data.filter_in.input[0].f_freq.freq_datas;
                //反相器
                CH_D_out.Polarity = CH_data.Inverted_data_out.Inverted == 1? true:false;
-               CH_D_out.GainOut = Math.Round(CH_data.gain_out.gain, 1);
+               CH_D_out.GainOut = Math.Round((double)CH_data.gain_out.gain, 1);
                CH_D_out.DelayOut = Math.Round(CH_data.delay_out.delay, 2);
                CH_D_out.muteOut = CH_data.mute_out.mute == 0 ? true : false;
                CH_D_out.CPCR = CH_data.dzdy.CPCR;

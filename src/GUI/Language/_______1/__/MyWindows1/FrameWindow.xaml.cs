@@ -9,7 +9,7 @@ namespace 上位机控制程序1.MyWindows1 {
 	/// FrameWindow.xaml 的交互逻辑
 	/// </summary>
 	public partial class FrameWindow : Window {
-		Page disPlay_Page;
+		System.Windows.Controls.Page disPlay_Page;
 		public FrameWindow() {
 			InitializeComponent();
 		}
