@@ -120,7 +120,203 @@ namespace 上位机控制程序1
             local_ip_change_code,
             Analog_Matrix_input,
             Priority_inputs_code,
-            Power_code_Allot
+            Power_code_Allot,
+
+            //以下为 UDP.cs / 各界面 与 RS485.cs 使用的同一功能的其它命名（功能码只有一个字节，同一功能取同一值）
+            Initialization = Basic_informations,
+            basic_information = Basic_informations,
+            IP_Device = Basic_informations,//远程设备：请求基本信息
+            Query_total_output_volume_Gain = T_V_I_C_F_information,//心跳：温度/电压/电流/状态（RS485.cs 中为 case 6）
+            R_INFO_Whole = T_V_I_C_F_information,
+            Getall = T_V_I_C_F_information,//TCP 服务：查询运行状态（RDOrders 6）
+            Monitor_Query_total_output_volume_Gain = Monitor_code,
+            volume = VOL,
+            vol_data_code = VOL,
+            VOL1 = VOL,
+            VolOut = VOL,
+            VOL_IN_GET = VOL,
+            FLAG_VOLUME = VOL,
+            Syn_Setup = VOL,//编组：音量
+            output_volume = VOL,
+            c_Vol = VOL,
+            Mute = MUTE,
+            mute_data_code = MUTE,
+            Setting_mute = MUTE,
+            MUTE_GET = MUTE,
+            FLAG_MUTE = MUTE,
+            EQ = MUTE,//编组：静音（发送静音字节，等待 Mute_CopyData）
+            single_voice_mute = MUTE,
+            c_Mute = MUTE,
+            Signal = SOURCE,
+            soundSourceSwitching_Code = SOURCE,
+            FLAG_SOURCE = SOURCE,
+            single_voice = SOURCE,
+            c_SourceSelect = SOURCE,
+            Input_signal_point_routing_power_switch = ROUTING,
+            signal_routing_code = ROUTING,
+            FLAG_ROUTING = ROUTING,
+            Gain_point_gain = GAIN,
+            gain_data_code = GAIN,
+            GainOut = GAIN,
+            FLAG_GAIN = GAIN,
+            vol_gain = GAIN,
+            delay = DELAY,
+            delay_data_code = DELAY,
+            DelayOut = DELAY,
+            DELAY_GET = DELAY,
+            FLAG_DELAY = DELAY,
+            vol_delay = DELAY,
+            c_Delay = DELAY,
+            Standby = STANDBY,
+            Standby_data_code = STANDBY,
+            RebootDevice = RESET,
+            phase_invert = INVERTED,
+            Setting_Reverse = INVERTED,
+            PHASE_GET = INVERTED,
+            FLAG_PHASE_INV = INVERTED,
+            single_Inverted = INVERTED,
+            c_DYNAMICS_Pro_F_Attack = Dynamics_Pro_f_Attack_code,
+            c_DYNAMICS_Pro_F_Hold = Dynamics_Pro_f_hold_code,
+            c_DYNAMICS_Pro_F_Release = Dynamics_Pro_f_Release_code,
+            c_DYNAMICS_Pro_F_Filter_Point = Dynamics_filter_Point_f_code,
+            c_DYNAMICS_Pro_F_Knee = Dynamics_Pro_f_Knee_code,
+            c_DYNAMICS_BypassRequest = DEQ_bypass_datas,
+            Set_DEQ_Bypass = DEQ_bypass_datas,
+            Reset_dynamics_filter = DEQ_reset_datas,
+            DEQ = DEQ_reset_datas,//DEQ 复位
+            c_DYNAMICS_Gain = Dynamics_gain_code,
+            Synchronize_instruction = Synchronous_data,
+            SYNC = Synchronous_data,
+            vol_recall_vol_data = Synchronous_data,//同步数据（快速拷贝）
+            SyncDeviceInfo = Synchronous_data,
+            Tongbuxinxi = Synchronous_data,
+            ControlTool_Save = Synchronous_data,//把同步数据写回设备
+            下载同步数据27 = Synchronous_data,
+            Confirm_whether_there_are_lines_between_the_volume_and_the_mute = Version_checking,//CheckingVN：读版本
+            basic_controlProtocol_getVersion = Version_checking,
+            Recipient_VN = Version_update,//ReceiveVN：升级应答
+            basic_Update = Version_update,
+            Type_Notice = filter_Type_code,
+            Frequency_width_parameters = filter_freq_code,
+            Frequency_widthGain_parameters = filter_freq_and_boost_code,
+            Frequency_widthQ_parameters = filter_Q_code,
+            CH_bypass = filter_CH_bypass_code,//RS485.cs 快速拷贝中为 case 36
+            h_AverageLimiter = RMS_Limiter_Attack_code,
+            RMS_limit_Attack = RMS_Limiter_Attack_code,
+            r_AverageLimiter = RMS_Limiter_Release_code,
+            RMS_limit_Release = RMS_Limiter_Release_code,
+            f_AverageLimiter = RMS_Limiter_Threshold_code,
+            RMS_limit_Threshold = RMS_Limiter_Threshold_code,
+            Peak_Limiter_hold = peak_Limiter_hold_code,
+            peak_Limiter_hold_Code = peak_Limiter_hold_code,
+            h_PeakLimiter = peak_Limiter_hold_code,
+            peak_Hold = peak_Limiter_hold_code,
+            c_A2DP_hold = peak_Limiter_hold_code,
+            Peak_Limiter_Release = peak_Limiter_Decay_code,
+            peak_Limiter_decay_Code = peak_Limiter_Decay_code,
+            r_PeakLimiter = peak_Limiter_Decay_code,
+            peak_limit = peak_Limiter_Decay_code,
+            c_A2DP_Decay = peak_Limiter_Decay_code,
+            Peak_Limiter_Threshold = peak_Limiter_Threshold_code,
+            peak_Limiter_Threshold_Code = peak_Limiter_Threshold_code,
+            f_PeakLimiter = peak_Limiter_Threshold_code,
+            peak_Threshold = peak_Limiter_Threshold_code,
+            c_A2DP = peak_Limiter_Threshold_code,
+            DELAY_FIR = FIR_datas,
+            fir_data_code = FIR_datas,
+            fir_handle = FIR_datas,
+            Qudaosanyin = FIR_datas,
+            FIR读写 = FIR_datas,
+            下载数据43 = FIR_datas,
+            FIR_Bypass = FIR_bypass,
+            FIR_bypass_code = FIR_bypass,
+            FLAG_FIR = FIR_bypass,
+            generate_sine = Source_sine_data_code,
+            Bypass_production = RMS_Limiter_bypas_code,
+            Limiter_Bypass = RMS_Limiter_bypas_code,
+            Peak_Limiter_Bypass = peak_Limiter_bypas_code,
+            peak_Limiter_bypass_Code = peak_Limiter_bypas_code,
+            BypassPeakOut = peak_Limiter_bypas_code,
+            peak_bypass = peak_Limiter_bypas_code,
+            c_A2DP_Bypass = peak_Limiter_bypas_code,
+            Average_automatic = RMS_Limiter_auto_code,
+            Limiter_auto = RMS_Limiter_auto_code,
+            Oupt_UVF = DZ_DY_data_code,//恒压/恒阻（setDzDy）
+            Digital_Compensatio_Code = DZ_DY_data_code,
+            f_ConverseCR_CutDY = DZ_DY_data_code,
+            Bridge = Bridge_change_code,
+            Bridge_Code = Bridge_change_code,
+            Setting_BridgeEnabled = Bridge_change_code,
+            Lock_settings = channel_data_copy_code,//setCH_data：通道数据拷贝（0x33）
+            Channel_configuration_code = channel_data_copy_code,
+            Equalizer = filter_CH_data_code,
+            data_Processing_interactive_code = filter_CH_data_code,
+            EQ_GET = filter_CH_data_code,
+            Input_and_output_dynamics_processing = Dynamics_filter_CH_data_code,
+            drc_code = Dynamics_filter_CH_data_code,
+            Peak_Limiter_Response_Query = peak_Limiter_CH_data_code,
+            peak_Limiter_data_Code = peak_Limiter_CH_data_code,
+            RMS_Limiter_Response_Query = RMS_Limiter_CH_data_code,
+            RMS_Limiter_data_Code = RMS_Limiter_CH_data_code,
+            Source_File = chx_output_data_copy_code,//输出通道（扬声器）数据拷贝
+            speaker_data = chx_output_data_copy_code,
+            IsQueryById = chx_output_data_copy_code,
+            Save_Recall = Save_Recall_data_code,
+            save_recall = Save_Recall_data_code,
+            save_recall_code = Save_Recall_data_code,
+            ScenarioPreset = Save_Recall_data_code,
+            Amend = Customer_name_modify_code,//设备名称 32 字节
+            SETTING = Customer_name_modify_code,
+            setDeviceName = Customer_name_modify_code,
+            名称修改 = Customer_name_modify_code,
+            Customer_card2 = Customer_bmp_change_code,
+            bmp_get = Customer_bmp_change_code,
+            Receive_Logo = Customer_bmp_change_code,
+            Flag_gain_matching = Source_data_code,//各音源（模拟/数字/AES）的增益、延时匹配
+            Feed_back_suppression_gain = Feedback_code,
+            Power_Line_Feedback_Code = Feedback_code,
+            FLAG_FEEDBACK = Feedback_code,
+            c_FeedBack_width = Feedback_code,
+            Bypass_inhibition_bypass = Feedback_bypass_code,
+            c_FeedBack_bypass = Feedback_bypass_code,
+            set_NAME = IOS_data_code,//setIOS_data：分包数据
+            IOSwitch_datacode = IOS_data_code,
+            Noise_gate_bypass = Noise_data_code,
+            RDR_NoiseGateEnable = Noise_data_code,
+            NoiseSwitch = Noise_data_code,
+            Rotary_volume = Input_vol_xuanniu_code,
+            Knob_Vol_code = Input_vol_xuanniu_code,
+            Get_SerialNumber = serial_number_work_time_reset_code,
+            请求序列号71 = serial_number_work_time_reset_code,
+            OutputLoad = Load_data_code,
+            FilterTpye = Back_SW_Filter_code,
+            FilterHZ_fre = Back_SW_Filter_code,
+            query_Source_table = serial_number_work_time_reset_code,//setSN_table：Remote_server_struct（序列号、运行时间），即 请求序列号71 的应答
+            channel_configuration = serial_number_work_time_reset_code,
+            Send_Current_Time = MCU_time_code,
+            MONO_AND_AUDIT_MODE = Mono_Switch_code,
+            source_name = Speaker_Name,//通道自定义名称 16 字节
+            customNameSet = Speaker_Name,
+            IsBand_Out_Zone = Speaker_Name,
+            修改自定义名称 = Speaker_Name,
+            名字 = Speaker_Name,
+            自定义通道命名 = Speaker_Name,
+            设置自定义名称 = Speaker_Name,
+            interface_set = local_ip_change_code,
+            Auto_Match_IP = local_ip_change_code,
+            FLAG_BACKUP_CHOOSE = Priority_inputs_code,
+            PowerLimiteParamenter = Power_code_Allot,
+
+            //以下为新功能，取未用的值
+            Comprehensive_DEQ_model = 83,//DEQ 通道数据（SynDEQ_Data / SynDEQ_Data1701 / 压限）
+            EQ_data_code = Comprehensive_DEQ_model,
+            四段可调均衡器 = Comprehensive_DEQ_model,
+            Input_modelup = 84,//模拟输入类型（setAnalogType）
+            SetAnalog = Input_modelup,
+            FLAG_ANALOG_TYPE = Input_modelup,
+            RTA = 85,
+            NG_PLUGIN = 86,
+            NG_SYS_LINK = 87
 
         };
 
@@ -132,7 +328,30 @@ namespace 上位机控制程序1
             Response_bb,
             Response_cc,
             Response_dd,
-            
+            //以下为各界面使用的其它命名：状态码 0 设置并回复，1 设置不回复，2 请求数据，3 应答成功，4 重发
+            RESPONSE = Response,
+            RESPONSED = Response,
+            RequestedReply = Response,
+            response = Response,
+            Set = NOT_Response,
+            No = NOT_Response,
+            NoRespond = NOT_Response,
+            非响应 = NOT_Response,
+            start = Request,
+            request = Request,
+            请求 = Request,
+            读 = Request,
+            get = Request,
+            R = Request,
+            IsRespond = Request,
+            Direct_Answer = Request,
+            调试需要回复2 = Request,
+            OK = Response_aa,
+            Retry = Response_error,
+            NoRespond_KeepSocket = 8,//不回复，保持连接（分组粘贴的中间包）
+            Remove = 9,//移除（FIR）
+            并发广播命令 = 10,
+            循环模块指令 = 11
         };
 
         public enum data_state : byte {
@@ -198,7 +417,92 @@ namespace 上位机控制程序1
             input,
             Output,
             factory_mode,
-            user_mode
+            user_mode,
+            //以下为其它命名
+            Flag_In = input,
+            IN = input,
+            c_IN = input,
+            IN_Page = input,
+            Flag_Out = Output,
+            OUT = Output,
+            Out = Output,
+            out_ = Output,
+            output = Output,
+            输出 = Output,
+            out_flag = Output,
+            GUIOut = Output,
+            out_name_represent = Output,
+            FIR_outport = Output,
+            输入 = Output,//Chanel1To2 只用于低音/高音两个输出通道（RD_All 以 in_out_flag==0 为输入），按输出侧发送
+            //设备级命令，不分输入输出，与 SendStruct(value,ch,obj) 一样发 0
+            INT = input,
+            NULL = input,
+            nothing = input,
+            set = input,
+            Send = input,
+            all = input,
+            WRITE = Output,//只用于 DEQ_Curve1701 的 DEQ 复位：DEQ 数据在输出侧（DEQ_Out 全用 SendStructOut，RD_All.setDEQ 写 getCHOutput）
+            写 = Output,//只用于 FIR 读写（Window_FIR），与 UDP_tool 的 FIR_outport、CH_DataWindow 的 output 为同一命令
+            发 = Output//只用于 DEQPage_MIDARA 的 DEQ 复位，同上
+        }
+        public enum In_channel : byte
+        {
+            c12 = 1//音源选择（第 2 路，c_11 / c_12 同一编号方式）
+        }
+        public enum LimiterType : byte
+        {
+            Analog = (byte)in_out_flag.input//作为 in_out_flag 发送（Limiters.Flag：0-Input，1-Output）；只用于输入通道 Channels.Limiter（RD_All.setInputRMSLimiter 写 getCHInput），按输入侧发送
+        }
+        public enum LineMode : byte
+        {
+            DANTE_Dual = (byte)line_mode.net_dante//双网线（网络 + Dante），不支持 AES
+        }
+        public enum Output_flag : byte
+        {
+            Out_high = 0,//RD_All：ch==0 为高音
+            Out_low = 1
+        }
+        public enum Source : byte
+        {
+            analog = (byte)source_type.Analog,
+            digital = (byte)source_type.Digital,
+            AES = (byte)source_type.AES3
+        }
+        public enum Status : byte
+        {
+            Slaver = (byte)Responsed.Set//从属设置，不回复
+        }
+        public enum delay_channel : byte
+        {
+            c_11 = 0,//Reverb_delay1
+            c_12 = 1 //Reverb_delay2
+        }
+        public enum peak_channel : byte
+        {
+            c_11 = 0,
+            c_12 = 1
+        }
+        public enum vol_channel : byte
+        {
+            c8 = 0,//VolumeOut（RD_All：0 为总输出，1~7 为 Volume1~7）
+            c1 = 1,
+            c2 = 2,
+            c3 = 3,
+            c4 = 4,
+            c5 = 5,
+            c6 = 6,
+            c7 = 7
+        }
+        public enum mute_channel : byte
+        {
+            c8 = 0,//muteOut
+            c1 = 1,
+            c2 = 2,
+            c3 = 3,
+            c4 = 4,
+            c5 = 5,
+            c6 = 6,
+            c7 = 7
         }
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
         public struct Basic_information

@@ -252,6 +252,13 @@ namespace 上位机控制程序1.Udp
 
             Send_Thread.Start();
         }
+        /// <summary>
+        /// 只发送帧头 (没有数据体的请求)
+        /// </summary>
+        public static void send(Struct_test.structHeader header)
+        {
+            send(header, null);
+        }
 
         #endregion
         #region 数据包的接收
@@ -1087,7 +1094,7 @@ namespace 上位机控制程序1.Udp
             }
             if (Is_RemoteServe)
             {
-                ip = "203.0.113.10";
+                ip = RemoteServer_IP();
             }
             if (ip.IndexOf("RS485-")!=-1)
             {
@@ -1269,6 +1276,16 @@ namespace 上位机控制程序1.Udp
                 Status_code = (byte)responsed
             };
             send(header, obj);
+        }
+
+        public static void SendStruct(Struct_test.Gongneng value, Struct_test.Responsed responsed, byte ch, Struct_test.in_out_flag flag, object obj)
+        {
+            SendStruct(value, responsed, ch, flag, 0, obj);
+        }
+
+        public static void SendStruct(Struct_test.Gongneng value, int responsed, byte ch, Struct_test.in_out_flag flag, int link, object obj)
+        {
+            SendStruct(value, (Struct_test.Responsed)responsed, ch, flag, link, obj);
         }
         #endregion
 
@@ -1623,6 +1640,14 @@ namespace 上位机控制程序1.Udp
 
         public static bool Is_Remote = false;
         public static bool Is_RemoteServe = false;
+
+        /// <summary>
+        /// 远程服务器地址（exe.config 的 RemoteServer，缺省为本机）
+        /// </summary>
+        public static string RemoteServer_IP()
+        {
+            return new Configs().GetConfig("RemoteServer") ?? "127.0.0.1";
+        }
 
         public static byte[] RemoteServeIP_bs = new byte[6];
         public static void setRemodePort(int port)

@@ -34,6 +34,10 @@ namespace 上位机控制程序1
             link_OutCPCR,
             link_Outmute
         }
+        public enum LinkValue
+        {
+            alone = 0//getLinkNum 为 0：该通道不在任何 link 中
+        }
 
         //chose all input links
         public static void FchooseAll(Lingks link)

@@ -2,7 +2,6 @@ using 上位机控制程序1.Udp;
 using static 上位机控制程序1.QuanJu;
 using System.Windows;
 using System.Windows.Data;
-using 上位机控制程序1.MyControls;
 
 namespace 上位机控制程序1.Variable
 {

@@ -18,4 +18,23 @@ namespace 上位机控制程序1
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
         public int[] link_output;
     }
+    //v114 通道同步数据: 与 Struct_test.Syncdata_ch_MIDARA 相同, 但没有 vol_In (v115 起 vol_out 移为 vol_In)
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public struct Syncdata_ch_114
+    {
+        public Struct_test.gain_matching_data Ana_gain_matching;
+        public Struct_test.gain_matching_data Dig_gain_matching;
+        public Struct_test.matrix_ch_data routing_mixing;
+        public Struct_test.vol_data vol_out;
+        public Struct_test.mute_data mute_out;
+        public Struct_test.Source_data Source;
+        public Struct_test.delay_data delay_out;
+        public Struct_test.Inverted_data Inverted_data_out;
+        public Struct_test.RMS_Limiter_data RMS_Limiter_out;
+        public Struct_test.peak_Limiter_data peak_data_out;
+        public Struct_test.input_filter_data filter_in;
+        public Struct_test.out_filter_data filter_out;
+        public Struct_test.DZ_DY dzdy;
+        public Struct_test.FIR_Bypass fir_bypass;
+    }
 }

@@ -23,4 +23,34 @@ namespace 上位机控制程序1
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 256)]
         public byte[] Padding_Data;
     }
+    //Active 通道同步数据: Synch_Fentetro118 加上输入静音
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public struct Synch_Active
+    {
+        public byte mute_in;
+        public Struct_test.gain_matching_data Ana_gain_matching;
+        public Struct_test.gain_matching_data Dante_gain_matching;
+        public Struct_test.gain_matching_data AES_gain_matching;
+        public Struct_test.matrix_ch_data routing_mixing;
+        public float vol_out;
+        public byte mute_out;
+        public byte Source;
+        public float delay_in;
+        public float delay_out;
+        public byte Inverted_data_out;
+        public Struct_test.RMS_Limiter_data RMS_Limiter_out;
+        public Struct_test.peak_Limiter_data peak_data_out;
+        public Struct_test.input_filter_data filter_in;
+        public Struct_test.input_filter_data filter_out;
+        public byte dzdy;
+        public byte fir_bypass;
+        public float vol_In;
+        public byte Noise_out;
+        public float load_data;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
+        public byte[] Source_name;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
+        public byte[] speaker_name;
+        public SynDEQ_Data deqData;
+    }
 }

@@ -34,5 +34,20 @@ namespace 上位机控制程序1
         public Struct_test.mute_data mute_out;
         public float load_data;
     }
+    //Q12D 整机同步数据 (Struct_test.Syncdata_400_100 的新格式)
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public struct Syncdata_Q12D
+    {
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+        public byte[] Machine_Dname;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+        public byte[] Scene_mode_name;
+        public Struct_test.Standby_data Standbys;
+        public SynInput_Q12D Input;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 3)]
+        public SynOutput_Q12D[] Outs;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 256)]
+        public byte[] Padding_Data;
+    }
  
 }

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using 上位机控制程序1.Page;
 using 上位机控制程序1.Udp;
 using 上位机控制程序1.Variable;
-using 上位机控制程序1.MyControls;
 
 namespace 上位机控制程序1.ReceiveDatas
 {
