@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using 上位机控制程序1.Udp;
+using static 上位机控制程序1.Variable.MyEnumData;
 
 namespace 上位机控制程序1
 {

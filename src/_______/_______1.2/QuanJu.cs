@@ -22,6 +22,10 @@ namespace 上位机控制程序1
     class QuanJu :DependencyObject, INotifyPropertyChanged
     {
         public static int TongDaoNum;
+        /// <summary>
+        /// 输入输出通道代码:输入数*10+输出数(1进2出为12)
+        /// </summary>
+        public static int TDNum { get { return Basic1.InputTDNum * 10 + Basic1.OutTDNum; } }
         private PropertyChangedEventHandler propertyChangedHandler;
       
         public static int HLbutton_falge = 0;
@@ -301,6 +305,39 @@ namespace 上位机控制程序1
             CH6.SignalState = 1;
             CH7.SignalState = 1;
             CH8.SignalState = 1;
+        }
+
+        /// <summary>
+        /// 输入EQ帧的功能码(与Gongneng中的EQ码相同)
+        /// </summary>
+        public enum STRUCT_FUNCTION_FLAG_input : byte
+        {
+            INIT = 0x1B,            //同步数据
+            TYPE = 0x1E,            //滤波器类型
+            BOOST = 0x1F,           //增益
+            FRE = 0x20,             //频率
+            FREQandBOOST = 0x21,    //频率和增益
+            Q_FACTOR = 0x22,        //Q值
+            CHANNEL_RESTORE = 0x23, //通道复位
+            CHANNEL_Bypass = 0x24   //通道直通
+        }
+
+        /// <summary>
+        /// 帧的输入输出标志
+        /// </summary>
+        public enum STRUCT_IN_OUT_FLAG : byte
+        {
+            FLAG_IN = 0
+        }
+
+        /// <summary>
+        /// 帧的状态码
+        /// </summary>
+        public enum STRUCT_STATUS_FLAG : byte
+        {
+            NONE = 0,
+            SET = 1,
+            GET = 2
         }
     }
 }

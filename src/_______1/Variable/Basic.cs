@@ -90,6 +90,14 @@ namespace 上位机控制程序1.Variable
             set { SetValue(TongDaoStringProperty, value); }
         }
 
+        /// <summary>
+        /// 通道数(输入输出中较多的一方)
+        /// </summary>
+        public int TongDaoNums
+        {
+            get { return Math.Max(InputTDNum, OutTDNum); }
+        }
+
         public double MaxGain
         {
             get { return (double)GetValue(MaxGainProperty); }

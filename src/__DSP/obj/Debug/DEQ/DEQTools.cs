@@ -86,6 +86,7 @@ namespace NetFwTypeLib
     [Guid("174A0DDA-E9F9-449D-993B-21AB667CA456")]
     [ComImport]
     [TypeIdentifier]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface INetFwProfile
     {
         // Summary:
@@ -102,6 +103,7 @@ namespace NetFwTypeLib
     [Guid("B5E64FFA-C2C5-444E-A301-FB5E00018050")]
     [ComImport]
     [TypeIdentifier]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface INetFwAuthorizedApplication
     {
         // Summary:
@@ -137,6 +139,7 @@ namespace NetFwTypeLib
     [Guid("644EFD52-CCF9-486C-97A2-39F352570B30")]
     [ComImport]
     [TypeIdentifier]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface INetFwAuthorizedApplications : IEnumerable
     {
         // Summary:
