@@ -111,17 +111,17 @@ namespace 上位机控制程序1.Page
             bCH1m.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH1.SetBinding(TongDaos.isMuteProperty, bCH1m);
 
-            Binding bCH1vumeter = new Binding("CHV") { Source = QuanJu.CH1 };
+            Binding bCH1vumeter = new Binding("CHV") { Source = QuanJu.CH_out1 };
             bCH1vumeter.Mode = BindingMode.TwoWay;
             bCH1vumeter.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH1.SetBinding(TongDaos.VProperty, bCH1vumeter);
 
-            Binding bCH1Amplitude = new Binding("CHA") { Source = QuanJu.CH1 };
+            Binding bCH1Amplitude = new Binding("CHA") { Source = QuanJu.CH_out1 };
             bCH1Amplitude.Mode = BindingMode.TwoWay;
             bCH1Amplitude.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH1.SetBinding(TongDaos.AProperty, bCH1Amplitude);
 
-            Binding bCH1vumeterNum = new Binding("CHT") { Source = QuanJu.CH1 };
+            Binding bCH1vumeterNum = new Binding("CHT") { Source = QuanJu.CH_out1 };
             bCH1vumeterNum.Mode = BindingMode.TwoWay;
             bCH1vumeterNum.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH1.SetBinding(TongDaos.TProperty, bCH1vumeterNum);
@@ -138,17 +138,17 @@ namespace 上位机控制程序1.Page
             bCH2m.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH2.SetBinding(TongDaos.isMuteProperty, bCH2m);
 
-            Binding bCH2vumeter = new Binding("CHV") { Source = QuanJu.CH2 };
+            Binding bCH2vumeter = new Binding("CHV") { Source = QuanJu.CH_out2 };
             bCH2vumeter.Mode = BindingMode.TwoWay;
             bCH2vumeter.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH2.SetBinding(TongDaos.VProperty, bCH2vumeter);
 
-            Binding bCH2Amplitude = new Binding("CHA") { Source = QuanJu.CH2 };
+            Binding bCH2Amplitude = new Binding("CHA") { Source = QuanJu.CH_out2 };
             bCH2Amplitude.Mode = BindingMode.TwoWay;
             bCH2Amplitude.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH2.SetBinding(TongDaos.AProperty, bCH2Amplitude);
 
-            Binding bCH2vumeterNum = new Binding("CHT") { Source = QuanJu.CH2 };
+            Binding bCH2vumeterNum = new Binding("CHT") { Source = QuanJu.CH_out2 };
             bCH2vumeterNum.Mode = BindingMode.TwoWay;
             bCH2vumeterNum.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH2.SetBinding(TongDaos.TProperty, bCH2vumeterNum);
@@ -164,17 +164,17 @@ namespace 上位机控制程序1.Page
             bCH3m.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH3.SetBinding(TongDaos.isMuteProperty, bCH3m);
 
-            Binding bCH3vumeter = new Binding("CHV") { Source = QuanJu.CH3 };
+            Binding bCH3vumeter = new Binding("CHV") { Source = QuanJu.CH_out3 };
             bCH3vumeter.Mode = BindingMode.TwoWay;
             bCH3vumeter.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH3.SetBinding(TongDaos.VProperty, bCH3vumeter);
 
-            Binding bCH3Amplitude = new Binding("CHA") { Source = QuanJu.CH3 };
+            Binding bCH3Amplitude = new Binding("CHA") { Source = QuanJu.CH_out3 };
             bCH3Amplitude.Mode = BindingMode.TwoWay;
             bCH3Amplitude.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH3.SetBinding(TongDaos.AProperty, bCH3Amplitude);
 
-            Binding bCH3vumeterNum = new Binding("CHT") { Source = QuanJu.CH3 };
+            Binding bCH3vumeterNum = new Binding("CHT") { Source = QuanJu.CH_out3 };
             bCH3vumeterNum.Mode = BindingMode.TwoWay;
             bCH3vumeterNum.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH3.SetBinding(TongDaos.TProperty, bCH3vumeterNum);
@@ -190,17 +190,17 @@ namespace 上位机控制程序1.Page
             bCH4m.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH4.SetBinding(TongDaos.isMuteProperty, bCH4m);
 
-            Binding bCH4vumeter = new Binding("CHV") { Source = QuanJu.CH4 };
+            Binding bCH4vumeter = new Binding("CHV") { Source = QuanJu.CH_out4 };
             bCH4vumeter.Mode = BindingMode.TwoWay;
             bCH4vumeter.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH4.SetBinding(TongDaos.VProperty, bCH4vumeter);
 
-            Binding bCH4Amplitude = new Binding("CHA") { Source = QuanJu.CH4 };
+            Binding bCH4Amplitude = new Binding("CHA") { Source = QuanJu.CH_out4 };
             bCH4Amplitude.Mode = BindingMode.TwoWay;
             bCH4Amplitude.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH4.SetBinding(TongDaos.AProperty, bCH4Amplitude);
 
-            Binding bCH4vumeterNum = new Binding("CHT") { Source = QuanJu.CH4 };
+            Binding bCH4vumeterNum = new Binding("CHT") { Source = QuanJu.CH_out4 };
             bCH4vumeterNum.Mode = BindingMode.TwoWay;
             bCH4vumeterNum.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH4.SetBinding(TongDaos.TProperty, bCH4vumeterNum);
@@ -216,17 +216,17 @@ namespace 上位机控制程序1.Page
             bCH5m.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH5.SetBinding(TongDaos.isMuteProperty, bCH5m);
 
-            Binding bCH5vumeter = new Binding("CHV") { Source = QuanJu.CH5 };
+            Binding bCH5vumeter = new Binding("CHV") { Source = QuanJu.CH_out5 };
             bCH5vumeter.Mode = BindingMode.TwoWay;
             bCH5vumeter.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH5.SetBinding(TongDaos.VProperty, bCH5vumeter);
 
-            Binding bCH5Amplitude = new Binding("CHA") { Source = QuanJu.CH5 };
+            Binding bCH5Amplitude = new Binding("CHA") { Source = QuanJu.CH_out5 };
             bCH5Amplitude.Mode = BindingMode.TwoWay;
             bCH5Amplitude.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH5.SetBinding(TongDaos.AProperty, bCH5Amplitude);
 
-            Binding bCH5vumeterNum = new Binding("CHT") { Source = QuanJu.CH5 };
+            Binding bCH5vumeterNum = new Binding("CHT") { Source = QuanJu.CH_out5 };
             bCH5vumeterNum.Mode = BindingMode.TwoWay;
             bCH5vumeterNum.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH5.SetBinding(TongDaos.TProperty, bCH5vumeterNum);
@@ -242,17 +242,17 @@ namespace 上位机控制程序1.Page
             bCH6m.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH6.SetBinding(TongDaos.isMuteProperty, bCH6m);
 
-            Binding bCH6vumeter = new Binding("CHV") { Source = QuanJu.CH6 };
+            Binding bCH6vumeter = new Binding("CHV") { Source = QuanJu.CH_out6 };
             bCH6vumeter.Mode = BindingMode.TwoWay;
             bCH6vumeter.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH6.SetBinding(TongDaos.VProperty, bCH6vumeter);
 
-            Binding bCH6Amplitude = new Binding("CHA") { Source = QuanJu.CH6 };
+            Binding bCH6Amplitude = new Binding("CHA") { Source = QuanJu.CH_out6 };
             bCH6Amplitude.Mode = BindingMode.TwoWay;
             bCH6Amplitude.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH6.SetBinding(TongDaos.AProperty, bCH6Amplitude);
 
-            Binding bCH6vumeterNum = new Binding("CHT") { Source = QuanJu.CH6 };
+            Binding bCH6vumeterNum = new Binding("CHT") { Source = QuanJu.CH_out6 };
             bCH6vumeterNum.Mode = BindingMode.TwoWay;
             bCH6vumeterNum.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH6.SetBinding(TongDaos.TProperty, bCH6vumeterNum);
@@ -268,17 +268,17 @@ namespace 上位机控制程序1.Page
             bCH7m.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH7.SetBinding(TongDaos.isMuteProperty, bCH7m);
 
-            Binding bCH7vumeter = new Binding("CHV") { Source = QuanJu.CH7 };
+            Binding bCH7vumeter = new Binding("CHV") { Source = QuanJu.CH_out7 };
             bCH7vumeter.Mode = BindingMode.TwoWay;
             bCH7vumeter.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH7.SetBinding(TongDaos.VProperty, bCH7vumeter);
 
-            Binding bCH7Amplitude = new Binding("CHA") { Source = QuanJu.CH7 };
+            Binding bCH7Amplitude = new Binding("CHA") { Source = QuanJu.CH_out7 };
             bCH7Amplitude.Mode = BindingMode.TwoWay;
             bCH7Amplitude.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH7.SetBinding(TongDaos.AProperty, bCH7Amplitude);
 
-            Binding bCH7vumeterNum = new Binding("CHT") { Source = QuanJu.CH7 };
+            Binding bCH7vumeterNum = new Binding("CHT") { Source = QuanJu.CH_out7 };
             bCH7vumeterNum.Mode = BindingMode.TwoWay;
             bCH7vumeterNum.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH7.SetBinding(TongDaos.TProperty, bCH7vumeterNum);
@@ -294,17 +294,17 @@ namespace 上位机控制程序1.Page
             bCH8m.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH8.SetBinding(TongDaos.isMuteProperty, bCH8m);
 
-            Binding bCH8vumeter = new Binding("CHV") { Source = QuanJu.CH8 };
+            Binding bCH8vumeter = new Binding("CHV") { Source = QuanJu.CH_out8 };
             bCH8vumeter.Mode = BindingMode.TwoWay;
             bCH8vumeter.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH8.SetBinding(TongDaos.VProperty, bCH8vumeter);
 
-            Binding bCH8Amplitude = new Binding("CHA") { Source = QuanJu.CH8 };
+            Binding bCH8Amplitude = new Binding("CHA") { Source = QuanJu.CH_out8 };
             bCH8Amplitude.Mode = BindingMode.TwoWay;
             bCH8Amplitude.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH8.SetBinding(TongDaos.AProperty, bCH8Amplitude);
 
-            Binding bCH8vumeterNum = new Binding("CHT") { Source = QuanJu.CH8 };
+            Binding bCH8vumeterNum = new Binding("CHT") { Source = QuanJu.CH_out8 };
             bCH8vumeterNum.Mode = BindingMode.TwoWay;
             bCH8vumeterNum.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.CH8.SetBinding(TongDaos.TProperty, bCH8vumeterNum);

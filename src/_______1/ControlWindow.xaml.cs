@@ -189,7 +189,7 @@ namespace 上位机控制程序1
                     FlowChart.CH2To3_output CH4 = new FlowChart.CH2To3_output();
                     liuchengtu1.Children.Add(CH4);
                     break;
-                case 80://8-to-8
+                case 808://8-to-8
                     Page.Information IF2 = new Page.Information();
                     informations.Children.Add(IF2);
                     FlowChart.CH8To8_User C8 = new FlowChart.CH8To8_User();

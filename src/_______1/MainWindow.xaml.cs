@@ -224,6 +224,7 @@ namespace 上位机控制程序1
             clipboard.WriteConfig();
             Uesr.Write_PWD();
             RankConfig.SaveData();
+            VirtualTool.SaveTable();//设备栏中删除的虚拟设备
 
             System.Environment.Exit(0);
 

@@ -176,7 +176,7 @@ namespace 上位机控制程序1.FlowChart
                     break;
                 case "input2_EQ":
                     QuanJu.inputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "input2");
-                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 1;
                     QuanJu.inputWindow.input_tongdao2.UserControl_Loaded(null, null);
                     QuanJu.inputWindow.setTongdao();
                     QuanJu.inputWindow.ShowDialog();
@@ -195,7 +195,7 @@ namespace 上位机控制程序1.FlowChart
                     break;
                 case "input3_EQ":
                     QuanJu.inputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "input3");
-                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 2;
                     QuanJu.inputWindow.input_tongdao3.UserControl_Loaded(null, null);
                     QuanJu.inputWindow.setTongdao();
                     QuanJu.inputWindow.ShowDialog();
@@ -214,7 +214,7 @@ namespace 上位机控制程序1.FlowChart
                     break;
                 case "input4_EQ":
                     QuanJu.inputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "input4");
-                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 3;
                     QuanJu.inputWindow.input_tongdao4.UserControl_Loaded(null, null);
                     QuanJu.inputWindow.setTongdao();
                     QuanJu.inputWindow.ShowDialog();
@@ -233,7 +233,7 @@ namespace 上位机控制程序1.FlowChart
                     break;
                 case "input5_EQ":
                     QuanJu.inputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "input5");
-                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 4;
                     QuanJu.inputWindow.input_tongdao5.UserControl_Loaded(null, null);
                     QuanJu.inputWindow.setTongdao();
                     QuanJu.inputWindow.ShowDialog();
@@ -252,7 +252,7 @@ namespace 上位机控制程序1.FlowChart
                     break;
                 case "input6_EQ":
                     QuanJu.inputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "input6");
-                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 5;
                     QuanJu.inputWindow.input_tongdao6.UserControl_Loaded(null, null);
                     QuanJu.inputWindow.setTongdao();
                     QuanJu.inputWindow.ShowDialog();
@@ -271,7 +271,7 @@ namespace 上位机控制程序1.FlowChart
                     break;
                 case "input7_EQ":
                     QuanJu.inputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "input7");
-                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 6;
                     QuanJu.inputWindow.input_tongdao7.UserControl_Loaded(null, null);
                     QuanJu.inputWindow.setTongdao();
                     QuanJu.inputWindow.ShowDialog();
@@ -290,7 +290,7 @@ namespace 上位机控制程序1.FlowChart
                     break;
                 case "input8_EQ":
                     QuanJu.inputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "input8");
-                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 7;
                     QuanJu.inputWindow.input_tongdao8.UserControl_Loaded(null, null);
                     QuanJu.inputWindow.setTongdao();
                     QuanJu.inputWindow.ShowDialog();

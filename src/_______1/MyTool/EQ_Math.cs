@@ -1608,7 +1608,7 @@ namespace 上位机控制程序1.MyTool
                     My_EQs[i].Boost.IsEnabled = true;
                     My_EQs[i].Q.IsEnabled = true;
                     int Tone_Type = My_EQs[i].EQ_Type.SelectedIndex;
-                    if (My_EQs[i].Tag.ToString() == "0" || My_EQs[i].Tag.ToString() == (num - 1).ToString())
+                    if (My_EQs[i].EQ_Type.Tag.ToString() == "0" || My_EQs[i].EQ_Type.Tag.ToString() == (num - 1).ToString())
                     {
 
                     }

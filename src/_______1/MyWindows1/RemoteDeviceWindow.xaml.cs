@@ -22,7 +22,7 @@ namespace 上位机控制程序1.MyWindows1
             //连接数据库
             try
             {
-                this.sqlcnt.ConnectionString = ("Data Source=203.0.113.10" + ";database=" + "test_data" + ";uid=sa;pwd=<password>");
+                this.sqlcnt.ConnectionString = ("Data Source=" + Udp.UDP.RemoteServer_IP() + ";database=" + "test_data" + ";uid=sa;pwd=<password>");
                 this.sqlcnt.Open();
                 if (this.sqlcnt.State == ConnectionState.Open)
                 {
@@ -103,7 +103,7 @@ namespace 上位机控制程序1.MyWindows1
                             isFind = true;//找到
                             //  根据MAC地址查找，并找到IP和端口号 发送唤醒包、连接结构体
                             //发送唤醒包
-                            System.Net.IPEndPoint ipep = new System.Net.IPEndPoint(System.Net.IPAddress.Parse("203.0.113.10"), 12345);
+                            System.Net.IPEndPoint ipep = new System.Net.IPEndPoint(System.Net.IPAddress.Parse(Udp.UDP.RemoteServer_IP()), 12345);
                             byte[] sendLintConut = BitConverter.GetBytes((int)myTable.Rows[i]["ID"]);
                             byte[] wake_bytes = { 0x03, 0xD9, 0x66, 0x00, 0x00, 0x00, 0x00 };
                             wake_bytes[3] = sendLintConut[0];
@@ -127,7 +127,7 @@ namespace 上位机控制程序1.MyWindows1
                             {
                                 Udp.UDP.Is_RemoteServe = true;
                                 Udp.UDP.setRemodePort(12345);
-                                Udp.UDP.setSendIP("203.0.113.10");
+                                Udp.UDP.setSendIP(Udp.UDP.RemoteServer_IP());
                                 Udp.UDP.setRemoteServeIP(address, port);
                                 isConnect = Send_WaitBasicData();
                             }

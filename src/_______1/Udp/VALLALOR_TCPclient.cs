@@ -416,10 +416,13 @@ namespace 上位机控制程序1.Udp
         private static List<string> BytesToData(byte[] bs)
         {
             using (MemoryStream ms = new MemoryStream(bs))
-            {
-                BinaryFormatter bf = new BinaryFormatter();
-                bf.Binder = new StringListBinder();
-                return (List<string>)bf.Deserialize(ms);
+            using (BinaryReader br = new BinaryReader(ms, Encoding.UTF8))
+            {//与 FendadexItem_S.WriteItemData 写入的格式相同(个数 + 字符串)
+                int count = br.ReadInt32();
+                List<string> list = new List<string>();
+                for (int i = 0; i < count; i++)
+                    list.Add(br.ReadString());
+                return list;
             }
         }
 

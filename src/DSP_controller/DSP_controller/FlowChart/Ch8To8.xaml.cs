@@ -488,7 +488,7 @@ namespace 上位机控制程序1.FlowChart
 
                 case "input2_EQ":
                     QuanJu.inputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "input2");
-                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 1;
                     QuanJu.inputWindow.input_tongdao2.UserControl_Loaded(null, null);
                     QuanJu.inputWindow.ShowDialog();
                     break;
@@ -506,14 +506,14 @@ namespace 上位机控制程序1.FlowChart
                     break;
                 case "out2_EQ":
                     QuanJu.outputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "out2");
-                    QuanJu.outputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.outputWindow.tabcontrol.SelectedIndex = 1;
                     QuanJu.outputWindow.out_tongdao2.UserControl_Loaded(null, null);
                     QuanJu.outputWindow.ShowDialog();
                     break;
 
                 case "input3_EQ":
                     QuanJu.inputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "input3");
-                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 2;
                     QuanJu.inputWindow.input_tongdao3.UserControl_Loaded(null, null);
                     QuanJu.inputWindow.ShowDialog();
                     break;
@@ -531,14 +531,14 @@ namespace 上位机控制程序1.FlowChart
                     break;
                 case "out3_EQ":
                     QuanJu.outputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "out3");
-                    QuanJu.outputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.outputWindow.tabcontrol.SelectedIndex = 2;
                     QuanJu.outputWindow.out_tongdao3.UserControl_Loaded(null, null);
                     QuanJu.outputWindow.ShowDialog();
                     break;
 
                 case "input4_EQ":
                     QuanJu.inputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "input4");
-                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 3;
                     QuanJu.inputWindow.input_tongdao4.UserControl_Loaded(null, null);
                     QuanJu.inputWindow.ShowDialog();
                     break;
@@ -556,14 +556,14 @@ namespace 上位机控制程序1.FlowChart
                     break;
                 case "out4_EQ":
                     QuanJu.outputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "out4");
-                    QuanJu.outputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.outputWindow.tabcontrol.SelectedIndex = 3;
                     QuanJu.outputWindow.out_tongdao4.UserControl_Loaded(null, null);
                     QuanJu.outputWindow.ShowDialog();
                     break;
 
                 case "input5_EQ":
                     QuanJu.inputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "input5");
-                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 4;
                     QuanJu.inputWindow.input_tongdao5.UserControl_Loaded(null, null);
                     QuanJu.inputWindow.ShowDialog();
                     break;
@@ -581,14 +581,14 @@ namespace 上位机控制程序1.FlowChart
                     break;
                 case "out5_EQ":
                     QuanJu.outputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "out5");
-                    QuanJu.outputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.outputWindow.tabcontrol.SelectedIndex = 4;
                     QuanJu.outputWindow.out_tongdao5.UserControl_Loaded(null, null);
                     QuanJu.outputWindow.ShowDialog();
                     break;
 
                 case "input6_EQ":
                     QuanJu.inputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "input6");
-                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 5;
                     QuanJu.inputWindow.input_tongdao6.UserControl_Loaded(null, null);
                     QuanJu.inputWindow.ShowDialog();
                     break;
@@ -606,14 +606,14 @@ namespace 上位机控制程序1.FlowChart
                     break;
                 case "out6_EQ":
                     QuanJu.outputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "out6");
-                    QuanJu.outputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.outputWindow.tabcontrol.SelectedIndex = 5;
                     QuanJu.outputWindow.out_tongdao6.UserControl_Loaded(null, null);
                     QuanJu.outputWindow.ShowDialog();
                     break;
 
                 case "input7_EQ":
                     QuanJu.inputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "input7");
-                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 6;
                     QuanJu.inputWindow.input_tongdao7.UserControl_Loaded(null, null);
                     QuanJu.inputWindow.ShowDialog();
                     break;
@@ -631,14 +631,14 @@ namespace 上位机控制程序1.FlowChart
                     break;
                 case "out7_EQ":
                     QuanJu.outputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "out7");
-                    QuanJu.outputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.outputWindow.tabcontrol.SelectedIndex = 6;
                     QuanJu.outputWindow.out_tongdao7.UserControl_Loaded(null, null);
                     QuanJu.outputWindow.ShowDialog();
                     break;
 
                 case "input8_EQ":
                     QuanJu.inputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "input8");
-                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.inputWindow.tabcontrol.SelectedIndex = 7;
                     QuanJu.inputWindow.input_tongdao8.UserControl_Loaded(null, null);
                     QuanJu.inputWindow.ShowDialog();
                     break;
@@ -656,7 +656,7 @@ namespace 上位机控制程序1.FlowChart
                     break;
                 case "out8_EQ":
                     QuanJu.outputWindow.T_name.SetResourceReference(TextBlock.TextProperty, "out8");
-                    QuanJu.outputWindow.tabcontrol.SelectedIndex = 0;
+                    QuanJu.outputWindow.tabcontrol.SelectedIndex = 7;
                     QuanJu.outputWindow.out_tongdao8.UserControl_Loaded(null, null);
                     QuanJu.outputWindow.ShowDialog();
                     break;

@@ -76,7 +76,7 @@ namespace 上位机控制程序1.Variable
             if (n_device.IP.StartsWith("RS"))
             {
                 byte dtarg = 0;
-                if (byte.TryParse(n_device.IP.Substring(n_device.IP.Length - 1, 1), out dtarg))
+                if (byte.TryParse(n_device.IP.Substring(n_device.IP.Length - 3, 3), out dtarg))
                 {
                     UDP.Rs485.RS485_Pdata.Add(n_device.MAC, dtarg);
                 }
