@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using Xunit;
@@ -39,6 +40,32 @@ namespace 上位机控制程序1.Tests
             Assert.Equal(vTag, gotVTag);
             Assert.Equal(version, gotVersion);
             Assert.Equal(vDevice, got);
+        }
+
+        // RD_All.setSync / setBasc / setSave_Recall / setSyncCH and the RD_* they call pick a record by the reply's size:
+        // two records of one chain with the same size would send a reply to the wrong decoder
+        [Fact]
+        public void DeviceReplies_AreToldApartByTheSizeOfTheirRecord()
+        {
+            Type[][] chains =
+            {
+                new[] { typeof(SynData_Active), typeof(SynData_LT110C_A), typeof(SynData_DK), typeof(SynData_RENTANIX), typeof(Syncdata_M_One),
+                        typeof(Struct_test.Syncdata_44), typeof(Syncdata_44_114), typeof(Struct_test.Syncdata_44_MIDARA), typeof(Syncdata_44_115),
+                        typeof(Syncdata_44_116), typeof(Syncdata_Ixratra), typeof(SynData_Ixratra117), typeof(SynData_Fentetro118), typeof(SynData_GALVEMEX) },
+                new[] { typeof(SynData_Active), typeof(Syncdata_1To1_2), typeof(Syncdata_g), typeof(Struct_test.Synchronous_data),
+                        typeof(Struct_test.Synchronous_data1), typeof(Struct_test.Synchronous_data_hs13) },
+                new[] { typeof(SynData_Active), typeof(Struct_test.Syncdata_400_100), typeof(Struct_test.Synchronous_data_hs13), typeof(Syncdata_Q12D), typeof(SynData_AT1800D) },
+                new[] { typeof(SynData_Active), typeof(Struct_test.Syncdata_44), typeof(Struct_test.Syncdata_YW23), typeof(Struct_test.YW_Syn23) },
+                new[] { typeof(Heart_Inf_Active), typeof(Heart_Inf_Whole117), typeof(Heart_Inf_Whole118), typeof(Struct_test.T_V_I_C_F_information_44),
+                        typeof(Heart_Inf_1To1_2), typeof(Heart_Inf_M_One) /* T_V_information_g */, typeof(Struct_test.T_V_I_C_F_information), typeof(Struct_test.T_Inf_400_100) },
+                new[] { typeof(Struct_test.Save_Recall_NameS), typeof(Struct_test.Save_Recall_NameS_24), typeof(Save_Recall_NameS_40) },
+                new[] { typeof(Struct_test.Syncdata_ch), typeof(Struct_test.Syncdata_ch_MIDARA) },
+            };
+            foreach (Type[] chain in chains)
+                Assert.Equal(chain.Length, chain.Select(t => Marshal.SizeOf(t)).Distinct().Count());
+
+            // speaker files (VersionData, SpeakerPage): the channel records follow a 254-byte header
+            Assert.Equal(254, Marshal.SizeOf(typeof(Speaker_data)));
         }
 
         [Fact]
