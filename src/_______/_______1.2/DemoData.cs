@@ -56,11 +56,6 @@ namespace 上位机控制程序1
             return UDP_tool.BytesToStuct(new byte[Marshal.SizeOf(t)], t);
         }
 
-        private static double dpDefault(System.Windows.DependencyProperty dp)
-        {
-            return Convert.ToDouble(dp.DefaultMetadata.DefaultValue);
-        }
-
         /// <summary>
         /// 默认的EQ段频率:在20Hz~20kHz之间按对数均分
         /// </summary>
@@ -104,51 +99,12 @@ namespace 上位机控制程序1
             return eq;
         }
 
-        private static Struct_test.RMS_Limiter_data defultRMS(float maxV)
-        {
-            var rms = new Struct_test.RMS_Limiter_data();
-            rms.f_RMS_Limiter_Threshold.RMS_Limiter_Thresholds = (float)Math.Min(dpDefault(Channels_out.RMS_ValueProperty), maxV);
-            rms.f_RMS_Limiter_Release.RMS_Limiter_Releases = (byte)dpDefault(Channels_out.RMS_endTimeProperty);
-            rms.f_RMS_Limiter_Attack.RMS_Limiter_Attacks = (short)dpDefault(Channels_out.RMS_StartTimeProperty);
-            rms.f_RMS_Limiter_Bypass.RMS_Limiter_bypass = (bool)Channels_out.RMS_BypassProperty.DefaultMetadata.DefaultValue ? (byte)1 : (byte)0;
-            rms.f_RMS_Limiter_Auto.RMS_Limiter_auto = (bool)Channels_out.RMS_AutoProperty.DefaultMetadata.DefaultValue ? (byte)0 : (byte)1;
-            rms.RMS_Limiter_max = maxV;
-            return rms;
-        }
-
-        private static Struct_test.peak_Limiter_data defultPeak(float maxV)
-        {
-            var peak = new Struct_test.peak_Limiter_data();
-            peak.f_peak_Limiter_Threshold.peak_Limiter_Thresholds = (float)Math.Min(dpDefault(Channels_out.Peak_ValueProperty), maxV);
-            peak.f_peak_Limiter_Decay.peak_Limiter_Decays = (short)dpDefault(Channels_out.Peak_endTimeProperty);
-            peak.f_peak_Limiter_hold.peak_Limiter_holds = (short)dpDefault(Channels_out.Peak_KeepTimeProperty);
-            peak.f_peak_Limiter_Bypass.peak_Limiter_bypass = (bool)Channels_out.Peak_BypassProperty.DefaultMetadata.DefaultValue ? (byte)1 : (byte)0;
-            peak.peak_Limiter_max = maxV;
-            return peak;
-        }
-
         /// <summary>
         /// 默认的输出DEQ(取 DEQ_Out 的默认值)
         /// </summary>
         public static SynDEQ_Data defultSynDEQ()
         {
-            var deq = (SynDEQ_Data)newRecord(typeof(SynDEQ_Data));
-            deq.Frequencys[0] = (float)dpDefault(DEQ_Out.LowHzProperty);
-            deq.Frequencys[1] = (float)dpDefault(DEQ_Out.MidHzProperty);
-            deq.Frequencys[2] = (float)dpDefault(DEQ_Out.HighHzProperty);
-            deq.bypass = (bool)DEQ_Out.ByPassProperty.DefaultMetadata.DefaultValue ? (byte)0 : (byte)1;
-            for (int i = 0; i < 4; i++)
-            {
-                deq.Attack_Times[i] = (short)dpDefault(DEQ_OutBand.AttackTimeProperty);
-                deq.Hold_Times[i] = (short)dpDefault(DEQ_OutBand.HoldTimeProperty);
-                deq.Release_Times[i] = (short)dpDefault(DEQ_OutBand.ReleaseTimeProperty);
-                deq.Knees[i] = (byte)dpDefault(DEQ_OutBand.KneeProperty);
-                deq.BandPoints[i].Points[0] = (float)dpDefault(DEQ_OutBand.P1ValueProperty);
-                deq.BandPoints[i].Points[1] = (float)dpDefault(DEQ_OutBand.P2ValueProperty);
-                deq.BandPoints[i].Points[2] = (float)dpDefault(DEQ_OutBand.P3ValueProperty);
-                deq.BandPoints[i].Points[3] = (float)dpDefault(DEQ_OutBand.P4ValueProperty);
-            }
-            return deq;
+            return getSynDEQ(new DEQ_Out(0));
         }
 
         /// <summary>
@@ -163,8 +119,7 @@ namespace 上位机控制程序1
             {
                 syn.bridges[i].Bridge = 1;
             }
-            float rmsMax = new Channels_out(0).RMS_max;
-            float peakMax = new Channels_out(0).peak_max;
+            Channels_out defultCH = new Channels_out(0);
             for (int i = 0; i < syn.Syncs.Length; i++)
             {
                 Syncdata_ch_116 ch = syn.Syncs[i];
@@ -180,15 +135,15 @@ namespace 上位机控制程序1
                 ch.Source.Source = 0;
                 ch.delay_out.delay = 0;
                 ch.Inverted_data_out.Inverted = 0;
-                ch.RMS_Limiter_out = defultRMS(rmsMax);
-                ch.peak_data_out = defultPeak(peakMax);
+                ch.RMS_Limiter_out = getRMS(defultCH);
+                ch.peak_data_out = getPeak(defultCH);
                 ch.filter_in = defultInput_eq();
                 ch.filter_out = defultOutput_eq();
                 ch.dzdy.CPCR = 0;
                 ch.fir_bypass.fir_bypass = 1;
                 ch.vol_In.vol = 0;
                 ch.Noise_out.bypass_datas = 1;
-                ch.load_data = (float)dpDefault(Channels_out.LoadDataProperty);
+                ch.load_data = (float)defultCH.LoadData;
                 syn.Syncs[i] = ch;
             }
             return UDP_tool.StructToBytes(syn);
@@ -733,9 +688,12 @@ namespace 上位机控制程序1
         public static Struct_test.RMS_Limiter_data getRMS_Struct(int selectedIndex)
         {
             Channels_out CO = Clipboard.getCHOutput(selectedIndex);
+            return CO == null ? new Struct_test.RMS_Limiter_data() : getRMS(CO);
+        }
+
+        private static Struct_test.RMS_Limiter_data getRMS(Channels_out CO)
+        {
             var rms = new Struct_test.RMS_Limiter_data();
-            if (CO == null)
-                return rms;
             rms.f_RMS_Limiter_Threshold.RMS_Limiter_Thresholds = (float)CO.RMS_Value;
             rms.f_RMS_Limiter_Release.RMS_Limiter_Releases = (byte)CO.RMS_endTime;
             rms.f_RMS_Limiter_Attack.RMS_Limiter_Attacks = (short)CO.RMS_StartTime;
@@ -751,9 +709,12 @@ namespace 上位机控制程序1
         public static Struct_test.peak_Limiter_data getPeak_Struct(int selectedIndex)
         {
             Channels_out CO = Clipboard.getCHOutput(selectedIndex);
+            return CO == null ? new Struct_test.peak_Limiter_data() : getPeak(CO);
+        }
+
+        private static Struct_test.peak_Limiter_data getPeak(Channels_out CO)
+        {
             var peak = new Struct_test.peak_Limiter_data();
-            if (CO == null)
-                return peak;
             peak.f_peak_Limiter_Threshold.peak_Limiter_Thresholds = (float)CO.Peak_Value;
             peak.f_peak_Limiter_Decay.peak_Limiter_Decays = (short)CO.Peak_endTime;
             peak.f_peak_Limiter_hold.peak_Limiter_holds = (short)CO.Peak_KeepTime;
@@ -767,11 +728,13 @@ namespace 上位机控制程序1
         /// </summary>
         public static SynDEQ_Data getSynDEQ_Data118(int p0)
         {
-            var deq = defultSynDEQ();
             Channels_out CO = Clipboard.getCHOutput(p0);
-            if (CO == null || CO.DEQData == null)
-                return deq;
-            DEQ_Out D = CO.DEQData;
+            return getSynDEQ(CO == null || CO.DEQData == null ? new DEQ_Out(0) : CO.DEQData);
+        }
+
+        private static SynDEQ_Data getSynDEQ(DEQ_Out D)
+        {
+            var deq = (SynDEQ_Data)newRecord(typeof(SynDEQ_Data));
             deq.Frequencys[0] = (float)D.LowHz;
             deq.Frequencys[1] = (float)D.MidHz;
             deq.Frequencys[2] = (float)D.HighHz;
