@@ -69,11 +69,6 @@ namespace 上位机控制程序1.Virtuals
             VirtualTool.SaveTable();
         }
 
-        private static string getString(string key)
-        {
-            return Application.Current.Resources.MergedDictionaries[0][key] as string;
-        }
-
         /// <summary>
         /// 刷新虚拟设备列表
         /// </summary>
@@ -153,7 +148,7 @@ namespace 上位机控制程序1.Virtuals
             }
             if (MainWindow.VDevicesTable.VDInfoS.Any(item => item.VirtualName == name))
             {
-                MainWindow.TipMessage(1, getString("Duplicate_fileName_Tip"));
+                MainWindow.TipMessage(1, (string)FindResource("Duplicate_fileName_Tip"));
                 return;
             }
             VirtualDevice_Info vdi = MainWindow.VDevicesTable.addVirtualDevice(name, model.Model, model.Flow, model.MaxGain, model.TD, model.LineMode);
@@ -171,7 +166,7 @@ namespace 上位机控制程序1.Virtuals
             int n = dg_virtual.SelectedItems.Count;
             if (n == 0)
                 return;
-            if (!MainWindow.Show_isokWindow(getString("tip_to_delete")))
+            if (!MainWindow.Show_isokWindow((string)FindResource("tip_to_delete")))
                 return;
             VirtualDevice_Info[] vdis = new VirtualDevice_Info[n];
             dg_virtual.SelectedItems.CopyTo(vdis, 0);
@@ -220,7 +215,7 @@ namespace 上位机控制程序1.Virtuals
             Device_Info device = getDevice(vdi);
             if (device == null || !device.Online)
             {
-                MainWindow.TipMessage(1, getString("No_connection"));
+                MainWindow.TipMessage(1, (string)FindResource("No_connection"));
                 return null;
             }
             UDP.setSendIP(device.IP);
@@ -241,7 +236,7 @@ namespace 上位机控制程序1.Virtuals
             vdi.UploadSynData(ip);
             this.IsEnabled = true;
             bool result = vdi.SynDatas != null && vdi.SynDatas != old;
-            MainWindow.TipMessage(result ? 2 : 1, getString(result ? "Read_success" : "Read_failure"));
+            MainWindow.TipMessage(result ? 2 : 1, (string)FindResource(result ? "Read_success" : "Read_failure"));
         }
 
         /// <summary>
@@ -257,7 +252,7 @@ namespace 上位机控制程序1.Virtuals
             vdi.DownloadSynData(ip);
             this.IsEnabled = true;
             bool result = UDP.isSendSuccess;
-            MainWindow.TipMessage(result ? 2 : 1, getString(result ? "Update_successfully" : "Update_failed"));
+            MainWindow.TipMessage(result ? 2 : 1, (string)FindResource(result ? "Update_successfully" : "Update_failed"));
         }
     }
 }

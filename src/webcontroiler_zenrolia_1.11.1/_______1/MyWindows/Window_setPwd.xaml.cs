@@ -87,7 +87,7 @@ namespace 上位机控制程序1.MyWindows
             string pwd = pwd_new.Password;
             if (pwd.Length == 0 || pwd.Length > 16 || pwd.Trim().Length != pwd.Length)//Uesr.encryption_PWD 最长16
             {
-                showError(getString("Invalid_Inputs", "Invalid input"));
+                showError((string)FindResource("Invalid_Inputs"));
                 pwd_new.Focus();
                 return;
             }
@@ -100,27 +100,13 @@ namespace 上位机控制程序1.MyWindows
             }
             if (pwd.Equals(Uesr.PWD_ranks))
             {
-                showError(getString("Invalid_Inputs", "Invalid input"));
+                showError((string)FindResource("Invalid_Inputs"));
                 return;
             }
             Uesr.setRankPwd(rank, pwd);
             Uesr.Write_PWD();
-            MainWindow.TipMessage(2, getString("Update_successfully", "Update successfully"));
+            MainWindow.TipMessage(2, (string)FindResource("Update_successfully"));
             this.Close();
-        }
-
-        /// <summary>
-        /// 读取语言资源中的文字
-        /// </summary>
-        private static string getString(string key, string def)
-        {
-            if (Application.Current != null && Application.Current.Resources.MergedDictionaries.Count > 0)
-            {
-                string s = Application.Current.Resources.MergedDictionaries[0][key] as string;
-                if (s != null)
-                    return s;
-            }
-            return def;
         }
     }
 }
