@@ -327,23 +327,25 @@ namespace 上位机控制程序1.BackGroudns
 
         private void btn_H_Click(object sender, RoutedEventArgs e)
         {
-            if (isInit)
-                showChannel(0);
-            else
-            {
-                QuanJu.HLbutton_falge = 1;
-                setPanel(0);
-            }
+            selectChannel(0);
         }
 
         private void btn_L_Click(object sender, RoutedEventArgs e)
         {
+            selectChannel(1);
+        }
+
+        /// <summary>
+        /// 选择高音(0)或低音(1)；画布未初始化时只切换面板
+        /// </summary>
+        private void selectChannel(int ch)
+        {
             if (isInit)
-                showChannel(1);
+                showChannel(ch);
             else
             {
-                QuanJu.HLbutton_falge = 0;
-                setPanel(1);
+                QuanJu.HLbutton_falge = ch == 0 ? 1 : 0;
+                setPanel(ch);
             }
         }
 
