@@ -78,7 +78,7 @@ namespace 上位机控制程序1.Designer
             }
             page.Loaded += (s, e) => isGroupPageLoaded = true;
 
-            group_PItem = new PageItem(getString("Groups", "Groups"), NewFrame(page));
+            group_PItem = new PageItem("Groups", NewFrame(page));
             group_PItem.IsRemoved = false;
             PageItems.Add(group_PItem);
             tbc_main.SelectedIndex = 0;
@@ -93,7 +93,7 @@ namespace 上位机控制程序1.Designer
             {
                 addGroup_Page = new AddGroup_Page();
                 addGroup_Page.InitPageItems(this);
-                addGroup_PItem = new PageItem(getString("Add_Group", "Add group"), NewFrame(addGroup_Page));
+                addGroup_PItem = new PageItem("Add group", NewFrame(addGroup_Page));
             }
             ShowPageItem(addGroup_PItem);
         }
@@ -107,7 +107,7 @@ namespace 上位机控制程序1.Designer
             {
                 workspace_Page = new Workspace_Page();
                 workspace_Page.InitPageItems(this, AllGroupTable);
-                workspace_PItem = new PageItem(getString("Designer", "Designer"), NewFrame(workspace_Page));
+                workspace_PItem = new PageItem("Designer", NewFrame(workspace_Page));
 
                 string path = Environment.CurrentDirectory + "/DesignerCanvas.swx";
                 if (File.Exists(path))
@@ -140,14 +140,7 @@ namespace 上位机控制程序1.Designer
             Frame frame = new Frame();
             frame.NavigationUIVisibility = System.Windows.Navigation.NavigationUIVisibility.Hidden;
             frame.Content = page;
-            frame.Tag = page;
             return frame;
-        }
-
-        private string getString(string key, string def)
-        {
-            string s = TryFindResource(key) as string;
-            return string.IsNullOrEmpty(s) ? def : s;
         }
 
         private void ClosePage_Click(object sender, RoutedEventArgs e)
