@@ -334,8 +334,8 @@ namespace 上位机控制程序1.Variable
 
         private void RecoverCHData(EQGroup_Info info)
         {
-            if (mute && !IsSetByOthers(info, 0)) info.Mute = false;
-            if (phase && !IsSetByOthers(info, 1)) info.Phase = false;
+            if (mute && CheckChanged(info, 0)) info.Mute = false;
+            if (phase && CheckChanged(info, 1)) info.Phase = false;
         }
 
         //其他组是否也设置了该通道的静音(0)/相位(1)
