@@ -201,6 +201,7 @@ namespace 上位机控制程序1
             Frequency_widthGain_parameters = filter_freq_and_boost_code,
             Frequency_widthQ_parameters = filter_Q_code,
             CH_bypass = filter_CH_bypass_code,//RS485.cs 快速拷贝中为 case 36
+            EQ_GET = filter_CH_bypass_code,//编组读 EQ 直通，回复由 CH_bypass 解析（EQpass_CopyData）
             h_AverageLimiter = RMS_Limiter_Attack_code,
             RMS_limit_Attack = RMS_Limiter_Attack_code,
             r_AverageLimiter = RMS_Limiter_Release_code,
@@ -251,7 +252,6 @@ namespace 上位机控制程序1
             Channel_configuration_code = channel_data_copy_code,
             Equalizer = filter_CH_data_code,
             data_Processing_interactive_code = filter_CH_data_code,
-            EQ_GET = filter_CH_data_code,
             Input_and_output_dynamics_processing = Dynamics_filter_CH_data_code,
             drc_code = Dynamics_filter_CH_data_code,
             Peak_Limiter_Response_Query = peak_Limiter_CH_data_code,

@@ -52,5 +52,13 @@ namespace 上位机控制程序1.Tests
                 GroupTool.resetCH_Groupeds();
             }
         }
+
+        [Fact]
+        public void GroupEQBypassRead_AsksWithTheCodeItsReplyIsDecodedUnder()
+        {
+            // Group_Table/EQGroup_Table.requestEQBypass send EQ_GET; UDP.cs (CH_bypass) and RS485.cs (case 36) set EQpass_CopyData
+            Assert.Equal((byte)Struct_test.Gongneng.CH_bypass, (byte)Struct_test.Gongneng.EQ_GET);
+            Assert.Equal(36, (byte)Struct_test.Gongneng.EQ_GET);
+        }
     }
 }

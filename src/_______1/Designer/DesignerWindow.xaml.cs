@@ -5,6 +5,8 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
+using System.Xaml;
+using System.Xml.Linq;
 using 上位机控制程序1.Designer_Page;
 using 上位机控制程序1.MyTool;
 using 上位机控制程序1.Variable;
@@ -41,6 +43,7 @@ namespace 上位机控制程序1.Designer
 
         private AddGroup_Page addGroup_Page;
         private PageItem addGroup_PItem;
+        private static readonly string addGroupPath = Environment.CurrentDirectory + "/AddGroupData.sg";//新建组页建立的组
 
         private Workspace_Page workspace_Page;
         private PageItem workspace_PItem;
@@ -55,6 +58,10 @@ namespace 上位机控制程序1.Designer
             GroupTables = AllGroupTable;
 
             InitGroupPage();
+            if (File.Exists(addGroupPath))
+            {
+                parseSaveGroup_Table(Clipboard.getObject_XmlString(XElement.Load(addGroupPath).Value) as List<SaveGroup_Table>, PageItems.Add);
+            }
         }
 
         #region 页
@@ -241,10 +248,21 @@ namespace 上位机控制程序1.Designer
 
         #region 保存
         /// <summary>
-        /// 保存组数据（GroupPageData.sg）和设计布局（DesignerCanvas.swx）
+        /// 保存组数据（GroupPageData.sg）、新建组页建立的组（AddGroupData.sg）和设计布局（DesignerCanvas.swx）
         /// </summary>
         public void SaveData()
         {
+            List<SaveGroup_Table> addGroups = new List<SaveGroup_Table>();
+            foreach (PageItem pi in PageItems)
+            {
+                //画布上的组由 Workspace_Page 保存
+                if (pi.SaveAction != null && (workspace_Page == null || !workspace_Page.GroupPageItems.Contains(pi)))
+                {
+                    pi.SaveAction();
+                    addGroups.Add(pi.SaveGroup);
+                }
+            }
+            new XElement("Data", XamlServices.Save(addGroups)).Save(addGroupPath);
             if (isGroupPageLoaded)
             {
                 if (group_Page != null) group_Page.SaveGroupData();

@@ -118,6 +118,8 @@ namespace 上位机控制程序1.Variable
             this.MAC = device.MAC;
             this.CH = ch;
             this.Name = device.AutoName + "  " + (ch + 1);
+            this.maxVol = device.MaxGain;//与组通道相同（Group_Info：SGInfo.MaxGain、MaxDelay）
+            this.maxDelay = device.V_num > 116 ? 100 : 0;
         }
 
         private void sendMute()
@@ -125,7 +127,7 @@ namespace 上位机控制程序1.Variable
             if (QuanJu.TestFalge)
                 return;
             UDP.setSendIP(IP);
-            UDP.SendStruct(Gongneng.EQ, (byte)CH, in_out_flag.input, 0, mute ? (byte)0 : (byte)1);
+            UDP.SendStruct(Gongneng.EQ, (byte)CH, in_out_flag.output, 0, mute ? (byte)0 : (byte)1);
         }
 
         private void sendVol()

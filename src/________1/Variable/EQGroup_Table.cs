@@ -556,7 +556,7 @@ namespace 上位机控制程序1.Variable
         /// </summary>
         public void requestEQBypass()
         {
-            QuanJu.ReInfo.CH_Flag = 0;
+            QuanJu.ReInfo.CH_Flag = 1;
             int enabledCount = 0, count = 0;
             foreach (EQGroup_Info item in groupData.ToList())
             {

@@ -95,7 +95,7 @@ namespace 上位机控制程序1.Variable
             QuanJu.Vol_CopyData = 9999f;
             QuanJu.Mute_CopyData = 99;
             UDP.setSendIP(SGInfo.IP);
-            QuanJu.ReInfo.CH_Flag = 0;
+            QuanJu.ReInfo.CH_Flag = 1;
             UDP.SendStruct(Gongneng.Syn_Setup, Responsed.Request, (byte)SGInfo.CH, in_out_flag.output, 0, null);
             for (int i = 0; i < 30; i++)
             {
@@ -106,7 +106,7 @@ namespace 上位机控制程序1.Variable
                 }
             }
             QuanJu.ReInfo.CH_Flag = 1;
-            UDP.SendStruct(Gongneng.EQ, Responsed.Request, (byte)SGInfo.CH, in_out_flag.input, 0, null);
+            UDP.SendStruct(Gongneng.EQ, Responsed.Request, (byte)SGInfo.CH, in_out_flag.output, 0, null);
             for (int i = 0; i < 30; i++)
             {
                 MainWindow.Sleep(10);
@@ -183,7 +183,7 @@ namespace 上位机控制程序1.Variable
                 {
                     bgItem.Mute = b;
                     UDP.setSendIP(bgItem.SGInfo.IP);
-                    UDP.SendStruct(Gongneng.EQ, (byte)bgItem.SGInfo.CH, in_out_flag.input, 0, bgItem.Mute ? (byte)0 : (byte)1);
+                    UDP.SendStruct(Gongneng.EQ, (byte)bgItem.SGInfo.CH, in_out_flag.output, 0, bgItem.Mute ? (byte)0 : (byte)1);
                     MainWindow.Sleep(delay);
                 }
 
@@ -226,7 +226,7 @@ namespace 上位机控制程序1.Variable
                     QuanJu.Vol_CopyData = 9999f;
                     QuanJu.Mute_CopyData = 99;
                     UDP.setSendIP(bgItem.SGInfo.IP);
-                    QuanJu.ReInfo.CH_Flag = 0;
+                    QuanJu.ReInfo.CH_Flag = 1;
                     UDP.SendStruct(Gongneng.Syn_Setup, Responsed.Request, (byte)bgItem.SGInfo.CH, in_out_flag.output, 0, null);
                     for (int i = 0; i < 30; i++)
                     {
@@ -237,7 +237,7 @@ namespace 上位机控制程序1.Variable
                         }
                     }
                     QuanJu.ReInfo.CH_Flag = 1;
-                    UDP.SendStruct(Gongneng.EQ, Responsed.Request, (byte)bgItem.SGInfo.CH, in_out_flag.input, 0, null);
+                    UDP.SendStruct(Gongneng.EQ, Responsed.Request, (byte)bgItem.SGInfo.CH, in_out_flag.output, 0, null);
                     for (int i = 0; i < 30; i++)
                     {
                         MainWindow.Sleep(10);

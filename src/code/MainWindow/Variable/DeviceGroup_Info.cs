@@ -82,11 +82,7 @@ namespace 上位机控制程序1
             List<Group_Info> gs = (from item in CH_Groups where item.EQItem != null && !item.EQItem.IsSyn select item).ToList();
             if (gs.Count == 0 || !CanRequest()) return;
 
-            requestGroupData(gs);
-            foreach (Group_Info gi in gs)
-            {
-                gi.EQItem.IsSyn = true;
-            }
+            requestGroupData(gs);//读到数据的通道由 Group_Table.requestVolume 置为已同步
         }
 
         /// <summary>

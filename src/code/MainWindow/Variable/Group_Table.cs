@@ -344,7 +344,7 @@ namespace 上位机控制程序1.Variable
 
         public void requestEQBypass()
         {
-            QuanJu.ReInfo.CH_Flag = 0;
+            QuanJu.ReInfo.CH_Flag = 1;
             foreach (Group_Info item in groupData)
             {
                 if (item.OnLine && !QuanJu.TestFalge)
@@ -372,7 +372,7 @@ namespace 上位机控制程序1.Variable
 
         public void requestVolume()
         {
-            QuanJu.ReInfo.CH_Flag = 0;
+            QuanJu.ReInfo.CH_Flag = 1;
             foreach (Group_Info item in groupData)
             {
                 if (item.OnLine&&!QuanJu.TestFalge)
@@ -390,14 +390,17 @@ namespace 上位机控制程序1.Variable
                             break;
                     }
                     if (QuanJu.Vol_CopyData != 9999.0f)
+                    {
                         item.EQItem.Vol = QuanJu.Vol_CopyData;
+                        item.EQItem.IsSyn = true;//读到音量后组才可按它调整并发送
+                    }
                 }
             }
         }
 
         public void requestDelay()
         {
-            QuanJu.ReInfo.CH_Flag = 0;
+            QuanJu.ReInfo.CH_Flag = 1;
             foreach (Group_Info item in groupData)
             {
                 if (item.OnLine&&!QuanJu.TestFalge)
@@ -432,7 +435,7 @@ namespace 上位机控制程序1.Variable
                     QuanJu.ReInfo.IP = item.SGInfo.IP;
                     QuanJu.Mute_CopyData = 99;
                     UDP.setSendIP(item.SGInfo.IP);
-                    UDP.SendStruct(Struct_test.Gongneng.MUTE_GET, Struct_test.Responsed.R, (byte)item.SGInfo.CH, Struct_test.in_out_flag.IN, 0, null);
+                    UDP.SendStruct(Struct_test.Gongneng.MUTE_GET, Struct_test.Responsed.R, (byte)item.SGInfo.CH, Struct_test.in_out_flag.OUT, 0, null);
 
                     for (int i = 0; i < 30; i++)
                     {
@@ -457,7 +460,7 @@ namespace 上位机控制程序1.Variable
                     QuanJu.ReInfo.IP = item.SGInfo.IP;
                     QuanJu.Phase_CopyData = 99;
                     UDP.setSendIP(item.SGInfo.IP);
-                    UDP.SendStruct(Struct_test.Gongneng.PHASE_GET, Struct_test.Responsed.R, (byte)item.SGInfo.CH, Struct_test.in_out_flag.IN, 0, null);
+                    UDP.SendStruct(Struct_test.Gongneng.PHASE_GET, Struct_test.Responsed.R, (byte)item.SGInfo.CH, Struct_test.in_out_flag.OUT, 0, null);
 
                     for (int i = 0; i < 30; i++)
                     {
