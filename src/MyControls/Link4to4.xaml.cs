@@ -178,42 +178,55 @@ namespace 上位机控制程序1.MyControls
         {           
 
             int n = TNums;
+            int m = quanju.Basic.OutTDNum;
             if (n <= 3)
             {
                 input_boders.RowDefinitions.RemoveAt(0);
                 inputs_grid.RowDefinitions.RemoveAt(0);                    
-                out_boders.RowDefinitions.RemoveAt(0);
-                outs_grid.RowDefinitions.RemoveAt(0);
 
                 input_boders.Children.Remove(input_boder4);
                 inputs_grid.Children.Remove(input4_grid);
-                out_boders.Children.Remove(out_boder4);
-                outs_grid.Children.Remove(out4_grid);
             }
             if (n <= 2)
             {
                 input_boders.RowDefinitions.RemoveAt(0);
                 inputs_grid.RowDefinitions.RemoveAt(0);                   
-                out_boders.RowDefinitions.RemoveAt(0);
-                outs_grid.RowDefinitions.RemoveAt(0);
 
                 input_boders.Children.Remove(input_boder3);
                 inputs_grid.Children.Remove(input3_grid);
-                out_boders.Children.Remove(out_boder3);
-                outs_grid.Children.Remove(out3_grid);
             }
             if (n <= 1)
             {
                 input_boders.RowDefinitions.RemoveAt(0);
                 inputs_grid.RowDefinitions.RemoveAt(0);                   
-                out_boders.RowDefinitions.RemoveAt(0);
-                outs_grid.RowDefinitions.RemoveAt(0);
 
                 input_boders.Children.Remove(input_boder2);
                 inputs_grid.Children.Remove(input2_grid);
+            }           
+            if (m <= 3)
+            {
+                out_boders.RowDefinitions.RemoveAt(0);
+                outs_grid.RowDefinitions.RemoveAt(0);
+
+                out_boders.Children.Remove(out_boder4);
+                outs_grid.Children.Remove(out4_grid);
+            }
+            if (m <= 2)
+            {
+                out_boders.RowDefinitions.RemoveAt(0);
+                outs_grid.RowDefinitions.RemoveAt(0);
+
+                out_boders.Children.Remove(out_boder3);
+                outs_grid.Children.Remove(out3_grid);
+            }
+            if (m <= 1)
+            {
+                out_boders.RowDefinitions.RemoveAt(0);
+                outs_grid.RowDefinitions.RemoveAt(0);
+
                 out_boders.Children.Remove(out_boder2);
                 outs_grid.Children.Remove(out2_grid);
-            }           
+            }
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)

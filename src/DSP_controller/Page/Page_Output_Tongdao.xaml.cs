@@ -36,6 +36,10 @@ namespace 上位机控制程序1.BackGroudns
         /// 画布是否已初始化
         /// </summary>
         private bool isInit = false;
+        /// <summary>
+        /// 1:正在用设备返回的数据填写界面，不发送
+        /// </summary>
+        private int senddata_flag;
 
         public Page_Output_Tongdao()
         {
@@ -99,7 +103,7 @@ namespace 上位机控制程序1.BackGroudns
         }
         private void send(Struct_test.structHeader mes1, object obj)
         {
-            if (isInit)
+            if (isInit && senddata_flag == 0)
             {
                 上位机控制程序1.Udp.UDP.send(mes1, obj);
             }
@@ -379,6 +383,7 @@ namespace 上位机控制程序1.BackGroudns
         {
             EQ_Math math = getMath(ch);
             List<My_EQ> myEQs = getEQs(ch);
+            senddata_flag = 1;
             for (int i = 0; i < Allduan; i++)
             {
                 if (math.EQ_duan_list[i].EQduan_type < 0)
@@ -392,6 +397,7 @@ namespace 上位机控制程序1.BackGroudns
                 }
                 myEQs[i].EQ_Type.SelectedIndex = math.EQ_duan_list[i].EQduan_type;
             }
+            senddata_flag = 0;
         }
         #endregion
 

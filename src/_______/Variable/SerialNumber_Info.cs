@@ -23,6 +23,7 @@ namespace 上位机控制程序1.Variable
         private string machine_type = "---";
         private string identifier = "---";
         private uint runTime = 0;
+        private byte[] mcu_identifier = new byte[12];
 
         public string IP { get { return ip; } set { ip = value; OnPropertyChanged("IP"); } }
         public string MAC { get { return mac; } set { mac = value; OnPropertyChanged("MAC"); } }
@@ -87,7 +88,10 @@ namespace 上位机控制程序1.Variable
             if (Rss.Machine_type != null)
                 Machine_type = Clipboard.BytestoString(Rss.Machine_type);
             if (Rss.mcu_identifier != null)
+            {
+                mcu_identifier = Rss.mcu_identifier;
                 Identifier = BitConverter.ToString(Rss.mcu_identifier).Replace("-", "");
+            }
             Max_temp_chx = Rss.max_temp_chx;
             Max_temp_data = Rss.max_temp_data;
             Amplifier_State = Rss.Amplifier_State;
@@ -133,7 +137,7 @@ namespace 上位机控制程序1.Variable
             rss.max_temp_chx = Max_temp_chx;
             rss.max_temp_data = Max_temp_data;
             rss.Amplifier_State = Amplifier_State;
-            rss.mcu_identifier = new byte[12];
+            rss.mcu_identifier = mcu_identifier;
 
             UDP.setSendIP(IP);
             UDP.SendStruct(Struct_test.Gongneng.serial_number_work_time_reset_code, (byte)0, rss);

@@ -432,11 +432,11 @@ namespace 上位机控制程序1.Variable
                             byte b_val_muteOut;
                             if (val == true)
                             {
-                                b_val_muteOut = 1;
+                                b_val_muteOut = 0;
                             }
                             else
                             {
-                                b_val_muteOut = 0;
+                                b_val_muteOut = 1;
                             }
                             int mutegav = LinkFunction.getLinkNum(LinkFunction.LinkName.link_Outmute, index);
                             if (QuanJu.VALLALOR_tcpSever.dic_clients.Count > 0)
@@ -459,11 +459,11 @@ namespace 上位机控制程序1.Variable
                             byte b_val_bridgeOut;
                             if (val == true)
                             {
-                                b_val_bridgeOut = 1;
+                                b_val_bridgeOut = 0;
                             }
                             else
                             {
-                                b_val_bridgeOut = 0;
+                                b_val_bridgeOut = 1;
                             }
                             UDP.SendStruct(Gongneng.Setting_BridgeEnabled, (byte)(index / 2), in_out_flag.Out, new Struct_test.Bridge_data() { Bridge = b_val_bridgeOut });
                             break;
@@ -472,7 +472,7 @@ namespace 上位机控制程序1.Variable
                             break;
                         case "NoiseSwitch":
 
-                            UDP.SendStruct(Gongneng.NoiseSwitch, (byte)index, in_out_flag.Out, 0, (byte)(val == true ? 1 : 0));
+                            UDP.SendStruct(Gongneng.NoiseSwitch, (byte)index, in_out_flag.Out, 0, (byte)(val == true ? 0 : 1));
                             break;
 
                         default:

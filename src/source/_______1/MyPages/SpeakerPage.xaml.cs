@@ -129,7 +129,7 @@ namespace 上位机控制程序1.Mypages
                 QuanJu.ChOut_Copydata = null;
                 byte ch_out = (byte)(ite.ID - 1);
                 Udp.UDP.SendStruct(Struct_test.Gongneng.IsQueryById, Struct_test.Responsed.IsRespond, ch_out,
-                    Struct_test.in_out_flag.Out, 0);
+                    Struct_test.in_out_flag.Out, 0, null);
                 int over_num = 0;
                 do
                 {
@@ -256,7 +256,7 @@ namespace 上位机控制程序1.Mypages
                 QuanJu.ChOut_Copydata = null;
                 byte ch_out = (byte)(ite.ID - 1);
                 Udp.UDP.SendStruct(Struct_test.Gongneng.IsQueryById, Struct_test.Responsed.IsRespond, ch_out,
-                    Struct_test.in_out_flag.Out, 0);
+                    Struct_test.in_out_flag.Out, 0, null);
                 int over_num = 0;
                 do
                 {
