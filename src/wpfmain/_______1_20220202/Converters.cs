@@ -35,6 +35,10 @@ namespace 上位机控制程序1
             {
                 return (byte)v;
             }
+            if (targetType == typeof(double))
+            {
+                return (double)v;
+            }
             if (targetType == typeof(string))
             {
                 return v.ToString();
