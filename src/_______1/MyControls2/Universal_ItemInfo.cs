@@ -147,7 +147,7 @@ namespace 上位机控制程序1.Variable
         }
 
         /// <summary>
-        /// 从设备读取音量与静音
+        /// 从设备读取音量、静音与延时
         /// </summary>
         public void requestData()
         {
@@ -165,6 +165,15 @@ namespace 上位机控制程序1.Variable
             {
                 Vol = bgi.Vol;
                 Mute = bgi.Mute;
+                //延时与组的读取相同（Group_Table.requestDelay），读到之前还未同步，不会发回
+                QuanJu.Delay_CopyData = 9999f;
+                UDP.SendStruct(Gongneng.DELAY_GET, Responsed.Request, (byte)CH, in_out_flag.output, 0, null);
+                for (int i = 0; i < 30 && QuanJu.Delay_CopyData == 9999f; i++)
+                {
+                    MainWindow.Sleep(10);
+                }
+                if (QuanJu.Delay_CopyData != 9999f)
+                    Delay = QuanJu.Delay_CopyData;
                 IsSyn = true;
             }
         }
