@@ -203,29 +203,14 @@ namespace 上位机控制程序1.MyControls
                 input_boders.Children.Remove(input_boder2);
                 inputs_grid.Children.Remove(input2_grid);
             }           
-            if (m <= 3)
+            //输出行按输出通道数去掉（第4、3、2路）
+            UIElement[] outRows = { out_boder4, out4_grid, out_boder3, out3_grid, out_boder2, out2_grid };
+            for (int i = 0; i < 3 && m <= 3 - i; i++)
             {
                 out_boders.RowDefinitions.RemoveAt(0);
                 outs_grid.RowDefinitions.RemoveAt(0);
-
-                out_boders.Children.Remove(out_boder4);
-                outs_grid.Children.Remove(out4_grid);
-            }
-            if (m <= 2)
-            {
-                out_boders.RowDefinitions.RemoveAt(0);
-                outs_grid.RowDefinitions.RemoveAt(0);
-
-                out_boders.Children.Remove(out_boder3);
-                outs_grid.Children.Remove(out3_grid);
-            }
-            if (m <= 1)
-            {
-                out_boders.RowDefinitions.RemoveAt(0);
-                outs_grid.RowDefinitions.RemoveAt(0);
-
-                out_boders.Children.Remove(out_boder2);
-                outs_grid.Children.Remove(out2_grid);
+                out_boders.Children.Remove(outRows[2 * i]);
+                outs_grid.Children.Remove(outRows[2 * i + 1]);
             }
         }
 
