@@ -279,7 +279,8 @@ namespace 上位机控制程序1.MyControls
 
             compressor_Y = Canvas.GetTop(conpressor_T) + e.VerticalChange;
             compressor_Y = compressor_Y >= y - 7 ? y - 7 : compressor_Y;
-            compressor = (y) / (y - (compressor_Y + 7));
+            if (y != 0)
+                compressor = (y) / (y - (compressor_Y + 7));
             setCompressor();
 
         }
@@ -290,7 +291,8 @@ namespace 上位机控制程序1.MyControls
 
             Expander_X = Canvas.GetLeft(EXpander_T) + e.HorizontalChange;
             Expander_X = Expander_X >= x-7 ? x-7 : Expander_X;
-            Expander = x / (x - (Expander_X + 7));
+            if (x != 0)
+                Expander = x / (x - (Expander_X + 7));
             setExpander();
 
         }
