@@ -620,10 +620,10 @@ namespace 上位机控制程序1
         {
             try
             {
-                if (File.Exists(path))
+                if (File.Exists(path) || Directory.Exists(path))
                 {
                     FileAttributes attr = File.GetAttributes(path);
-                    if (attr == FileAttributes.Directory)
+                    if ((attr & FileAttributes.Directory) == FileAttributes.Directory)
                     {
                         Directory.Delete(path, true);
                     }
