@@ -1084,7 +1084,7 @@ namespace 上位机控制程序1.Page
             Point position;
             var thumb = e.Source as Thumb;
             //移动的时候，y不用移动
-            position = new Point(Canvas.GetLeft(thumb) + e.HorizontalChange, canvas1.ActualHeight / 54 * 24);
+            position = new Point(Canvas.GetLeft(thumb) + 10 + e.HorizontalChange, canvas1.ActualHeight / 54 * 24);
 
             //需要设置最大最小值。
             if (position.X <= HzForX(20))
