@@ -353,7 +353,7 @@ namespace 上位机控制程序1.MyControls
             }
             points1.Add(new Point(width + 1, height / 2));
 
-            points3.Add(new Point(width + 3, points3[points3.Count - 1].Y));  //这样能顺序且完整的显示下降线
+            points3.Add(new Point(width + 3, points3.Count > 0 ? points3[points3.Count - 1].Y : height / 2));  //这样能顺序且完整的显示下降线
             if (duan == 0)
             {
                 point_Line1 = points1;
@@ -659,7 +659,7 @@ namespace 上位机控制程序1.MyControls
         {
             if(type != 0)
             {
-                y = (y + h/2- height/2) * 2 + height /2;
+                y = (y + h/2- height/2) * 2 + height /2 - h/2;
             }
             double hz = XToHZ(x +h/2);
             double dB = YTodB(y +h/2);
