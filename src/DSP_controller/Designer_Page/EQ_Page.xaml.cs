@@ -618,7 +618,7 @@ namespace 上位机控制程序1.Designer_Page
                 pc2.Add(new Point(i, dBToY(sumDot)));
             }
             pc.Add(new Point(width + 1, height / 2)); //补充终点
-            pc2.Add(new Point(width + 3, pc2[pc2.Count - 1].Y));
+            pc2.Add(new Point(width + 3, pc2.Count > 0 ? pc2[pc2.Count - 1].Y : height / 2));
 
             EQData[Dot].Dot_Line = null;
             EQData[Dot].Dot_Line = pc;
@@ -681,7 +681,7 @@ namespace 上位机控制程序1.Designer_Page
                 EQData[z].Dot_Line = null;
                 EQData[z].Dot_Line = pcs[z];
             }
-            pc.Add(new Point(width + 3, pc[pc.Count - 1].Y));
+            pc.Add(new Point(width + 3, pc.Count > 0 ? pc[pc.Count - 1].Y : height / 2));
 
 
 
