@@ -284,13 +284,28 @@ namespace 上位机控制程序1.MainViews
             {
                 case "MVV_2":
                     sp_brigde1.Visibility = visible;
-                    OSV_2.MuteEnabled = !bridge;
+                    SetMuteEnabled(OSV_2, bridge);
                     break;
                 case "MVV_4":
                     sp_brigde3.Visibility = visible;
-                    OSV_4.MuteEnabled = !bridge;
+                    SetMuteEnabled(OSV_4, bridge);
                     break;
             }
+        }
+
+        //桥接时禁用MUTE，否则按权限绑定
+        private void SetMuteEnabled(OutSignalView OSV, bool bridge)
+        {
+            if (bridge)
+            {
+                OSV.MuteEnabled = false;
+                return;
+            }
+            Binding MuteEnabled_bind = new Binding("myRankS.out_mute");
+            MuteEnabled_bind.Source = quan;
+            MuteEnabled_bind.Mode = BindingMode.OneWay;//单向
+            MuteEnabled_bind.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+            OSV.SetBinding(OutSignalView.MuteEnabledProperty, MuteEnabled_bind);
         }
 
 
@@ -360,9 +375,9 @@ namespace 上位机控制程序1.MainViews
             MuteEnabled_bind.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
 
             OSV_1.SetBinding(OutSignalView.MuteEnabledProperty, MuteEnabled_bind);
-            OSV_2.SetBinding(OutSignalView.MuteEnabledProperty, MuteEnabled_bind);
+            SetMuteEnabled(OSV_2, QuanJu.CH_out1.bridgeOut);
             OSV_3.SetBinding(OutSignalView.MuteEnabledProperty, MuteEnabled_bind);
-            OSV_4.SetBinding(OutSignalView.MuteEnabledProperty, MuteEnabled_bind);
+            SetMuteEnabled(OSV_4, QuanJu.CH_out3.bridgeOut);
 
 
             Binding VolEnabled_bind = new Binding("myRankS.input_Vol");
