@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -37,6 +38,7 @@ namespace 上位机控制程序1.MyControls1
         private double canvasHeight;
         private double LimitY_DifferX = 23;
         private bool IsWaitSetNum;
+        private List<Line> gridLines = new List<Line>();
 
         DEQ_OutBand deqData_band;
         int TD;
@@ -181,6 +183,10 @@ namespace 上位机控制程序1.MyControls1
             canvasHeight = canvas_bg.ActualHeight;
             canvasWidth = canvas_bg.ActualWidth;
 
+            foreach (Line old in gridLines)
+                canvas_bg.Children.Remove(old);
+            gridLines.Clear();
+
             double[] lines = new double[] { 24, 20, 10, 0, -10, -20, -30, -40, -50, -60, -70, -80, -90 };
             for (int i = 1; i < lines.Length - 1; i++)
             {
@@ -194,6 +200,7 @@ namespace 上位机控制程序1.MyControls1
                 la.Y1 = NumToY(lines[i]);
                 la.Y2 = la.Y1;
                 canvas_bg.Children.Add(la);
+                gridLines.Add(la);
 
                 Line lb = new Line();
                 lb.Opacity = 0.4;
@@ -204,6 +211,7 @@ namespace 上位机控制程序1.MyControls1
                 lb.X1 = NumToX(lines[i]);
                 lb.X2 = lb.X1;
                 canvas_bg.Children.Add(lb);
+                gridLines.Add(lb);
             }
 
             Canvas.SetLeft(this.thump4, canvasWidth);
