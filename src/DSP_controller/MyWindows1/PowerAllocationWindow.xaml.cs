@@ -510,7 +510,8 @@ namespace 上位机控制程序1.MyWindows1 {
         
         private void LoadCalculation(int num) {
             int powerV = this.getLoadV(num);
-            if ((powerV == 0)) {
+            if (((powerV == 0) 
+                        || (this.getPowerA(num) <= 0))) {
                 return;
             }
             double tempLoad = (System.Math.Pow(powerV, 2) / this.getPowerA(num));
@@ -568,12 +569,14 @@ namespace 上位机控制程序1.MyWindows1 {
                     }
                 }
             }
-            sum = (this.MaxPower - sum);
+            sum = System.Math.Max((this.MaxPower - sum), 0);
             double powerTemp = (System.Math.Pow(tempNum, 2) / tempLA);
             if ((powerTemp > sum)) {
                 powerTemp = sum;
-                tempLA = (System.Math.Pow(tempNum, 2) / powerTemp);
-                this.setLoadA(num, (System.Math.Round(tempLA, 2)));
+                if ((powerTemp > 0)) {
+                    tempLA = (System.Math.Pow(tempNum, 2) / powerTemp);
+                    this.setLoadA(num, (System.Math.Round(tempLA, 2)));
+                }
             }
             this.setPowerA(num, powerTemp);
             this.displaySumPower();
