@@ -559,7 +559,7 @@ namespace 上位机控制程序1.MyWindows1
         private void LoadCalculation(int num)
         {
             int dzdy = getLoadV(num);
-            if (dzdy == 0) return;
+            if (dzdy == 0 || getPowerA(num) <= 0) return;
 
             //计算负载阻值
             double load = Math.Pow(dzdy, 2) / getPowerA(num);
@@ -630,14 +630,17 @@ namespace 上位机控制程序1.MyWindows1
                 if (getAutoNum(i) == 0)
                     temp += getPowerA(i);
             }
-            temp = MaxPower - temp;
+            temp = Math.Max(MaxPower - temp, 0);
 
             double power = Math.Pow(dzdy, 2) / load;
             if (power > temp)
             {
                 power = temp;
-                load = Math.Pow(dzdy, 2) / power;
-                setLoadA(num, Math.Round(load,2));
+                if (power > 0)
+                {
+                    load = Math.Pow(dzdy, 2) / power;
+                    setLoadA(num, Math.Round(load,2));
+                }
             }           
             setPowerA(num, power);
 
