@@ -136,6 +136,10 @@ namespace 上位机控制程序1.Page
         {
             QuanJu.eq_math.canvas_ActualHeight = canvas1.ActualHeight;
             QuanJu.eq_math.canvas_ActualWidth = canvas1.ActualWidth;
+            if (thumbs.Count > 0)
+            {
+                return;
+            }
 
             //隐藏默认输入通道的HP和LP的增益和Q值
             HP.Boost.Visibility = Visibility.Hidden;HP.Q.Visibility = Visibility.Hidden;
@@ -426,10 +430,7 @@ namespace 上位机控制程序1.Page
             Struct_test.type_data mes2;
             mes2.type_datas = (sbyte)dependency.SelectedIndex;
 
-            if (mes1.chx == QuanJu.This_TONGDAO)
-            {
-                上位机控制程序1.Udp.UDP.send(mes1, mes2);
-            }
+            上位机控制程序1.Udp.UDP.send(mes1, mes2);
             QuanJu.eq_math.setPloyLine_one(i);
             QuanJu.eq_math.setPloyLine(10);
 
@@ -475,7 +476,12 @@ namespace 上位机控制程序1.Page
                 System.Windows.Controls.ComboBox dependency = QuanJu.eq_math.GetChildObject<System.Windows.Controls.ComboBox>(g, "EQ_Type");
 
                 float fre;
-                fre = (float)Convert.ToDouble(item.Text);
+                double fre_d;
+                if (!double.TryParse(item.Text, out fre_d))
+                {
+                    return;
+                }
+                fre = (float)fre_d;
                 int i = Convert.ToInt32(dependency.Tag);
                 //输入通道
 
@@ -684,7 +690,12 @@ namespace 上位机控制程序1.Page
             System.Windows.Controls.ComboBox dependency = QuanJu.eq_math.GetChildObject<System.Windows.Controls.ComboBox>(g, "EQ_Type");
 
             float fre;
-            fre = (float)Convert.ToDouble(item.Text);
+            double fre_d;
+            if (!double.TryParse(item.Text, out fre_d))
+            {
+                return;
+            }
+            fre = (float)fre_d;
             int i = Convert.ToInt32(dependency.Tag);
             //输入通道
 
