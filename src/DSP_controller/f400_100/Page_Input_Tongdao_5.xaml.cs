@@ -256,8 +256,11 @@ namespace 上位机控制程序1.F400_100
                 b8.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
                 link_tongdao.tongdaoBypass.SetBinding(ToggleButton.IsCheckedProperty, b8);
 
-                eq_math.EQ_duan_list[i].EQduan_Boost = (int)((double)allMyEQ[i].thumbtop + thumbs[i].Height / 2 - canvas1.ActualHeight / 2);
-                eq_math.EQ_duan_list[i].EQduan_Hz = (int)((double)allMyEQ[i].thumbleft + thumbs[i].Width / 2);
+                if (i < Allduan)
+                {
+                    eq_math.EQ_duan_list[i].EQduan_Boost = (int)((double)allMyEQ[i].thumbtop + thumbs[i].Height / 2 - canvas1.ActualHeight / 2);
+                    eq_math.EQ_duan_list[i].EQduan_Hz = (int)((double)allMyEQ[i].thumbleft + thumbs[i].Width / 2);
+                }
             }
         }
         /// <summary>
@@ -329,8 +332,8 @@ namespace 上位机控制程序1.F400_100
                         QuanJu.allInput_tongdao_one.eq_math.My_EQs[i].bypass_IsChecked = false;
                         QuanJu.allInput_tongdao_one.eq_math.My_EQs[i].EQ_Type.SelectedIndex = (int)QuanJu.input_Data[num].input[i].f_Type.type_datas;
                     }
-                    allMyEQ[i].thumbleft = eq_math.HzForX(QuanJu.input_Data[num].input[i].f_freq.freq_datas) - thumbs[i].Width / 2;
-                    allMyEQ[i].thumbtop = eq_math.dBForY(QuanJu.input_Data[num].input[i].f_boost.boost_datas) - thumbs[i].Height / 2 + eq_math.canvas_ActualHeight / 2;
+                    allMyEQ[i].thumbleft = eq_math.HzForX(QuanJu.input_Data[num].input[i].f_freq.freq_datas) - thumbs[0].Width / 2;
+                    allMyEQ[i].thumbtop = eq_math.dBForY(QuanJu.input_Data[num].input[i].f_boost.boost_datas) - thumbs[0].Height / 2 + eq_math.canvas_ActualHeight / 2;
                 }
             }
             else
@@ -345,8 +348,8 @@ namespace 上位机控制程序1.F400_100
                     allMyEQ[i].thumbleft = MyEQ[i].thumbleft;
                     allMyEQ[i].thumbtop = MyEQ[i].thumbtop;
                     QuanJu.allInput_tongdao_one.tongdaoBypass.IsChecked = link_tongdao.tongdaoBypass.IsChecked;
-                    QuanJu.allInput_tongdao_one.eq_math.EQ_duan_list[i].EQduan_Boost = (int)((double)MyEQ[i].thumbtop + thumbs[i].Height / 2 - canvas1.ActualHeight / 2);
-                    QuanJu.allInput_tongdao_one.eq_math.EQ_duan_list[i].EQduan_Hz = (int)((double)MyEQ[i].thumbleft + thumbs[i].Width / 2);
+                    QuanJu.allInput_tongdao_one.eq_math.EQ_duan_list[i].EQduan_Boost = (int)((double)MyEQ[i].thumbtop + thumbs[0].Height / 2 - canvas1.ActualHeight / 2);
+                    QuanJu.allInput_tongdao_one.eq_math.EQ_duan_list[i].EQduan_Hz = (int)((double)MyEQ[i].thumbleft + thumbs[0].Width / 2);
                 }
 
             }
@@ -627,6 +630,7 @@ namespace 上位机控制程序1.F400_100
             eq_math.polyline_XiangWei.Visibility = Visibility.Hidden;
             for (int i = 0; i < Allduan; i++)
             {
+                canvas1.Children.Remove(thumbs[i]);
                 canvas1.Children.Add(thumbs[i]);
             }
             init_flag = 1;//代表此时不再需要反馈数据
@@ -1222,7 +1226,7 @@ namespace 上位机控制程序1.F400_100
                 }
                 else
                 {
-                    if (eq_math.My_EQs[i].EQ_Type.Items.Contains("48dB_L-R") == false)
+                    if ((i == 0 || i == 6) && eq_math.My_EQs[i].EQ_Type.Items.Contains("48dB_L-R") == false)
                     {
                         eq_math.My_EQs[i].EQ_Type.Items.Add("36dB_Bworth");
                         eq_math.My_EQs[i].EQ_Type.Items.Add("48dB_Bworth");
