@@ -218,7 +218,7 @@ namespace 上位机控制程序1.MyWindows
                                la_tip.Content = str;
                                MainWindow.TipMessage(0, str);
                            }
-                           else if (pack_step >= maxPack_Count) //判断传完了没有
+                           else if (pack_step > maxPack_Count) //判断传完了没有
                            {
                                str = (string)dic["Update_successfully"];
                                la_tip.Content = str;
@@ -241,7 +241,11 @@ namespace 上位机控制程序1.MyWindows
                    }
                    catch (Exception e)
                    {
-                       MainWindow.TipMessage(1, e.Message);
+                       System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                       {
+                           MainWindow.TipMessage(1, e.Message);
+                           this.IsEnabled = true;
+                       });
                    }
                }).Start();
 
@@ -542,7 +546,7 @@ namespace 上位机控制程序1.MyWindows
                         {
                             return false;
                         }
-                        for (int i = 0; input.Length > 5 && i < bs_bmp.Length; i++)
+                        for (int i = 0; input.Length >= 5 && i < bs_bmp.Length; i++)
                         {
                             Byte tempByte = Convert.ToByte(input.Substring(0, 4), 16);
                             input = input.Substring(5, input.Length - 5);
