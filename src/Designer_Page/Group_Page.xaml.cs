@@ -517,7 +517,10 @@ namespace 上位机控制程序1.Designer_Page
             if(LB_Control.SelectedIndex > -1)
             {
                 DC_GroupItem gi = LB_Control.SelectedItem as DC_GroupItem;
-                DC_ChangeControl.selectGroupID(gi.EQG_Table.Id);
+                if (gi != null)
+                {
+                    DC_ChangeControl.selectGroupID(gi.EQG_Table.Id);
+                }
             }
 
             if (PageItems.Contains(Changedata_PItem))
@@ -579,7 +582,7 @@ namespace 上位机控制程序1.Designer_Page
                         }
                         if (index == 0)
                         {
-                            foreach (EQGroup_Table table in EQGTables)
+                            foreach (EQGroup_Table table in Dispatcher.Invoke(() => new List<EQGroup_Table>(EQGTables)))
                             {
                                 table.refreshState();
                             }
