@@ -146,6 +146,7 @@ namespace  上位机控制程序1.MyControls
                 {
                     sendEvent();
                     SetClockState = false;
+                    ClockState = false;
                 }
             }
             
