@@ -106,7 +106,7 @@ namespace 上位机控制程序1.MyWindows
                         {
                             return false;           //错误
                         }
-                        for (int i = 0; (temp.Length > 5) && i < bs_bmp.Length; i++)
+                        for (int i = 0; (temp.Length >= 5) && i < bs_bmp.Length; i++)
                         {
                             byte temp_b = Convert.ToByte(temp.Substring(0, 4), 16);
                             temp = temp.Substring(5, temp.Length - 5);
