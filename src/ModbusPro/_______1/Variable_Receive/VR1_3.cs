@@ -37,7 +37,7 @@ namespace 上位机控制程序1.Variable_Receive
                     break;
                 case out_A:     
                     {
-                        quan.CH1To3.AltoClip = delay;
+                        quan.CH1To3.AltoDelay = delay;      //设置中音延迟大小
                     }
                     break;
                 case out_L:
