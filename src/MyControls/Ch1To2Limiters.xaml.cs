@@ -313,6 +313,7 @@ namespace 上位机控制程序1.MyControls
         //取消输入框焦点操作
         private void peak_LostFocus(object sender, RoutedEventArgs e)
         {
+            peak_TextChanged(sender, null);
         }
 
         //输入框数值改变函数
@@ -322,6 +323,10 @@ namespace 上位机控制程序1.MyControls
             {
                 //计算输入框内的数值等于VP的数值
                 TextBox textBox = sender as TextBox;
+                if (textBox.IsKeyboardFocused)
+                {
+                    return;
+                }
                 double num, vp;
                 if (Object.Equals(textBox.Text, "") || Object.Equals(textBox.Text, null) || Object.Equals(textBox.Text, "NaN"))
                 {
