@@ -288,6 +288,7 @@ namespace 上位机控制程序1.MyControls
             double _y = (21 - Threshold) * 2;
             compressor_Y = Canvas.GetTop(conpressor_T) + e.VerticalChange;
             compressor_Y = compressor_Y >= _y - 7 ? _y - 7 : compressor_Y;
+            if (_y == 0) return;
             compressor = _y / (_y - (compressor_Y + 7));//给了值 setcompress通过
 
             setCompressor();
