@@ -139,7 +139,7 @@ namespace 上位机控制程序1.MyWindows
             SP_copy.Visibility = System.Windows.Visibility.Visible;
             Copy_Mode = -1;
             bt_past.IsEnabled = false;     
-            if (n >= 8)
+            if (n >= 5)
             {
                 ti_outputEQ8.Visibility = System.Windows.Visibility.Visible;
                 ti_outputEQ7.Visibility = System.Windows.Visibility.Visible;
@@ -157,6 +157,21 @@ namespace 上位机控制程序1.MyWindows
                 gd_Links.ColumnDefinitions[4].Width = new System.Windows.GridLength(30);
                 gd_Links.ColumnDefinitions[3].Width = new System.Windows.GridLength(30);
                 gd_Links.ColumnDefinitions[2].Width = new System.Windows.GridLength(30);
+            }
+            if (n < 8)
+            {
+                ti_outputEQ8.Visibility = System.Windows.Visibility.Collapsed;
+                gd_Links.ColumnDefinitions[8].Width = new System.Windows.GridLength(0);
+            }
+            if (n < 7)
+            {
+                ti_outputEQ7.Visibility = System.Windows.Visibility.Collapsed;
+                gd_Links.ColumnDefinitions[7].Width = new System.Windows.GridLength(0);
+            }
+            if (n < 6)
+            {
+                ti_outputEQ6.Visibility = System.Windows.Visibility.Collapsed;
+                gd_Links.ColumnDefinitions[6].Width = new System.Windows.GridLength(0);
             }
             if (n < 5)
             {
