@@ -1076,7 +1076,7 @@ namespace 上位机控制程序1.ReceiveDatas
                         var q = (Struct_test.T_Inf_400_100)UDP_tool.BytesToStuct(body, typeof(Struct_test.T_Inf_400_100)); 
                         RD_Q12D.setBasc(q);
                     }
-                    else
+                    else if (Marshal.SizeOf(typeof(Struct_test.T_Inf_400_100)) < body.Length)
                     {
                         var s = (Struct_test.T_Inf_400_100)UDP_tool.BytesToStuct(body, typeof(Struct_test.T_Inf_400_100));
                         RD_Q12D.setBasc(s);
@@ -1265,6 +1265,11 @@ namespace 上位机控制程序1.ReceiveDatas
             {
                 QuanJu.IOS_MaxStep = IOSvalue.sum_packets_count;
                 QuanJu.IOS_Data = IOSvalue.send_data;
+                if (IOSvalue.sum_packets_count == 1 && IOSvalue.send_data != null
+                    && IOSvalue.packets_lenth >= 0 && IOSvalue.packets_lenth <= IOSvalue.send_data.Length)
+                {
+                    QuanJu.IOS_Data = UDP_tool.byteCut(IOSvalue.send_data, 0, IOSvalue.packets_lenth);
+                }
             }
             else
             {
