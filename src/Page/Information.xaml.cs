@@ -45,6 +45,11 @@ namespace 上位机控制程序1.Page
                 this.grid_row1.MinWidth = 750;
             }
 
+            if (Num <= 5)
+            {
+                this.grid_row1.Children.Remove(this.CH6);
+                Grid.SetColumnSpan(this.gain56, 1);
+            }
             if (Num <= 4)
             {
                 this.grid_row1.Children.Remove(this.gain56);
