@@ -195,7 +195,7 @@ namespace 上位机控制程序1.MainViews
             MVV.SEN = SEN;
 
             //SEN (dB)
-            MVV.SEN1 = Math.Round(vol  -6- gdB, 1);
+            MVV.SEN1 = Math.Round(6 - vol - gdB, 1);
         }
 
         /// <summary>
