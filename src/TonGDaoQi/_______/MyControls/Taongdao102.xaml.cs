@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -404,7 +405,7 @@ namespace 上位机控制程序1.MyControls
             if (T_Value == "" || T_Value == null || T_Value == "NaN" || T_Value == "-") { }
             else
             {
-                if (!double.TryParse(textBox.Text, out result))
+                if (!double.TryParse(T_Value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
                 {
                     if (index >= 1)
                         index = index - 1;
@@ -451,7 +452,7 @@ namespace 上位机控制程序1.MyControls
             }
             else
             {
-                double result = double.Parse(textBox.Text);
+                double result = double.Parse(textBox.Text.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture);
                 if (result > Max)
                 {
                     result = Max;
