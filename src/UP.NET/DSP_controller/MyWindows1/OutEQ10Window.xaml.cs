@@ -153,7 +153,7 @@ namespace 上位机控制程序1.MyWindows1
             Copy_Mode = -1;//默认为-1
             bt_past.IsEnabled = false;
 
-            if (Tongdao >= 8)
+            if (Tongdao >= 5)
             {
                 ti_outputEQ8.Visibility = System.Windows.Visibility.Visible;
                 ti_outputEQ7.Visibility = System.Windows.Visibility.Visible;
@@ -170,6 +170,21 @@ namespace 上位机控制程序1.MyWindows1
                 gd_Links.ColumnDefinitions[4].Width = new GridLength(30);
                 gd_Links.ColumnDefinitions[3].Width = new GridLength(30);
                 gd_Links.ColumnDefinitions[2].Width = new GridLength(30);
+            }
+            if (Tongdao < 8)
+            {
+                ti_outputEQ8.Visibility = System.Windows.Visibility.Collapsed;
+                gd_Links.ColumnDefinitions[8].Width = new GridLength(0);
+            }
+            if (Tongdao < 7)
+            {
+                ti_outputEQ7.Visibility = System.Windows.Visibility.Collapsed;
+                gd_Links.ColumnDefinitions[7].Width = new GridLength(0);
+            }
+            if (Tongdao < 6)
+            {
+                ti_outputEQ6.Visibility = System.Windows.Visibility.Collapsed;
+                gd_Links.ColumnDefinitions[6].Width = new GridLength(0);
             }
             if (Tongdao < 5)
             {
