@@ -449,14 +449,14 @@ namespace 上位机控制程序1.Udp
             handleReceivedata(networkData, bytes2);                        
 
             networkData.data_state = 1;
-            SendData = UDP_tool.StructToBytes(networkData);
+            byte[] ackData = UDP_tool.StructToBytes(networkData);
             if (Is_RemoteServe)
             {
-                SendData = UDP_tool.byteMerger(SendData, RemoteServeIP_bs);
+                ackData = UDP_tool.byteMerger(ackData, RemoteServeIP_bs);
             }
             if (!上位机控制程序1.MyTool.SoftwareTool.IsNoACK10)
             {
-                UDP_Receive.Send(SendData, SendData.Length, ACK_IP);
+                UDP_Receive.Send(ackData, ackData.Length, ACK_IP);
             }
 
             if (networkData.packets_count == networkData.packets_stepcount)
