@@ -286,8 +286,11 @@ namespace 上位机控制程序1.F400_100
                 link_tongdao.tongdaoBypass.SetBinding(ToggleButton.IsCheckedProperty, binding);
 
 
-                eq_math.EQ_duan_list[i].EQduan_Boost = (int)((double)allEQs[i].thumbtop + (double)thumbs[i].Height / 2.0 - canvas1.ActualHeight / 2);
-                eq_math.EQ_duan_list[i].EQduan_Hz = (int)((double)allEQs[i].thumbleft + (double)thumbs[i].Width / 2.0);
+                if (i < thumbs.Count)
+                {
+                    eq_math.EQ_duan_list[i].EQduan_Boost = (int)((double)allEQs[i].thumbtop + (double)thumbs[i].Height / 2.0 - canvas1.ActualHeight / 2);
+                    eq_math.EQ_duan_list[i].EQduan_Hz = (int)((double)allEQs[i].thumbleft + (double)thumbs[i].Width / 2.0);
+                }
 
 
             }
@@ -346,8 +349,8 @@ namespace 上位机控制程序1.F400_100
                         QuanJu.allInput_tongdao_one.eq_math.My_EQs[i].EQ_Type.SelectedIndex = QuanJu.input_Data[num].input[i].f_Type.type_datas;
                     }
 
-                    allEQs[i].thumbleft = eq_math.HzForX(QuanJu.input_Data[num].input[i].f_freq.freq_datas) - thumbs[i].Width / 2;
-                    allEQs[i].thumbtop = eq_math.dBForY(QuanJu.input_Data[num].input[i].f_boost.boost_datas) - thumbs[i].Height / 2 + eq_math.canvas_ActualHeight / 2;
+                    allEQs[i].thumbleft = eq_math.HzForX(QuanJu.input_Data[num].input[i].f_freq.freq_datas) - thumbs[0].Width / 2;
+                    allEQs[i].thumbtop = eq_math.dBForY(QuanJu.input_Data[num].input[i].f_boost.boost_datas) - thumbs[0].Height / 2 + eq_math.canvas_ActualHeight / 2;
 
                 }
 
@@ -372,8 +375,8 @@ namespace 上位机控制程序1.F400_100
 
                     QuanJu.allInput_tongdao_one.tongdaoBypass.IsChecked = link_tongdao.tongdaoBypass.IsChecked;
 
-                    QuanJu.allInput_tongdao_one.eq_math.EQ_duan_list[i].EQduan_Boost = (int)((double)EQs[i].thumbtop + (double)thumbs[i].Height / 2.0 - canvas1.ActualHeight / 2);
-                    QuanJu.allInput_tongdao_one.eq_math.EQ_duan_list[i].EQduan_Hz = (int)((double)EQs[i].thumbleft + (double)thumbs[i].Width / 2.0);
+                    QuanJu.allInput_tongdao_one.eq_math.EQ_duan_list[i].EQduan_Boost = (int)((double)EQs[i].thumbtop + (double)thumbs[0].Height / 2.0 - canvas1.ActualHeight / 2);
+                    QuanJu.allInput_tongdao_one.eq_math.EQ_duan_list[i].EQduan_Hz = (int)((double)EQs[i].thumbleft + (double)thumbs[0].Width / 2.0);
 
 
                 }
