@@ -530,7 +530,10 @@ namespace 上位机控制程序1.Designer_Page
             if (LB_Control.SelectedIndex > -1)
             {
                 Desiger_Control.DC_GroupItem_Easy item = LB_Control.SelectedItem as Desiger_Control.DC_GroupItem_Easy;
-                DC_ChangeControl.selectGroupID(item.EQG_Table.Id);
+                if (item != null)
+                {
+                    DC_ChangeControl.selectGroupID(item.EQG_Table.Id);
+                }
             }
             //切换组设置Page页
             if (PageItems.Contains(Changedata_PItem))
@@ -596,7 +599,9 @@ namespace 上位机控制程序1.Designer_Page
                         //每轮循环中只在计数归零时刷新组状态
                         if (count == 0)
                         {
-                            foreach (Variable.EQGroup_Table item in EQGTables)
+                            List<Variable.EQGroup_Table> tables = null;
+                            Dispatcher.Invoke(new Action(() => { tables = new List<Variable.EQGroup_Table>(EQGTables); }));
+                            foreach (Variable.EQGroup_Table item in tables)
                             {
                                 item.refreshState();
                             }
