@@ -847,7 +847,7 @@ namespace 上位机控制程序1
         {
             // 修改设备名称
             var txt = e.EditingElement as TextBox;
-            if (txt != null)
+            if (txt != null && e.EditAction == DataGridEditAction.Commit)
             {
 
                 if (Old_name == txt.Text)
