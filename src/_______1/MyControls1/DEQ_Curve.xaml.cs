@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -15,6 +16,7 @@ namespace 上位机控制程序1.MyControls1
     public partial class DEQ_Curve : UserControl
     {
         double canvasWidth, canvasHeight;
+        private readonly List<Line> gridLines = new List<Line>();
         public static readonly DependencyProperty Point_LineProperty = DependencyProperty.Register("Point_Line", typeof(PointCollection), typeof(DEQ_Curve), new PropertyMetadata(new PointCollection()));
 
         public PointCollection Point_Line
@@ -187,6 +189,8 @@ namespace 上位机控制程序1.MyControls1
             this.canvasWidth = canvas_bg.ActualWidth;
             //刻度
             Double[] scale = new Double[] { 21, 0, -20, -40, -60, -80, -100, -120, -135 };
+            foreach (Line oldLine in gridLines) canvas_bg.Children.Remove(oldLine);
+            gridLines.Clear();
             for (int i = 1; i < scale.Length - 1; i++)
             {
                 //LevelX
@@ -199,6 +203,7 @@ namespace 上位机控制程序1.MyControls1
                 line.Y1 = NumToY(scale[i]);
                 line.Y2 = line.Y1;
                 canvas_bg.Children.Add(line);
+                gridLines.Add(line);
 
 
 
@@ -212,6 +217,7 @@ namespace 上位机控制程序1.MyControls1
                 lineY.X1 = NumToX(scale[i]);
                 lineY.X2 = lineY.X1;
                 canvas_bg.Children.Add(lineY);
+                gridLines.Add(lineY);
 
 
 
