@@ -191,7 +191,7 @@ namespace 上位机控制程序1.MyControls1
         //引发注册的路由事件
         private void Raise_ThumpY4ChangedEvent(object Soure)
         {
-            RoutedEventArgs args = new RoutedEventArgs(DEQ_Curve.ThumpY4ChangedEvent, Soure);
+            RoutedEventArgs args = new RoutedEventArgs(DEQ_Curve_MIDARA.ThumpY4ChangedEvent, Soure);
             this.RaiseEvent(args);
         }
         #endregion RoutedEvent
@@ -200,6 +200,8 @@ namespace 上位机控制程序1.MyControls1
         private double LimitY_DifferX = 23;
 
         private bool IsWaitSetNum;
+
+        private readonly System.Collections.Generic.List<Line> gridLines = new System.Collections.Generic.List<Line>();
 
 
         int BandNumber = 1;
@@ -358,6 +360,9 @@ namespace 上位机控制程序1.MyControls1
             canvasHeight = canvas_bg.ActualHeight;
             canvasWidth = canvas_bg.ActualWidth;
             double[] values = { 21, 0, -20, -40, -60, -80, -100, -120, -135 };
+            foreach (Line old in gridLines)
+                canvas_bg.Children.Remove(old);
+            gridLines.Clear();
 
             for (int i = 1; i < values.Length - 1; i++)
             {
@@ -371,6 +376,7 @@ namespace 上位机控制程序1.MyControls1
                 lw.Y1 = NumToY(values[i]);
                 lw.Y2 = lw.Y1;
                 canvas_bg.Children.Add(lw);
+                gridLines.Add(lw);
 
                 Line lh = new Line();
                 lh.Opacity = 0.5;
@@ -382,6 +388,7 @@ namespace 上位机控制程序1.MyControls1
                 lh.X1 = NumToX(values[i]);
                 lh.X2 = lh.X1;
                 canvas_bg.Children.Add(lh);
+                gridLines.Add(lh);
             }
 
             Canvas.SetLeft(thump4, canvasWidth);
