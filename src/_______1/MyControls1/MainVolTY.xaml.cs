@@ -1,6 +1,7 @@
 using static 上位机控制程序1.QuanJu;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -270,7 +271,7 @@ namespace 上位机控制程序1.MyControls1
             double v = -80;
             if (!(num == "" || num == null || num == "NaN" || num == "-"))
             {
-                if (!double.TryParse(s.Text, out v))
+                if (!double.TryParse(num, NumberStyles.Float, CultureInfo.InvariantCulture, out v))
                 {
                     if (cursorIndex >= 1)
                     {
@@ -281,17 +282,17 @@ namespace 上位机控制程序1.MyControls1
                 }
                 else
                 {
-                    if ((v.ToString().Length - v.ToString().IndexOf('.') - 1) > 1 && v.ToString().IndexOf('.') != -1)
+                    if ((v.ToString(CultureInfo.InvariantCulture).Length - v.ToString(CultureInfo.InvariantCulture).IndexOf('.') - 1) > 1 && v.ToString(CultureInfo.InvariantCulture).IndexOf('.') != -1)
                     {
-                        num = v.ToString("f1");
-                        v = double.Parse(num);
-                        num = v.ToString();
+                        num = v.ToString("f1", CultureInfo.InvariantCulture);
+                        v = double.Parse(num, CultureInfo.InvariantCulture);
+                        num = v.ToString(CultureInfo.InvariantCulture);
                     }
                 }
             }
             if (num.Length > 10)
             {
-                num = v.ToString("f1");
+                num = v.ToString("f1", CultureInfo.InvariantCulture);
             }
             s.Text = num;
             s.SelectionStart = cursorIndex;
@@ -315,7 +316,7 @@ namespace 上位机控制程序1.MyControls1
             }
             else
             {
-                double v = double.Parse(s.Text);
+                double v = double.Parse(s.Text, NumberStyles.Float, CultureInfo.InvariantCulture);
                 if (v > this.Max)
                 {
                     v = this.Max;
