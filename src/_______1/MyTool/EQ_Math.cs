@@ -1105,7 +1105,7 @@ namespace 上位机控制程序1.MyTool
             }
             else if (jieshu == 3)
             {
-                result = 0-Math.Atan((2 * Omega + Omega3) / (1 - 2 * Omega2));
+                result = 0-Math.Atan((2 * Omega - Omega3) / (1 - 2 * Omega2));
                 return Return180L(result,jieshu, i, duan);
             }
             else if (jieshu == 4)
@@ -1161,7 +1161,7 @@ namespace 上位机控制程序1.MyTool
             }
             else if (jieshu == 3)
             {
-                result = 0 - Math.Atan((-2 * (1/Omega) + 1 / Omega3) / ((1 - 1 / (Omega2))));
+                result = 0 - Math.Atan((-2 * (1/Omega) + 1 / Omega3) / ((1 - 2 / (Omega2))));
                 return Return180H(result, jieshu, i, duan);
             }
             else if (jieshu == 4)
@@ -1212,12 +1212,12 @@ namespace 上位机控制程序1.MyTool
             }
             else if (jieshu == 4)
             {
-                result =0- Math.Atan((3.124 * Omega - 3.201 * Omega3) / ((1 - 4.392 * Omega2)));
+                result =0- Math.Atan((3.201 * Omega - 3.124 * Omega3) / ((1 - 4.392 * Omega2 + Omega4)));
                 return Return180L(result, jieshu, i, duan);
             }
             else if (jieshu == 8)
             {
-                result =0- Math.Atan((5.861 * Omega - 29.9 * Omega3 +30.9 * Omega5 - 6.143 * Omega7) / ((1 - 16.7 * Omega2 + 36.51 * Omega4 - 17.61 * Omega6)));
+                result =0- Math.Atan((6.143 * Omega - 30.9 * Omega3 +29.9 * Omega5 - 5.861 * Omega7) / ((1 - 17.61 * Omega2 + 36.51 * Omega4 - 16.7 * Omega6 + Omega8)));
                 return Return180L(result, jieshu, i, duan);
             }
             return 0;
@@ -1249,12 +1249,12 @@ namespace 上位机控制程序1.MyTool
             }
             else if (jieshu == 4)
             {
-                result = 0 - Math.Atan((-3.201 * (1 / Omega) + 3.124 * (1 / Omega3)) / ((1 - 4.392 * (1 / Omega2))));
+                result = 0 - Math.Atan((-3.201 * (1 / Omega) + 3.124 * (1 / Omega3)) / ((1 - 4.392 * (1 / Omega2) + 1 / Omega4)));
                 return Return180H(result, jieshu, i, duan);
             }
             else if (jieshu == 8)
             {
-                result = 0 - Math.Atan((-6.143 * (1 / Omega) + 30.9 * (1 / Omega3) - 29.9 * (1 / Omega5) + 5.861 * (1 / Omega7)) / ((1 - 17.61 * (1 / Omega2) + 36.51* (1 / Omega4) - 16.7 * (1 / Omega6))));
+                result = 0 - Math.Atan((-6.143 * (1 / Omega) + 30.9 * (1 / Omega3) - 29.9 * (1 / Omega5) + 5.861 * (1 / Omega7)) / ((1 - 17.61 * (1 / Omega2) + 36.51* (1 / Omega4) - 16.7 * (1 / Omega6) + 1 / Omega8)));
                 return Return180H(result, jieshu, i, duan);
             }
             return 0;
