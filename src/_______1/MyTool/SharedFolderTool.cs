@@ -33,7 +33,8 @@ namespace 上位机控制程序1.MyTool
                 bool result = false;int i = 0;
                 do
                 {
-                    result = connectState(downloadPath, "", ""); 
+                    try { result = connectState(downloadPath, "", ""); }
+                    catch (Exception) { result = false; }
                     i++;
                 }while(i< 20 && !result);
                 if (!result)
@@ -109,7 +110,7 @@ namespace 上位机控制程序1.MyTool
             foreach (FileInfo f in folderForCopy.GetFiles())
             {
                 System.Console.WriteLine("---" + f.Name);
-                if (f.Name.EndsWith(AppName))
+                if (string.Equals(f.Name, AppName, StringComparison.OrdinalIgnoreCase))
                 {
                     FileStream fs;
                     fs = f.OpenRead();
