@@ -181,7 +181,11 @@ namespace 上位机控制程序1.MyWindows
                 }
                 catch (Exception ex)
                 {
-                    MainWindow.TipMessage(1, ex.Message);
+                    App.Current.Dispatcher.Invoke(new Action(() =>
+                    {
+                        MainWindow.TipMessage(1, ex.Message);
+                        SendTip(0, maxPack_Count);
+                    }));
                 }
             }).Start();
         }
@@ -308,7 +312,7 @@ namespace 上位机控制程序1.MyWindows
             }
             else
             {
-                if (pack_step >= maxPack_Count)
+                if (pack_step > maxPack_Count)
                 {
                     str = res["Update_successfully"] as string;
                     la_tip.Content = str;
