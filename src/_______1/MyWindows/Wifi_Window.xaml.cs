@@ -59,6 +59,7 @@ namespace 上位机控制程序1.MyWindows
                     sl_Pr.Maximum = maxPack_Count;
                 }));
                 int i = 0;
+                bool done = false;
                 while (true)
                 {
                     if (i > 500 || UDP.retryStep == -1)
@@ -106,13 +107,14 @@ namespace 上位机控制程序1.MyWindows
 
                     if (pack_step > maxPack_Count)
                     {
+                        done = true;
                         break;
                     }
 
                 }
                 App.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    MainWindow.TipMessage(0, "发送完成");
+                    MainWindow.TipMessage(done ? 0 : 1, done ? "发送完成" : "发送失败");
                     this.IsEnabled = true;
                     sl_Pr.Visibility = Visibility.Hidden;
 
@@ -166,10 +168,25 @@ namespace 上位机控制程序1.MyWindows
             {
                 return;
             }
-            TcpClient tcpClient = new TcpClient(new IPEndPoint(IPAddress.Parse(UDP.getUDPIp()), 45456));
-            tcpClient.Connect(server);
-            NetworkStream n = tcpClient.GetStream();
-            n.Write(bs, 0, bs.Length);
+            try
+            {
+                using (TcpClient tcpClient = new TcpClient(new IPEndPoint(IPAddress.Parse(UDP.getUDPIp()), 45456)))
+                {
+                    tcpClient.Connect(server);
+                    using (NetworkStream n = tcpClient.GetStream())
+                    {
+                        n.Write(bs, 0, bs.Length);
+                    }
+                }
+            }
+            catch (SocketException)
+            {
+                MainWindow.TipMessage(1, "发送失败");
+            }
+            catch (IOException)
+            {
+                MainWindow.TipMessage(1, "发送失败");
+            }
         }
         public void sendLenth(int maxPack_Count, int LastPack_lenth)
         {
