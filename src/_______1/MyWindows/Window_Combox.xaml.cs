@@ -57,7 +57,7 @@ namespace 上位机控制程序1.MyWindows
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             selectIndex = comb.SelectedIndex;
-            if (openType == 1 && comport.SelectedIndex>-1)
+            if (openType == 1 && comport.SelectedIndex>-1 && selectIndex>-1)
             {
                 string port = comport.SelectedItem as String;  
                 bool isopen = UDP.Rs485.ManualOpenPort(UDP.Rs485.ManualBaudRates[selectIndex],port);
