@@ -81,7 +81,7 @@ namespace 上位机控制程序1.MyWindows1
                         str = str.Replace("\n", "");
                         if (str.Length < 7690)
                             return false;
-                        for (int i = 0; str.Length > 5 && i < this.bs_bmp.Length; i++)
+                        for (int i = 0; str.Length >= 5 && i < this.bs_bmp.Length; i++)
                         {
                             byte b = Convert.ToByte(str.Substring(0, 4), 16);
                             str = str.Substring(5, str.Length - 5);
