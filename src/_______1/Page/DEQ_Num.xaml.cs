@@ -405,7 +405,7 @@ namespace 上位机控制程序1.Page
             pd2[0] = p.Y - pd.Y * kneeNum / 100;
             pd2[1] = p.Y;
             pd2[2] = p.Y + np.Y * kneeNum / 100;
-            int n = (int)kneeNum * 2;
+            int n = (int)Math.Ceiling(kneeNum * 2);
             for (int i = 0; i < n; i++)
             {
                 float t = (float)i / n;
@@ -614,7 +614,7 @@ namespace 上位机控制程序1.Page
         private void Thumb_DragDelta(object sender, DragDeltaEventArgs e)
         {
             UIElement element = e.Source as UIElement;
-            double ofx = Math.Abs(e.HorizontalChange) >= 1 ? ((int)e.HorizontalChange / 3 + 1) * 3 : 0;
+            double ofx = Math.Abs(e.HorizontalChange) >= 1 ? ((int)e.HorizontalChange / 3 + Math.Sign(e.HorizontalChange)) * 3 : 0;
             double x = (Canvas.GetLeft(element) + ofx + 7) / Canvas2_X - 135;
             double y = 21 - (Canvas.GetTop(element) + e.VerticalChange + 7) / Canvas2_Y;
             y = ((y > x + 23) ? x + 23 : y);
@@ -631,7 +631,7 @@ namespace 上位机控制程序1.Page
         private void thump2_DragDelta(object sender, DragDeltaEventArgs e)
         {
             UIElement element = e.Source as UIElement;
-            double ofx = Math.Abs(e.HorizontalChange) >= 1 ? ((int)e.HorizontalChange / 3 + 1) * 3 : 0;
+            double ofx = Math.Abs(e.HorizontalChange) >= 1 ? ((int)e.HorizontalChange / 3 + Math.Sign(e.HorizontalChange)) * 3 : 0;
             double x = (Canvas.GetLeft(element) + ofx + 7) / Canvas2_X - 135;
             double y = 21 - (Canvas.GetTop(element) + e.VerticalChange + 7) / Canvas2_Y;
             y = ((y > x + 23) ? x + 23 : y);
@@ -648,7 +648,7 @@ namespace 上位机控制程序1.Page
         private void thump3_DragDelta(object sender, DragDeltaEventArgs e)
         {
             UIElement element = e.Source as UIElement;
-            double ofx = Math.Abs(e.HorizontalChange) >= 1 ? ((int)e.HorizontalChange / 3 + 1) * 3 : 0;
+            double ofx = Math.Abs(e.HorizontalChange) >= 1 ? ((int)e.HorizontalChange / 3 + Math.Sign(e.HorizontalChange)) * 3 : 0;
             double x = (Canvas.GetLeft(element) + ofx + 7) / Canvas2_X - 135;
             double y = 21 - (Canvas.GetTop(element) + e.VerticalChange + 7) / Canvas2_Y;
             y = ((y > x + 23) ? x + 23 : y);
