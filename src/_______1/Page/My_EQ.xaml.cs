@@ -87,7 +87,11 @@ namespace 上位机控制程序1.Page
             if (e.Key == Key.Return)
             {
                 TextBox textBox = (TextBox)sender;
-                int fre = Convert.ToInt32(textBox.Text);
+                int fre;
+                if (!int.TryParse(textBox.Text, out fre))
+                {
+                    fre = textBox.Text.Length > 0 ? int.MaxValue : 0;
+                }
                 if (fre < 20)
                 {
                     textBox.Text = "20";
@@ -208,7 +212,8 @@ namespace 上位机控制程序1.Page
         {
             TextBox textBox = sender as TextBox;
             textBox.Focus();
-            double boost = double.Parse(textBox.Text);
+            double boost;
+            double.TryParse(textBox.Text, out boost);
             boost += e.Delta / 120 * 0.1;
             boost = boost >= 24 ? 24 : boost;
             boost = boost <= -24 ? -24 : boost;
@@ -218,7 +223,8 @@ namespace 上位机控制程序1.Page
         {
             TextBox textBox = sender as TextBox;
             textBox.Focus();
-            double fre = double.Parse(textBox.Text);
+            double fre;
+            double.TryParse(textBox.Text, out fre);
             if (fre < 100)
             {
                 fre += e.Delta / 120;
@@ -246,7 +252,8 @@ namespace 上位机控制程序1.Page
 
             TextBox textBox = sender as TextBox;
             textBox.Focus();//获得光标 触发获得焦点事件，来清除Q与slider的绑定关系
-            double q = double.Parse(textBox.Text);
+            double q;
+            double.TryParse(textBox.Text, out q);
             q += e.Delta / 120 * 0.01;
             if (EQ_Type.SelectedIndex == 1 || EQ_Type.SelectedIndex == 2)
             {
@@ -282,7 +289,11 @@ namespace 上位机控制程序1.Page
         //当获得焦点时，清除绑定；目的是为了触发Q的值改变事件，改变slider的值
         private void Q_GotFocus(object sender, RoutedEventArgs e)
         {
-            slider_Q.Value = double.Parse(Q.Text);
+            double q;
+            if (double.TryParse(Q.Text, out q))
+            {
+                slider_Q.Value = q;
+            }
             BindingOperations.ClearBinding(slider_Q, Slider.ValueProperty);
         }
         //回车输入Q值，调节slider
