@@ -214,7 +214,7 @@ namespace 上位机控制程序1.Page
                     }
                     Application.Current.Dispatcher.Invoke(new Action(() => { number = numbermiddle; }));
                 }
-                while (e.LeftButton == MouseButtonState.Pressed);
+                while (Application.Current.Dispatcher.Invoke(() => Mouse.LeftButton == MouseButtonState.Pressed));
             });
             System.Threading.Thread.Sleep(200);
         }
@@ -235,6 +235,7 @@ namespace 上位机控制程序1.Page
                     if (selectionstart >= 1)
                         selectionstart = selectionstart - 1;
                     numberstr = numberstr.Remove(selectionstart, 1);
+                    if (double.TryParse(numberstr, out numbermiddle) == false) numbermiddle = number;
                 }
                 else if (((numbermiddle.ToString().Length - numbermiddle.ToString().IndexOf('.') - 1) > pn && numbermiddle.ToString().IndexOf('.') != -1))
                 {
