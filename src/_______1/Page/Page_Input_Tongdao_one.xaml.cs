@@ -31,6 +31,7 @@ namespace 上位机控制程序1.Page
         public EQ_Math eq_math=new EQ_Math(10);
 
         public List<Thumb> thumbs = new List<Thumb> (); 
+        private List<Line> gridLines = new List<Line>();
         Struct_test.structHeader sh = new Struct_test.structHeader();
         #region 鼠标滚轮
         bool pulleyStop = true;//判断鼠标滚轮是否暂停
@@ -519,6 +520,9 @@ namespace 上位机控制程序1.Page
             LP.Boost.Visibility = Visibility.Collapsed;
             LP.Q.Visibility = Visibility.Collapsed;
             //画背景上的线
+            foreach (Line oldLine in gridLines)
+                canvas1.Children.Remove(oldLine);
+            gridLines.Clear();
             //横线
             for (int i = 0; i < 9; i++)//i控制的是线的数量
             {
@@ -529,7 +533,7 @@ namespace 上位机控制程序1.Page
                 l1.X2 = canvas1.ActualWidth;
                 l1.Y2 = canvas1.ActualHeight / 8 * i;
 
-                canvas1.Children.Remove(l1);
+                gridLines.Add(l1);
                 canvas1.Children.Add(l1);
             }
             //竖线
@@ -542,7 +546,7 @@ namespace 上位机控制程序1.Page
                 l1.Y1 = 0;
                 l1.X2 = eq_math.HzForX(freList[i]);
                 l1.Y2 = canvas1.ActualHeight;
-                canvas1.Children.Remove(l1);
+                gridLines.Add(l1);
                 canvas1.Children.Add(l1);
             }
 
@@ -1241,7 +1245,9 @@ namespace 上位机控制程序1.Page
                 eq_math.EQ_duan_list[i].EQduan_Hz = (int)(MyEQ[i].thumbleft + thumbs[i].Width / 2);
                 if (MyEQ[i].Q.Text != "")
                 {
-                    eq_math.EQ_duan_list[i].EQduan_Q = Convert.ToDouble(MyEQ[i].Q.Text);
+                    double qValue;
+                    if (double.TryParse(MyEQ[i].Q.Text.Replace(",", "."), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out qValue))
+                        eq_math.EQ_duan_list[i].EQduan_Q = qValue;
                 }
             }
             for (int i = 0; i < MyEQ.Count; i++)
@@ -1253,7 +1259,9 @@ namespace 上位机控制程序1.Page
                 eq_math.EQ_duan_list[i].EQduan_Hz = (int)(MyEQ[i].thumbleft + thumbs[i].Width / 2);
                 if (MyEQ[i].Q.Text != "")
                 {
-                    eq_math.EQ_duan_list[i].EQduan_Q = Convert.ToDouble(MyEQ[i].Q.Text, System.Globalization.CultureInfo.InvariantCulture);
+                    double qValue;
+                    if (double.TryParse(MyEQ[i].Q.Text.Replace(",", "."), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out qValue))
+                        eq_math.EQ_duan_list[i].EQduan_Q = qValue;
                 }
             }
             eq_math.setPloyLine_one(QuanJu.This_DUAN);//设置当前拖动的节点的线(用于绘制XIANGWEI线)
