@@ -617,6 +617,7 @@ namespace 上位机控制程序1.Page
             //添加thumb必须在后边，防止莫名其妙的数据出现，比如输入频率数据后会莫名奇妙改变右声道的数据，2023.1.5添加Canvas图形上的显示，添加之前Line与thumb显示的都没问题，添加之后都出现看不见的问题
             for (int i = 0; i < 7; i++)
             {
+                this.canvas1.Children.Remove(thumbs_H[i]);
                 this.canvas1.Children.Add(thumbs_H[i]);
             }
             init_flag = 1;
@@ -1237,9 +1238,9 @@ namespace 上位机控制程序1.Page
                     EqMath_H.EQ_duan_list[i].EQduan_Boost = (int)(MyEQ[i].thumbtop + thumbs_H[i].Height / 2 - canvas1.ActualHeight / 2);
                 }
                 EqMath_H.EQ_duan_list[i].EQduan_Hz = (int)(MyEQ[i].thumbleft + thumbs_H[i].Width / 2);
-                if (MyEQ[i].Q.Text != "")
+                if (MyEQ[i].Q.Text != "" && double.TryParse(MyEQ[i].Q.Text, out double qValue))
                 {
-                    EqMath_H.EQ_duan_list[i].EQduan_Q = Convert.ToDouble(MyEQ[i].Q.Text);
+                    EqMath_H.EQ_duan_list[i].EQduan_Q = qValue;
                 }
             }
             //防止高级界面中只显示了6阶EQ
