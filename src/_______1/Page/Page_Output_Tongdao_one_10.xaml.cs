@@ -34,6 +34,7 @@ namespace 上位机控制程序1.Page
         private int typelinkflag = 0;
         private int delayCount = 0;
         private int numCount = 0;
+        private List<Line> gridLines = new List<Line>();
         #endregion
         public 上位机控制程序1.MyTool.EQ_Math EqMath_H = new 上位机控制程序1.MyTool.EQ_Math(10);
         //声明对象
@@ -617,6 +618,11 @@ namespace 上位机控制程序1.Page
         {
 
             #region 网格绘制 2016/03/26 调整
+            foreach (Line oldLine in gridLines)
+            {
+                canvas1.Children.Remove(oldLine);
+            }
+            gridLines.Clear();
             for (int i = 0; i < 9; i++)
             {
                 Line line1 = new Line();
@@ -627,6 +633,7 @@ namespace 上位机控制程序1.Page
                 line1.Y2 = canvas1.ActualHeight / 8 * i;
                 canvas1.Children.Remove(line1);
                 canvas1.Children.Add(line1);
+                gridLines.Add(line1);
             }
             //  硬编码竖线 
             double[] ff = { 20, 30, 40, 50, 60, 70, 80, 90, 100, 200, 300, 400, 500, 600, 700, 800, 900, 1000, 2000, 3000, 4000, 5000, 6000, 7000, 8000, 9000, 10000, 20000 };
@@ -641,6 +648,7 @@ namespace 上位机控制程序1.Page
                 line2.Y2 = canvas1.ActualHeight;
                 canvas1.Children.Remove(line2);
                 canvas1.Children.Add(line2);
+                gridLines.Add(line2);
             }
 
             #endregion
