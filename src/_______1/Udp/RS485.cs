@@ -63,6 +63,7 @@ namespace 上位机控制程序1.Udp
         public void startRS485()
         {
             Check_Port_Thread = new Thread(CheckSerialPort);
+            Check_Port_Thread.IsBackground = true;
             Check_Port_Thread.Start();
         }
 
@@ -99,6 +100,13 @@ namespace 上位机控制程序1.Udp
                 }
                 catch (Exception)
                 {
+                    isColsing = true;
+                    if (serialPort != null)
+                    {
+                        serialPort.DataReceived -= serialPort_DataReceived;
+                        try { serialPort.Close(); } catch { }
+                        serialPort = null;
+                    }
                     return false;
                 }
             }
@@ -314,8 +322,10 @@ namespace 上位机控制程序1.Udp
                     else
                         return;
                 }
-                else if (list_data[0] == 0x55 && list_data[1] == 0x67 && list_data.Count >= 10)
+                else if (list_data[0] == 0x55 && list_data[1] == 0x67)
                 {
+                    if (list_data.Count < 10)
+                        return;
                     bytes = new byte[7];
                     list_data.CopyTo(2, bytes, 0, bytes.Length);
                     Byte b = UDP_tool.getCheck_byte(bytes);
@@ -389,8 +399,8 @@ namespace 上位机控制程序1.Udp
                 if (MainWindow.cw.IsVisible)
                 {
                     networkHeader.data_state = 1;
-                    SendData = UDP_tool.StructToBytes(networkHeader);
-                    Send(SendData, networkHeader.padding_data);
+                    byte[] ackData = UDP_tool.StructToBytes(networkHeader);
+                    Send(ackData, networkHeader.padding_data);
                 }
                 return false;
             }
@@ -828,7 +838,7 @@ namespace 上位机控制程序1.Udp
                         byte b = UDP_tool.getCheck_byte(send);
                         Array.Copy(send, 0, buffer, 2, 7);
                         buffer[9] = b;
-                        Send(buffer , 0);
+                        Send(buffer , b);
                         Thread.Sleep(waitDelay);
                     }
                     isSendRefresh = false;
@@ -1094,7 +1104,7 @@ namespace 上位机控制程序1.Udp
             }
             catch
             {
-                return null;
+                return new string[0];
             }
             finally
             {
