@@ -17,6 +17,7 @@ namespace 上位机控制程序1.Udp
         public static void init()
         {
             VALLALOR_Receive_Thread = new Thread(ReceiveData);
+            VALLALOR_Receive_Thread.IsBackground = true;
             VALLALOR_Receive_Thread.Start();
         }
         public static void VALLALOR_Receive_Str(byte[] bs, IPEndPoint IPEP)
@@ -49,8 +50,11 @@ namespace 上位机控制程序1.Udp
             receive = receive.Substring(i, receive.Length - i);
             if (receive.StartsWith("<")&&receive.EndsWith(">"))
             {
-                Receive_str = receive;
-                send_IP = new IPEndPoint(IPEP.Address, IPEP.Port);
+                lock (sync)
+                {
+                    Receive_str = receive;
+                    send_IP = new IPEndPoint(IPEP.Address, IPEP.Port);
+                }
                 wait.Set();
             }
         }
@@ -58,11 +62,14 @@ namespace 上位机控制程序1.Udp
         {
             if (server_order == Function_code)
             {
-                device_data = body;
-                device_order = Function_code;
-                device_IP = ip;
-                device_modeNum = modeNum;
-                device_link = link;
+                lock (sync)
+                {
+                    device_data = body;
+                    device_order = Function_code;
+                    device_IP = ip;
+                    device_modeNum = modeNum;
+                    device_link = link;
+                }
                 wait.Set();
             }
         }
@@ -71,9 +78,21 @@ namespace 上位机控制程序1.Udp
             while (true)
             {
                 wait.WaitOne();
-                if (Receive_str != ""||!Receive_str.Equals(""))
+                string cmd; byte[] data; byte order; string dIP; short modeNum; int link;
+                lock (sync)
                 {
-                    switch (Receive_str)
+                    cmd = Receive_str;
+                    Receive_str = "";
+                    data = device_data;
+                    device_data = null;
+                    order = device_order;
+                    dIP = device_IP;
+                    modeNum = device_modeNum;
+                    link = device_link;
+                }
+                if (cmd != ""||!cmd.Equals(""))
+                {
+                    switch (cmd)
                     {
                         case "<开机>":
                             SendSwitch(0,server_IP);
@@ -92,16 +111,15 @@ namespace 上位机控制程序1.Udp
                             server_order = 0;
                             break;
                     }
-                    Receive_str = "";
                 }
-                if (device_data != null)
+                if (data != null)
                 {   
-                    switch (device_order)
+                    switch (order)
                     {
                         case 0:
-                            if (device_link == 456)
+                            if (link == 456)
                             {
-                                Basic_information basicInfo = (Basic_information)UDP_tool.BytesToStuct(device_data, typeof(Basic_information));
+                                Basic_information basicInfo = (Basic_information)UDP_tool.BytesToStuct(data, typeof(Basic_information));
                                 // 类型强制转换
                                int state =basicInfo.Machine_state;
                                 if (basicInfo.Machine_state == 4)
@@ -110,26 +128,25 @@ namespace 上位机控制程序1.Udp
                                 }
                                     // 状态值
                                 byte _state = (byte)state;
-                                sendStr(((Jiqizhuangtai)_state).ToString(),device_IP);
+                                sendStr(((Jiqizhuangtai)_state).ToString(),dIP);
                             }
                             break;
                         case 6:
-                            if (device_IP == server_IP)
+                            if (dIP == server_IP)
                             {
-                                sendStr(Back_T_V_AInfo(device_data, device_modeNum), device_IP);
+                                sendStr(Back_T_V_AInfo(data, modeNum), dIP);
                             }
                             break;
                         case 0x0F:
-                            Struct_test.Standby_data  standbyData = (Struct_test.Standby_data)UDP_tool.BytesToStuct(device_data, typeof(Struct_test.Standby_data));                    // 类型强制转换
+                            Struct_test.Standby_data  standbyData = (Struct_test.Standby_data)UDP_tool.BytesToStuct(data, typeof(Struct_test.Standby_data));                    // 类型强制转换
                             string state_s = standbyData.Standby == 0 ? "已开机" : "已待机";
-                            sendStr(state_s, device_IP);
+                            sendStr(state_s, dIP);
                             break;
                     }
                     if (server_order != 0)
                     {
                         server_order = 0x6e;
                     }
-                    device_data = null;
                 }
             }
         }
@@ -140,6 +157,7 @@ namespace 上位机控制程序1.Udp
         static byte[] device_data = null;
         static byte device_order = 0x6e;
         static short device_modeNum = 0;
+        static readonly object sync = new object();
 
         private static void sendStr(string str, string ip)
         {
