@@ -23,6 +23,7 @@ namespace 上位机控制程序1.Udp
         private EventWaitHandle wait = new EventWaitHandle(true, EventResetMode.AutoReset);
         private List<TcpServerWaitingTask> WTasks = new List<TcpServerWaitingTask>();
         private List<deviceInfo> DInfos = new List<deviceInfo>();
+        private readonly object syncRoot = new object();
 
         public const string Enter = "\r\n";
         public const int LineOrder = 4567;
@@ -54,6 +55,7 @@ namespace 上位机控制程序1.Udp
                     if (TcpServer.Pending())
                     {
                         TcpClient client = TcpServer.AcceptTcpClient();
+                        lock (syncRoot)
                         if (dic_clients.Count < 10)
                         {
                             Thread thread = new Thread(ReceiveClientData);
@@ -121,7 +123,7 @@ namespace 上位机控制程序1.Udp
                 }
                 if (TCPClient_int == 0)
                 {
-                    dic_clients.Remove(tcpClient);
+                    lock (syncRoot) dic_clients.Remove(tcpClient);
                     RemoveClient(tcpClient);
                     break;
                 }
@@ -295,7 +297,7 @@ namespace 上位机控制程序1.Udp
             }
             byte[] bs = getHeader(header, data);
             UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(ip, 45455));
-            WTasks.Add(new TcpServerWaitingTask(9, ip.ToString(), client));
+            lock (syncRoot) WTasks.Add(new TcpServerWaitingTask(9, ip.ToString(), client));
         }
         private void SendSource(int order, int td, int value, IPAddress ip)
         {
@@ -343,14 +345,14 @@ namespace 上位机控制程序1.Udp
             byte[] bs = getHeader(header, null);
             UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(ip, 45455));
 
-            WTasks.Add(new TcpServerWaitingTask(6, ip.ToString(), client));
+            lock (syncRoot) WTasks.Add(new TcpServerWaitingTask(6, ip.ToString(), client));
         }
         private void SendOnline(IPAddress ip)
         {
             foreach (Device_Info item in MainWindow.main_Table.Main_DeivesData)
                 if (item.IP.Equals(ip.ToString()))
                 {
-                    DInfos.Add(new deviceInfo(LineOrder, item.IP, item.Online));
+                    lock (syncRoot) DInfos.Add(new deviceInfo(LineOrder, item.IP, item.Online));
                     wait.Set();
                     break;
                 }
@@ -360,6 +362,7 @@ namespace 上位机控制程序1.Udp
         //添加或者修改
         public void AddRespondIP(string ip, bool lineState)
         {
+            lock (syncRoot)
             if (!deviceIP_lst.Keys.Contains(ip))
             {
                 deviceIP_lst.Add(ip, lineState);
@@ -389,6 +392,7 @@ namespace 上位机控制程序1.Udp
         //将监听的ip添加到新的客户端
         public void InitClientWTasks(TcpClient client)
         {
+            lock (syncRoot)
             foreach (KeyValuePair<string, bool> item in deviceIP_lst)
             {
                 WTasks.Add(new TcpServerWaitingTask(15, item.Key, client, true));
@@ -400,7 +404,7 @@ namespace 上位机控制程序1.Udp
         //客户端退出，需要删除其相关的监听任务
         public void RemoveClient(TcpClient client)
         {
-            WTasks.RemoveAll(delegate (TcpServerWaitingTask wtask)
+            lock (syncRoot) WTasks.RemoveAll(delegate (TcpServerWaitingTask wtask)
             { return wtask == null || wtask.Client.Equals(client); });
             if (client != null) {
                 client.Client.Shutdown(SocketShutdown.Both);
@@ -418,8 +422,11 @@ namespace 上位机控制程序1.Udp
                     wait.WaitOne();
                     List<deviceInfo> dis = new List<deviceInfo>();
                     List<TcpServerWaitingTask> wts = new List<TcpServerWaitingTask>();
-                    DInfos.ForEach(delegate (deviceInfo item) { dis.Add(item); });
-                    WTasks.ForEach(delegate (TcpServerWaitingTask item) { wts.Add(item); });
+                    lock (syncRoot)
+                    {
+                        DInfos.ForEach(delegate (deviceInfo item) { dis.Add(item); });
+                        WTasks.ForEach(delegate (TcpServerWaitingTask item) { wts.Add(item); });
+                    }
                     dis.Reverse();      //将集合按时间倒序
                     dis.Distinct(new Distinct_DInfo());
                     dis.Reverse();      //将顺序换回来
@@ -438,18 +445,19 @@ namespace 上位机控制程序1.Udp
                     dis.Clear();
                     wts.Clear();
                     dis = null; wts = null;
-                    DInfos.RemoveAll(delegate (deviceInfo item) { return item.isProcessed; });
+                    lock (syncRoot) DInfos.RemoveAll(delegate (deviceInfo item) { return item.isProcessed; });
                 }
                 catch (System.Exception ex)
                 {
                     System.Console.WriteLine(WTasks.Count + "--处理线程---" + ex.Message);
                 }
-                WTasks.RemoveAll(delegate (TcpServerWaitingTask item) { return item.isProcessed; });
+                lock (syncRoot) WTasks.RemoveAll(delegate (TcpServerWaitingTask item) { return item.isProcessed; });
             }
         }
 
         public void VALLALOR_Receive(int Function_code, int CH, string ip, byte[] body)
         {
+            lock (syncRoot)
             if (RDOrders.Contains(Function_code) && WTasks.Count > 0)
             {
                 DInfos.Add(new deviceInfo(Function_code, CH, ip, body));
@@ -463,6 +471,7 @@ namespace 上位机控制程序1.Udp
             isListen = false; isListen_clients = false;
             TcpServer.Stop();
             TcpServer = null;
+            lock (syncRoot)
             foreach (KeyValuePair<TcpClient, Thread> clientPair in dic_clients)
             {
                 clientPair.Value.Abort();
@@ -470,7 +479,7 @@ namespace 上位机控制程序1.Udp
                 clientPair.Key.Client.Close();
                 clientPair.Key.Client = null;
             }
-            dic_clients.Clear();
+            lock (syncRoot) dic_clients.Clear();
         }
     }
 }
