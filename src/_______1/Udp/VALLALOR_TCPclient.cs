@@ -175,11 +175,13 @@ namespace 上位机控制程序1.Udp
         {
             while (true)
             {
-                for (int i = 0; i < Fendadex_IPs.Count; i++)
+                Fendadex_IP[] ips;
+                lock (Fendadex_IPs) ips = Fendadex_IPs.ToArray();
+                for (int i = 0; i < ips.Length; i++)
                 {
-                    if (Fendadex_IPs[i].Link == 1)
+                    if (ips[i].Link == 1)
                     {
-                        send(Fendadex_IPs[i].getAllStr());
+                        send(ips[i].getAllStr());
                         Thread.Sleep(10);
                     }
                 }
@@ -206,8 +208,12 @@ namespace 上位机控制程序1.Udp
         //设置IP，自动重连
         public static void setTcp_IP(string str)
         {
-            if (IPAddress.TryParse(str, out Server_ip))
+            IPAddress ip;
+            if (IPAddress.TryParse(str, out ip))
+            {
+                Server_ip = ip;
                 isConnect = false;
+            }
         }
 
         //设置ip和端口号，时间间隔，自动重连
@@ -226,6 +232,7 @@ namespace 上位机控制程序1.Udp
         //添加或删除监视IP
         private static void Add_deviceIP(string str)
         {
+            lock (Fendadex_IPs)
             if (!Fendadex_IPsContainsIP(str))
             {
                 Fendadex_IP IP = new Fendadex_IP();
@@ -237,7 +244,7 @@ namespace 上位机控制程序1.Udp
                     {
                         if (!device_Info.Online)
                             break;
-                        send(IP.getLinkStr());
+                        IP.setLink(1);
                         return;
                     }
                 }
@@ -246,6 +253,7 @@ namespace 上位机控制程序1.Udp
         }
         public static void AddFendadex_IP(string str)
         {
+            lock (Fendadex_IPs)
             if (!Fendadex_IPsContainsIP(str))
             {
                 Fendadex_IP IP = new Fendadex_IP();
@@ -255,6 +263,7 @@ namespace 上位机控制程序1.Udp
         }
         private static void Delete_deviceIP(string str)
         {
+            lock (Fendadex_IPs)
             if (Fendadex_IPsContainsIP(str))
             {
                 foreach (Fendadex_IP item in Fendadex_IPs)
@@ -286,6 +295,7 @@ namespace 上位机控制程序1.Udp
         //判断ip是否在Nware中
         public static bool Fendadex_IPsContainsIP(string ip)
         {
+            lock (Fendadex_IPs)
             foreach (Fendadex_IP n in Fendadex_IPs)
             {
                 if (n.IP.Equals(ip))
@@ -300,6 +310,7 @@ namespace 上位机控制程序1.Udp
             if (!isConnect)     return;
             new Thread(() =>
             {
+                lock (Fendadex_IPs)
                 foreach (Fendadex_IP item in Fendadex_IPs)
                 {
                     if (item.IP.Equals(ip))
@@ -334,6 +345,7 @@ namespace 上位机控制程序1.Udp
         public static void Fendadex_monitor(string ip, int state)
         {//状态监视
             if (!isConnect)     return;
+            lock (Fendadex_IPs)
             foreach (Fendadex_IP item in Fendadex_IPs)
             {
                 if (item.IP.Equals(ip))
