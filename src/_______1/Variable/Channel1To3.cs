@@ -489,28 +489,28 @@ namespace 上位机控制程序1.Variable
                         TX.SendStruct(Struct_test.Gongneng.VOL, Struct_test.Responsed.NOT_Response, 0, 0, vol_data);
                         break;
                     case "BassGain":
-                        TX.SendStruct(Struct_test.Gongneng.GAIN, Struct_test.Responsed.NOT_Response, 1, 0, gain_data);
+                        TX.SendStruct(Struct_test.Gongneng.GAIN, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_L, 0, gain_data);
                         break;
                     case "BassDelay":
-                        TX.SendStruct(Struct_test.Gongneng.DELAY, Struct_test.Responsed.NOT_Response, 1, 0, delay_data);
+                        TX.SendStruct(Struct_test.Gongneng.DELAY, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_L, 0, delay_data);
                         break;
                     case "BassClip":
-                        TX.SendStruct(Struct_test.Gongneng.peak_Limiter_Threshold_code, Struct_test.Responsed.NOT_Response, 1, 0, Peak_Limiter_Threshold);
+                        TX.SendStruct(Struct_test.Gongneng.peak_Limiter_Threshold_code, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_L, 0, Peak_Limiter_Threshold);
                         break;
                     case "BassClip_KeepTime":
-                        TX.SendStruct(Struct_test.Gongneng.peak_Limiter_hold_code, Struct_test.Responsed.NOT_Response, 1, 0, Peak_Limiter_hold);
+                        TX.SendStruct(Struct_test.Gongneng.peak_Limiter_hold_code, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_L, 0, Peak_Limiter_hold);
                         break;
                     case "BassClip_endTime":
-                        TX.SendStruct(Struct_test.Gongneng.peak_Limiter_Decay_code, Struct_test.Responsed.NOT_Response, 1, 0, Peak_Limiter_Decay);
+                        TX.SendStruct(Struct_test.Gongneng.peak_Limiter_Decay_code, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_L, 0, Peak_Limiter_Decay);
                         break;
                     case "BassPowerlimit":
-                        TX.SendStruct(Struct_test.Gongneng.RMS_Limiter_Threshold_code, Struct_test.Responsed.NOT_Response, 1, 0, RMS_Limiter_Threshold);
+                        TX.SendStruct(Struct_test.Gongneng.RMS_Limiter_Threshold_code, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_L, 0, RMS_Limiter_Threshold);
                         break;
                     case "BassPowerlimit_StartTime":
-                        TX.SendStruct(Struct_test.Gongneng.RMS_Limiter_Attack_code, Struct_test.Responsed.NOT_Response, 1, 0, RMS_Limiter_Attack);
+                        TX.SendStruct(Struct_test.Gongneng.RMS_Limiter_Attack_code, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_L, 0, RMS_Limiter_Attack);
                         break;
                     case "BassPowerlimit_endTime":
-                        TX.SendStruct(Struct_test.Gongneng.RMS_Limiter_Release_code, Struct_test.Responsed.NOT_Response, 1, 0, RMS_Limiter_Release);
+                        TX.SendStruct(Struct_test.Gongneng.RMS_Limiter_Release_code, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_L, 0, RMS_Limiter_Release);
                         break;
                     case "AltoGain":
                         TX.SendStruct(Struct_test.Gongneng.GAIN, Struct_test.Responsed.NOT_Response, 2, 0, gain_data);
@@ -537,28 +537,28 @@ namespace 上位机控制程序1.Variable
                         TX.SendStruct(Struct_test.Gongneng.RMS_Limiter_Release_code, Struct_test.Responsed.NOT_Response, 2, 0, RMS_Limiter_Release);
                         break;
                     case "HighGain":
-                        TX.SendStruct(Struct_test.Gongneng.GAIN, Struct_test.Responsed.NOT_Response, 0, 0, gain_data);
+                        TX.SendStruct(Struct_test.Gongneng.GAIN, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_H, 0, gain_data);
                         break;
                     case "HighDelay":
-                        TX.SendStruct(Struct_test.Gongneng.DELAY, Struct_test.Responsed.NOT_Response, 0, 0, delay_data);
+                        TX.SendStruct(Struct_test.Gongneng.DELAY, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_H, 0, delay_data);
                         break;
                     case "HighClip":
-                        TX.SendStruct(Struct_test.Gongneng.peak_Limiter_Threshold_code, Struct_test.Responsed.NOT_Response, 0, 0, Peak_Limiter_Threshold);
+                        TX.SendStruct(Struct_test.Gongneng.peak_Limiter_Threshold_code, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_H, 0, Peak_Limiter_Threshold);
                         break;
                     case "HighClip_KeepTime":
-                        TX.SendStruct(Struct_test.Gongneng.peak_Limiter_hold_code, Struct_test.Responsed.NOT_Response, 0, 0, Peak_Limiter_hold);
+                        TX.SendStruct(Struct_test.Gongneng.peak_Limiter_hold_code, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_H, 0, Peak_Limiter_hold);
                         break;
                     case "HighClip_endTime":
-                        TX.SendStruct(Struct_test.Gongneng.peak_Limiter_Decay_code, Struct_test.Responsed.NOT_Response, 0, 0, Peak_Limiter_Decay);
+                        TX.SendStruct(Struct_test.Gongneng.peak_Limiter_Decay_code, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_H, 0, Peak_Limiter_Decay);
                         break;
                     case "HighPowerlimit":
-                        TX.SendStruct(Struct_test.Gongneng.RMS_Limiter_Threshold_code, Struct_test.Responsed.NOT_Response, 0, 0, RMS_Limiter_Threshold);
+                        TX.SendStruct(Struct_test.Gongneng.RMS_Limiter_Threshold_code, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_H, 0, RMS_Limiter_Threshold);
                         break;
                     case "HighPowerlimit_StartTime":
-                        TX.SendStruct(Struct_test.Gongneng.RMS_Limiter_Attack_code, Struct_test.Responsed.NOT_Response, 0, 0, RMS_Limiter_Attack);
+                        TX.SendStruct(Struct_test.Gongneng.RMS_Limiter_Attack_code, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_H, 0, RMS_Limiter_Attack);
                         break;
                     case "HighPowerlimit_endTime":
-                        TX.SendStruct(Struct_test.Gongneng.RMS_Limiter_Release_code, Struct_test.Responsed.NOT_Response, 0, 0, RMS_Limiter_Release);
+                        TX.SendStruct(Struct_test.Gongneng.RMS_Limiter_Release_code, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_H, 0, RMS_Limiter_Release);
                         break;
                 }
             }
@@ -584,10 +584,10 @@ namespace 上位机控制程序1.Variable
                         TX.SendStruct(Struct_test.Gongneng.MUTE, Struct_test.Responsed.NOT_Response, 0, 0, mute_data);
                         break;
                     case "BassMute":
-                        TX.SendStruct(Struct_test.Gongneng.MUTE, Struct_test.Responsed.NOT_Response, 1, 0, mute_data);
+                        TX.SendStruct(Struct_test.Gongneng.MUTE, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_L, 0, mute_data);
                         break;
                     case "BassPolarity":
-                        TX.SendStruct(Struct_test.Gongneng.INVERTED, Struct_test.Responsed.NOT_Response, 1, 0, Inverted_data);
+                        TX.SendStruct(Struct_test.Gongneng.INVERTED, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_L, 0, Inverted_data);
                         break;
                     case "AltoMute":
                         TX.SendStruct(Struct_test.Gongneng.MUTE, Struct_test.Responsed.NOT_Response, 2, 0, mute_data);
@@ -596,10 +596,10 @@ namespace 上位机控制程序1.Variable
                         TX.SendStruct(Struct_test.Gongneng.INVERTED, Struct_test.Responsed.NOT_Response, 2, 0, Inverted_data);
                         break;
                     case "HighMute":
-                        TX.SendStruct(Struct_test.Gongneng.MUTE, Struct_test.Responsed.NOT_Response, 0, 0, mute_data);
+                        TX.SendStruct(Struct_test.Gongneng.MUTE, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_H, 0, mute_data);
                         break;
                     case "HighPolarity":
-                        TX.SendStruct(Struct_test.Gongneng.INVERTED, Struct_test.Responsed.NOT_Response, 0, 0, Inverted_data);
+                        TX.SendStruct(Struct_test.Gongneng.INVERTED, Struct_test.Responsed.NOT_Response, (byte)Basic.Ch1To3Nums.out_H, 0, Inverted_data);
                         break;
                     default:
                         break;
