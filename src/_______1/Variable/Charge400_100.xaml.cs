@@ -84,35 +84,35 @@ namespace 上位机控制程序1.Variable
 
         // Using a DependencyProperty as the backing store for Peak1_Bypass.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty Peak1_BypassProperty =
-            DependencyProperty.Register("Peak1_Bypass", typeof(bool), typeof(Charge400_100), new PropertyMetadata(false));
+            DependencyProperty.Register("Peak1_Bypass", typeof(bool), typeof(Charge400_100), new PropertyMetadata(false, new PropertyChangedCallback(BoolPropertyChanged)));
 
         // Using a DependencyProperty as the backing store for Peak1_Value.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty Peak1_ValueProperty =
-            DependencyProperty.Register("Peak1_Value", typeof(double), typeof(Charge400_100), new PropertyMetadata(1.0d));
+            DependencyProperty.Register("Peak1_Value", typeof(double), typeof(Charge400_100), new PropertyMetadata(1.0d, new PropertyChangedCallback(DoublePropertyChanged)));
 
         // Using a DependencyProperty as the backing store for Peak1_KeepTime.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty Peak1_KeepTimeProperty =
-            DependencyProperty.Register("Peak1_KeepTime", typeof(double), typeof(Charge400_100), new PropertyMetadata(1.0d));
+            DependencyProperty.Register("Peak1_KeepTime", typeof(double), typeof(Charge400_100), new PropertyMetadata(1.0d, new PropertyChangedCallback(DoublePropertyChanged)));
 
         // Using a DependencyProperty as the backing store for Peak1_endTime.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty Peak1_endTimeProperty =
-            DependencyProperty.Register("Peak1_endTime", typeof(double), typeof(Charge400_100), new PropertyMetadata(1.0d));
+            DependencyProperty.Register("Peak1_endTime", typeof(double), typeof(Charge400_100), new PropertyMetadata(1.0d, new PropertyChangedCallback(DoublePropertyChanged)));
 
         // Using a DependencyProperty as the backing store for Peak2_Bypass.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty Peak2_BypassProperty =
-            DependencyProperty.Register("Peak2_Bypass", typeof(bool), typeof(Charge400_100), new PropertyMetadata(false));
+            DependencyProperty.Register("Peak2_Bypass", typeof(bool), typeof(Charge400_100), new PropertyMetadata(false, new PropertyChangedCallback(BoolPropertyChanged)));
 
         // Using a DependencyProperty as the backing store for Peak2_Value.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty Peak2_ValueProperty =
-            DependencyProperty.Register("Peak2_Value", typeof(double), typeof(Charge400_100), new PropertyMetadata(1.0d));
+            DependencyProperty.Register("Peak2_Value", typeof(double), typeof(Charge400_100), new PropertyMetadata(1.0d, new PropertyChangedCallback(DoublePropertyChanged)));
 
         // Using a DependencyProperty as the backing store for Peak2_KeepTime.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty Peak2_KeepTimeProperty =
-            DependencyProperty.Register("Peak2_KeepTime", typeof(double), typeof(Charge400_100), new PropertyMetadata(1.0d));
+            DependencyProperty.Register("Peak2_KeepTime", typeof(double), typeof(Charge400_100), new PropertyMetadata(1.0d, new PropertyChangedCallback(DoublePropertyChanged)));
 
         // Using a DependencyProperty as the backing store for Peak2_endTime.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty Peak2_endTimeProperty =
-            DependencyProperty.Register("Peak2_endTime", typeof(double), typeof(Charge400_100), new PropertyMetadata(1.0d));
+            DependencyProperty.Register("Peak2_endTime", typeof(double), typeof(Charge400_100), new PropertyMetadata(1.0d, new PropertyChangedCallback(DoublePropertyChanged)));
 
         // Using a DependencyProperty as the backing store for FeedBack.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty FeedBackProperty =
