@@ -333,9 +333,10 @@ namespace 上位机控制程序1.Variable
         {
             foreach (DeviceGroup_Info d in deiveDatas)
             {
-                if (d.Device.Online)
+                System.Net.IPAddress addr;
+                if (d.Device.Online && System.Net.IPAddress.TryParse(d.Device.IP, out addr))
                 {
-                    System.Net.IPEndPoint remot = new System.Net.IPEndPoint(System.Net.IPAddress.Parse(d.Device.IP), 45455);
+                    System.Net.IPEndPoint remot = new System.Net.IPEndPoint(addr, 45455);
                     UDP.sendSpecifyIP(Struct_test.Gongneng.SyncDeviceInfo, Struct_test.Responsed.R, 0, Struct_test.in_out_flag.OUT, null, remot);
 
                 }
@@ -559,15 +560,18 @@ namespace 上位机控制程序1.Variable
                 return;
 
             IsSendding_Heart = true;
+            try
+            {
             QuanJu.HeartDic = new Dictionary<string, byte[]>();
 
             foreach (DeviceGroup_Info d in deiveDatas)
             {
-                if (d.Device.Online)
+                System.Net.IPAddress addr;
+                if (d.Device.Online && !QuanJu.HeartDic.ContainsKey(d.Device.IP) && System.Net.IPAddress.TryParse(d.Device.IP, out addr))
                 {
                     QuanJu.HeartDic.Add(d.Device.IP,null);
 
-                    System.Net.IPEndPoint remot = new System.Net.IPEndPoint(System.Net.IPAddress.Parse(d.Device.IP), 45455);
+                    System.Net.IPEndPoint remot = new System.Net.IPEndPoint(addr, 45455);
                     UDP.sendSpecifyIP(Struct_test.Gongneng.R_INFO_Whole, Struct_test.Responsed.R, 0, Struct_test.in_out_flag.OUT, null, remot);
                 }
             }
@@ -577,9 +581,9 @@ namespace 上位机控制程序1.Variable
 
             foreach (DeviceGroup_Info d in deiveDatas)
             {
-                if (d.Device.Online)
+                byte[] bs;
+                if (d.Device.Online && QuanJu.HeartDic.TryGetValue(d.Device.IP, out bs))
                 {
-                    byte[] bs = QuanJu.HeartDic[d.Device.IP];
 
                     if(bs!=null)
                     {
@@ -622,8 +626,12 @@ namespace 上位机控制程序1.Variable
                 }
             }
 
+            }
+            finally
+            {
             QuanJu.HeartDic = null;
             IsSendding_Heart = false;
+            }
         }
     }
 
