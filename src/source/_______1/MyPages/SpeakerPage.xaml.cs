@@ -233,8 +233,15 @@ namespace 上位机控制程序1.Mypages
                     fileName = showDataTip_save(newITE, title, fileName);
                     if (fileName != null && fileName != "")
                     {
-                        WriteItemData(newITE, fileName);
-                        Udp.UDP_tool.showTip(4, true);
+                        try
+                        {
+                            WriteItemData(newITE, fileName);
+                            Udp.UDP_tool.showTip(4, true);
+                        }
+                        catch
+                        {
+                            Udp.UDP_tool.showTip(4, false);
+                        }
                     }
                 }
                 else
@@ -332,6 +339,7 @@ namespace 上位机控制程序1.Mypages
             }
             catch
             {
+                throw;
             }
         }
 
@@ -1341,6 +1349,8 @@ namespace 上位机控制程序1.Mypages
         /// </summary>
         private void Page_Unloaded(object sender, RoutedEventArgs e)
         {
+            if (CH_ItemDatas.Count == 0)
+                return;
             for (int i = 0; i < TD; i++)
             {
                 CH_ItemDatas[i].Ways = QuanJu.OutNames.getOutName(i);
