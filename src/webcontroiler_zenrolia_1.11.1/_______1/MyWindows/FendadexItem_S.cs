@@ -29,7 +29,7 @@ namespace 上位机控制程序1.MyWindows
         }
         public void AddtoTcpclient()
         {
-            VALLALOR_TCPclient.Fendadex_IPs.Clear();
+            lock (VALLALOR_TCPclient.Fendadex_IPs) VALLALOR_TCPclient.Fendadex_IPs.Clear();
             ips.Clear();
             for(int i = 0; i < NiS.Count; i++)
             {
