@@ -1444,7 +1444,7 @@ namespace 上位机控制程序1.Mypages
         /// <param name="e"></param>
         private void CH_dg_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
-            if (e.Column.DisplayIndex == 4)
+            if (e.Column.DisplayIndex == 4 && e.EditAction == DataGridEditAction.Commit)
             {
                 int index = e.Row.GetIndex();
                 TextBox tex = e.EditingElement as TextBox;
