@@ -318,11 +318,11 @@ namespace 上位机控制程序1.MainViews
 
                 case "MVV_2":
                     sp_brigde1.Visibility = Vis;
-                    OSV_2.MuteEnabled = bl ? false : true;
+                    SetMuteEnabled(OSV_2, bl);
                     break;
                 case "MVV_4":
                     sp_brigde3.Visibility = Vis;
-                    OSV_4.MuteEnabled = bl ? false : true;
+                    SetMuteEnabled(OSV_4, bl);
                     break;
             }
             
@@ -399,6 +399,19 @@ namespace 上位机控制程序1.MainViews
 
 
         }
+        //桥接时禁用MUTE，否则按权限绑定
+        private void SetMuteEnabled(OutSignalView OSV, bool bridge)
+        {
+            if (bridge)
+            {
+                OSV.MuteEnabled = false;
+                return;
+            }
+            Binding binding = new Binding("myRankS.out_mute");
+            binding.Source = quan;
+            binding.Mode = BindingMode.OneWay;
+            OSV.SetBinding(OutSignalView.MuteEnabledProperty, binding);
+        }
         //优先级控制
         private void Binding_IsEnabled()
         {
@@ -409,9 +422,9 @@ namespace 上位机控制程序1.MainViews
             binding.Mode = BindingMode.OneWay;
             binding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             OSV_1.SetBinding(OutSignalView.MuteEnabledProperty, binding);
-            OSV_2.SetBinding(OutSignalView.MuteEnabledProperty, binding);
+            SetMuteEnabled(OSV_2, QuanJu.CH_out1.bridgeOut);
             OSV_3.SetBinding(OutSignalView.MuteEnabledProperty, binding);
-            OSV_4.SetBinding(OutSignalView.MuteEnabledProperty, binding);
+            SetMuteEnabled(OSV_4, QuanJu.CH_out3.bridgeOut);
 
 
             Binding binding2 = new Binding();
