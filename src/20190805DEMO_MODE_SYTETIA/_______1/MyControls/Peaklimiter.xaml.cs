@@ -436,6 +436,10 @@ namespace 上位机控制程序1.MyControls
                 return;
             }
             TextBox tx = sender as TextBox;
+            if (tx.IsKeyboardFocused)
+            {
+                return;
+            }
 
             if (tx.Text == "" || tx.Text == null || tx.Text == "NaN")
             {
@@ -502,6 +506,11 @@ namespace 上位机控制程序1.MyControls
             }
 
 
+        }
+
+        private void peak_LostFocus(object sender, RoutedEventArgs e)
+        {
+            peak_TextChanged(sender, null);
         }
 
         private void peak_KeyDown(object sender, KeyEventArgs e)
