@@ -62,7 +62,7 @@ public partial class EQWindow44
             a = 3;
         }
 
-        if (a >= 8)
+        if (a >= 5)
         {
             ti_inputEQ8.Visibility = Visibility.Visible;
             ti_inputEQ7.Visibility = Visibility.Visible;
@@ -79,6 +79,21 @@ public partial class EQWindow44
             gd_Links.ColumnDefinitions[4].Width = new GridLength(30);
             gd_Links.ColumnDefinitions[3].Width = new GridLength(30);
             gd_Links.ColumnDefinitions[2].Width = new GridLength(30);
+        }
+        if (a < 8)
+        {
+            ti_inputEQ8.Visibility = Visibility.Collapsed;
+            gd_Links.ColumnDefinitions[8].Width = new GridLength(0);
+        }
+        if (a < 7)
+        {
+            ti_inputEQ7.Visibility = Visibility.Collapsed;
+            gd_Links.ColumnDefinitions[7].Width = new GridLength(0);
+        }
+        if (a < 6)
+        {
+            ti_inputEQ6.Visibility = Visibility.Collapsed;
+            gd_Links.ColumnDefinitions[6].Width = new GridLength(0);
         }
 
         if (a < 5)//4通道
