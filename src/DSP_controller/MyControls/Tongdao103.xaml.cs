@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -185,7 +186,7 @@ namespace 上位机控制程序1.MyControls
             }
             else
             {
-                if (!double.TryParse(textbox.Text, out val))
+                if (!double.TryParse(content, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
                 {
                     if (select >= 1) { select--; }
                     content = content.Remove(select, 1);
@@ -220,7 +221,7 @@ namespace 上位机控制程序1.MyControls
             }
             else
             {
-                double val = double.Parse(textbox.Text);
+                double val = double.Parse(textbox.Text.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture);
                 if (val > Max) { val = Max; }
                 else if (val < -80) { val = -80; }
                 Value = val;
