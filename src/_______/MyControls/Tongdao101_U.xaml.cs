@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -220,7 +221,7 @@ namespace 上位机控制程序1.MyControls
                 && strBeforeConvert != "NaN"
                 && strBeforeConvert != "-")
             {
-                bool canConvert = Double.TryParse(tempTB.Text, out tempTest);
+                bool canConvert = Double.TryParse(strBeforeConvert, NumberStyles.Float, CultureInfo.InvariantCulture, out tempTest);
                 if (canConvert == false)
                 {
                     if (index >= 1)
@@ -261,7 +262,7 @@ namespace 上位机控制程序1.MyControls
             }
             else
             {
-                double tempTest = Double.Parse(tempTB.Text);
+                double tempTest = Double.Parse(tempTB.Text.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture);
                 if (tempTest > Max)
                 {
                     tempTest = Max;
