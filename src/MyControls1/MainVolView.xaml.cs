@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -384,7 +385,7 @@ namespace 上位机控制程序1.MyControls1
             double v = -80;
             if (val != "" && val != null && val != "NaN" && val != "-")
             {
-                if (!double.TryParse(tb.Text, out v))
+                if (!double.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out v))
                 {
                     if (pos >= 1)
                     {
@@ -426,7 +427,7 @@ namespace 上位机控制程序1.MyControls1
             }
             else
             {
-                double v = Double.Parse(tb.Text);
+                double v = Double.Parse(tb.Text.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture);
                 if (v > Max)
                 {
                     v = Max;
