@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -79,7 +80,7 @@ namespace 上位机控制程序1.MyControls1
 
 			if (txt != "" && txt!=null && txt != "NaN" && txt != "-")
 			{
-				if (!double.TryParse(tb.Text, out value))
+				if (!double.TryParse(txt, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
 				{
 					if (i >= 1)
 					{
@@ -127,7 +128,7 @@ namespace 上位机控制程序1.MyControls1
 			}
 			else
 			{
-				double value = double.Parse( tb.Text);
+				double value = double.Parse( tb.Text.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture);
 				if (value > Max)
 				{
 					value = Max;
