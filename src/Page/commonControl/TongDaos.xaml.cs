@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -314,7 +315,7 @@ namespace 上位机控制程序1.Page
             double d = -80;
             if (s != "" && s != null && s != "NaN" && s != "-")
             {
-                if (!double.TryParse(tb.Text, out d))
+                if (!double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                 {
                     if (i >= 1)
                         i = i - 1;
@@ -356,7 +357,7 @@ namespace 上位机控制程序1.Page
             }
             else
             {
-                double d = double.Parse(tb.Text);
+                double d = double.Parse(tb.Text.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture);
                 if (d > Max)
                     d = Max;
                 else if (d < -80)
