@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
@@ -230,12 +231,12 @@ namespace 上位机控制程序1.Page
             double numbermiddle = min;
             if (numberstr != "" && numberstr != null && numberstr != "NaN" && numberstr != "-")
             {
-                if (double.TryParse(textBox.Text, out numbermiddle) == false)
+                if (double.TryParse(numberstr, NumberStyles.Float, CultureInfo.InvariantCulture, out numbermiddle) == false)
                 {
                     if (selectionstart >= 1)
                         selectionstart = selectionstart - 1;
                     numberstr = numberstr.Remove(selectionstart, 1);
-                    if (double.TryParse(numberstr, out numbermiddle) == false) numbermiddle = number;
+                    if (double.TryParse(numberstr, NumberStyles.Float, CultureInfo.InvariantCulture, out numbermiddle) == false) numbermiddle = number;
                 }
                 else if (((numbermiddle.ToString().Length - numbermiddle.ToString().IndexOf('.') - 1) > pn && numbermiddle.ToString().IndexOf('.') != -1))
                 {
@@ -271,7 +272,7 @@ namespace 上位机控制程序1.Page
             }
             else
             {
-                double number = double.Parse(text.Text);
+                double number = double.Parse(text.Text.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture);
                 if (number > max)
                 {
                     number = max;
