@@ -34,6 +34,7 @@ namespace 上位机控制程序1.F400_100
         private int delayCount = 0;
         private int numCount = 0;
         private int typelinkflag = 0;
+        private List<Line> gridLines = new List<Line>();
         public EQ_Math eq_math = new EQ_Math(Allduan);
         public List<Thumb> thumbs = new List<Thumb>();
         Struct_test.structHeader sh;
@@ -577,6 +578,11 @@ namespace 上位机控制程序1.F400_100
             HP.Q.Visibility = Visibility.Collapsed;
             LP.Boost.Visibility = Visibility.Collapsed;
             LP.Q.Visibility = Visibility.Collapsed;
+            foreach (Line oldLine in gridLines)
+            {
+                canvas1.Children.Remove(oldLine);
+            }
+            gridLines.Clear();
             for (int i = 0; i < 9; i++)//画横线
             {
                 Line l = new Line();
@@ -587,6 +593,7 @@ namespace 上位机控制程序1.F400_100
                 l.Y2 = canvas1.ActualHeight / 8 * i;
                 canvas1.Children.Remove(l);
                 canvas1.Children.Add(l);
+                gridLines.Add(l);
             }
             double[] a = new double[] { 20, 30, 40, 50, 60, 70, 80, 90, 100, 200, 300, 400, 500,
                                         600, 700, 800, 900, 1000, 2000, 3000, 4000, 5000, 6000, 7000, 8000, 9000, 10000, 20000};
@@ -600,6 +607,7 @@ namespace 上位机控制程序1.F400_100
                 l.Y2 = canvas1.ActualHeight;
                 canvas1.Children.Remove(l);
                 canvas1.Children.Add(l);
+                gridLines.Add(l);
             }
             for (int i = 0; i < Allduan; i++)
             {
