@@ -43,6 +43,7 @@ namespace 上位机控制程序1.Page
         //每次拖动，判断发送标志
         int delayCount = 0;
         int numCount = 0;
+        private List<Line> gridLines = new List<Line>();
         public Page_Output_Tongdao_one()
         {
             InitializeComponent();
@@ -561,6 +562,11 @@ namespace 上位机控制程序1.Page
         private void UserControl_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             //绘制背景，绘制背景网格线，绘制曲线            
+            foreach (Line oldLine in gridLines)
+            {
+                this.canvas1.Children.Remove(oldLine);
+            }
+            gridLines.Clear();
             for (int i = 0; i < 9; i++)
             {
                 Line line = new Line();
@@ -571,6 +577,7 @@ namespace 上位机控制程序1.Page
                 line.Y2 = this.canvas1.ActualHeight / 8 * i;
                 this.canvas1.Children.Remove(line);
                 this.canvas1.Children.Add(line);
+                gridLines.Add(line);
             }
             double[] Hz_text = { 20, 30, 40, 50, 60, 70, 80, 90, 100, 200, 300, 400, 500, 600, 700, 800, 900, 1000, 2000, 3000, 4000, 5000, 6000, 7000, 8000, 9000, 10000, 20000 };
             for (int i = 0; i < 28; i++)
@@ -584,6 +591,7 @@ namespace 上位机控制程序1.Page
                 line.Y2 = this.canvas1.ActualHeight;
                 this.canvas1.Children.Remove(line);
                 this.canvas1.Children.Add(line);
+                gridLines.Add(line);
             }
             this.HCL_cavans.Children.Remove(this.H);
             this.HCL_cavans.Children.Add(this.H);       
