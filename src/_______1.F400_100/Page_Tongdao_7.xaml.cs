@@ -40,6 +40,7 @@ namespace 上位机控制程序1.F400_100
         int delayCount = 0;
 
         int numCount = 0;
+        private List<Line> gridLines = new List<Line>();
 
         public bool isMIC;
 
@@ -576,6 +577,11 @@ namespace 上位机控制程序1.F400_100
 
 
             //画线
+            foreach (Line oldLine in gridLines)
+            {
+                canvas1.Children.Remove(oldLine);
+            }
+            gridLines.Clear();
             for (int i = 0; i < 9; i++)
             {
                 var item = new Line();
@@ -586,6 +592,7 @@ namespace 上位机控制程序1.F400_100
                 item.Y2 = canvas1.ActualHeight / 8 * i;
                 canvas1.Children.Remove(item);
                 canvas1.Children.Add(item);
+                gridLines.Add(item);
             }
             double[] xferDouble = new double[] { 20, 30, 40, 50, 60, 70, 80, 90, 100, 200, 300, 400, 500, 600, 700, 800, 900, 1000, 2000, 3000, 4000, 5000, 6000, 7000, 8000, 9000, 10000, 20000 };
             for (int i = 0; i < 28; i++)
@@ -598,6 +605,7 @@ namespace 上位机控制程序1.F400_100
                 item.Y2 = canvas1.ActualHeight;
                 canvas1.Children.Remove(item);
                 canvas1.Children.Add(item);
+                gridLines.Add(item);
             }
 
 
