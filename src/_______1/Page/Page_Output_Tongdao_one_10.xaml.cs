@@ -1427,9 +1427,9 @@ namespace 上位机控制程序1.Page
                 }
 
                 EqMath_H.EQ_duan_list[i].EQduan_Hz = (int)(MyEQ[i].thumbleft + thumbs_H[i].Width / 2);
-                if (MyEQ[i].Q.Text != "")
+                if (MyEQ[i].Q.Text != "" && double.TryParse(MyEQ[i].Q.Text, out double qValue))
                 {
-                    EqMath_H.EQ_duan_list[i].EQduan_Q = Convert.ToDouble(MyEQ[i].Q.Text);
+                    EqMath_H.EQ_duan_list[i].EQduan_Q = qValue;
                 }
             }
             if (QuanJu.This_DUAN > 9)
