@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 using 上位机控制程序1.FileTools;
+using 上位机控制程序1.MyTool;
 using 上位机控制程序1.Variable;
 
 namespace 上位机控制程序1.Tests
@@ -238,6 +239,27 @@ namespace 上位机控制程序1.Tests
                 // a damaged file gives no names rather than an error
                 File.WriteAllBytes(dir.File("FalseSpeaker.sfs"), new byte[] { 1, 2, 3 });
                 Assert.Null(Clipboard.DeserializeWithByte<List<SaveSpeakerDevice_Info>>(Clipboard.ReadData_DefaultPath("FalseSpeaker.sfs")));
+            }
+        }
+
+        [Fact]
+        public void SelfUpdate_TakesOnlyTheProgramOfTheSameNameFromTheShare()
+        {
+            // AboutWindow's update: SharedFolderTool.downloadFile copies the new exe from the vendor share
+            using (var dir = new TempCwd())
+            {
+                string share = Directory.CreateDirectory(Path.Combine(dir.Dir, "share")).FullName;
+                File.WriteAllText(Path.Combine(share, "Beta_App.exe"), "another program");
+                object old = T.GetStatic(typeof(SharedFolderTool), "downloadPath");
+                T.SetStatic(typeof(SharedFolderTool), "downloadPath", share);
+                try
+                {
+                    Assert.False(SharedFolderTool.downloadFile("App.exe"));
+                }
+                finally
+                {
+                    T.SetStatic(typeof(SharedFolderTool), "downloadPath", old);
+                }
             }
         }
     }

@@ -165,6 +165,8 @@ namespace 上位机控制程序1.Tests
                     Assert.Equal("IntervalTimeSet \"900s\" false\r\n", ask("IntervalTimeSet:900"));
                     Assert.Equal(2.5f, VALLALOR_TCPclient.intervalTime);
                     Assert.Equal("Delete \"192.0.2.7\" false\r\n", ask("DeleteIP:192.0.2.7"));
+                    VALLALOR_TCPclient.setReceiveData("ServerIPSet:no address");   // the server's line, as the receive loop hands it on
+                    Assert.Equal(IPAddress.Loopback, VALLALOR_TCPclient.Server_ip);
                 }
             }
             finally
