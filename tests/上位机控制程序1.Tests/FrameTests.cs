@@ -10,7 +10,7 @@ using 上位机控制程序1.Udp;
 namespace 上位机控制程序1.Tests
 {
     /// <summary>
-    /// UDP frames (jobs.md §5.1): 10-byte networkData + 10-byte structHeader + body + 3-byte check code,
+    /// UDP frames: 10-byte networkData + 10-byte structHeader + body + 3-byte check code,
     /// split into 450-byte packets. UDP.send / sendSpecifyIP start with QuanJu.TestFalge and cannot run without WPF;
     /// the discovery request and the firmware packets are built by code that can.
     /// </summary>
