@@ -159,7 +159,7 @@ namespace 上位机控制程序1.Mypages
                   byte[] ss = Clipboard.getBytes4Str(newName, 32);
 
                
-                Udp.UDP.sendSpecifyIP(Struct_test.Gongneng.setDeviceName, Struct_test.Responsed.response, 0, Struct_test.in_out_flag.set, ss, new IPEndPoint(IPAddress.Parse(deviceInfo.IP), 45455));
+                Udp.UDP.sendSpecifyIP(Struct_test.Gongneng.setDeviceName, Struct_test.Responsed.response, 0, Struct_test.in_out_flag.set, ss, new IPEndPoint(IPAddress.Parse(deviceInfo.IP), Udp.UDP.SEND_PORT));
 
                 deviceInfo.AutoName = newName;
             }

@@ -195,7 +195,7 @@ namespace 上位机控制程序1.Udp
             byte[] bs = null;
             bs = getHeader(header, null);
             server_order = 6;
-            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(IPAddress.Parse(ip), 45455));
+            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(IPAddress.Parse(ip), UDP.SEND_PORT));
         }
         public static void SendSwitch(int order,string ip)
         {
@@ -226,7 +226,7 @@ namespace 上位机控制程序1.Udp
             }
             bs = getHeader(header, data);
             server_order = 15;
-            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(IPAddress.Parse(ip), 45455));
+            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(IPAddress.Parse(ip), UDP.SEND_PORT));
         }
         public static string Back_T_V_AInfo(byte[] body, Int16 modeNum)
         {

@@ -248,7 +248,7 @@ namespace 上位机控制程序1.Udp
                     break;
             }
             byte[] bs = getHeader(header, data);
-            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(ip, 45455));
+            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(ip, UDP.SEND_PORT));
         }
         private void SendMute(int order, int td, IPAddress ip)
         {
@@ -274,7 +274,7 @@ namespace 上位机控制程序1.Udp
                     break;
             }
             byte[] bs = getHeader(header, data);
-            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(ip, 45455));
+            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(ip, UDP.SEND_PORT));
         }
         private void SendVolume(int order, int td, float value, IPAddress ip, TcpClient client)
         {
@@ -296,7 +296,7 @@ namespace 上位机控制程序1.Udp
                     break;
             }
             byte[] bs = getHeader(header, data);
-            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(ip, 45455));
+            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(ip, UDP.SEND_PORT));
             lock (syncRoot) WTasks.Add(new TcpServerWaitingTask(9, ip.ToString(), client));
         }
         private void SendSource(int order, int td, int value, IPAddress ip)
@@ -319,7 +319,7 @@ namespace 上位机控制程序1.Udp
                     break;
             }
             byte[] bs = getHeader(header, data);
-            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(ip, 45455));
+            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(ip, UDP.SEND_PORT));
         }
         private void SendRecall(int ch, IPAddress ip)
         {
@@ -332,7 +332,7 @@ namespace 上位机控制程序1.Udp
             data.mode = 2;
             data.ch_x = (byte)ch;
             byte[] bs = getHeader(header, data);
-            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(ip, 45455));
+            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(ip, UDP.SEND_PORT));
         }
         private void queryT_V_A(IPAddress ip, TcpClient client)
         {//查询运行状态
@@ -343,7 +343,7 @@ namespace 上位机控制程序1.Udp
             header.Function_code = 6;
             header.Status_code = 2;
             byte[] bs = getHeader(header, null);
-            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(ip, 45455));
+            UDP.UDP_Receive.Send(bs, bs.Length, new IPEndPoint(ip, UDP.SEND_PORT));
 
             lock (syncRoot) WTasks.Add(new TcpServerWaitingTask(6, ip.ToString(), client));
         }

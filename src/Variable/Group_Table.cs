@@ -336,7 +336,7 @@ namespace 上位机控制程序1.Variable
                 System.Net.IPAddress addr;
                 if (d.Device.Online && System.Net.IPAddress.TryParse(d.Device.IP, out addr))
                 {
-                    System.Net.IPEndPoint remot = new System.Net.IPEndPoint(addr, 45455);
+                    System.Net.IPEndPoint remot = new System.Net.IPEndPoint(addr, UDP.SEND_PORT);
                     UDP.sendSpecifyIP(Struct_test.Gongneng.SyncDeviceInfo, Struct_test.Responsed.R, 0, Struct_test.in_out_flag.OUT, null, remot);
 
                 }
@@ -571,7 +571,7 @@ namespace 上位机控制程序1.Variable
                 {
                     QuanJu.HeartDic.Add(d.Device.IP,null);
 
-                    System.Net.IPEndPoint remot = new System.Net.IPEndPoint(addr, 45455);
+                    System.Net.IPEndPoint remot = new System.Net.IPEndPoint(addr, UDP.SEND_PORT);
                     UDP.sendSpecifyIP(Struct_test.Gongneng.R_INFO_Whole, Struct_test.Responsed.R, 0, Struct_test.in_out_flag.OUT, null, remot);
                 }
             }
