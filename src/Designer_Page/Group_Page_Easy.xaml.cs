@@ -599,9 +599,7 @@ namespace 上位机控制程序1.Designer_Page
                         //每轮循环中只在计数归零时刷新组状态
                         if (count == 0)
                         {
-                            List<Variable.EQGroup_Table> tables = null;
-                            Dispatcher.Invoke(new Action(() => { tables = new List<Variable.EQGroup_Table>(EQGTables); }));
-                            foreach (Variable.EQGroup_Table item in tables)
+                            foreach (Variable.EQGroup_Table item in Dispatcher.Invoke(() => new List<Variable.EQGroup_Table>(EQGTables)))
                             {
                                 item.refreshState();
                             }
