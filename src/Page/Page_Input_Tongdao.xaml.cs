@@ -476,12 +476,10 @@ namespace 上位机控制程序1.Page
                 System.Windows.Controls.ComboBox dependency = QuanJu.eq_math.GetChildObject<System.Windows.Controls.ComboBox>(g, "EQ_Type");
 
                 float fre;
-                double fre_d;
-                if (!double.TryParse(item.Text, out fre_d))
+                if (!float.TryParse(item.Text, out fre))
                 {
                     return;
                 }
-                fre = (float)fre_d;
                 int i = Convert.ToInt32(dependency.Tag);
                 //输入通道
 
@@ -690,12 +688,10 @@ namespace 上位机控制程序1.Page
             System.Windows.Controls.ComboBox dependency = QuanJu.eq_math.GetChildObject<System.Windows.Controls.ComboBox>(g, "EQ_Type");
 
             float fre;
-            double fre_d;
-            if (!double.TryParse(item.Text, out fre_d))
+            if (!float.TryParse(item.Text, out fre))
             {
                 return;
             }
-            fre = (float)fre_d;
             int i = Convert.ToInt32(dependency.Tag);
             //输入通道
 
