@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -201,7 +202,7 @@ namespace 上位机控制程序1.MyControls1
 
         private bool IsWaitSetNum;
 
-        private readonly System.Collections.Generic.List<Line> gridLines = new System.Collections.Generic.List<Line>();
+        private readonly List<Line> gridLines = new List<Line>();
 
 
         int BandNumber = 1;
