@@ -80,7 +80,7 @@ namespace 上位机控制程序1.Variable_Receive
                     break;
                 case 5:
                     {
-                        DEQ.HighHz = SB.filter_type;
+                        DEQ.HighFilter = SB.filter_type;
                     }
                     break;
                 default:
