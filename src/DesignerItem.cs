@@ -144,11 +144,11 @@ namespace 上位机控制程序1
             if (dragStart != null)
             {
                 DesignerCanvas designer = Designer;
-                if (IsMouseCaptured) ReleaseMouseCapture();
                 if (isDragging && designer != null)
                 {
                     designer.EndMove(this, e.GetPosition(designer));
                 }
+                if (IsMouseCaptured) ReleaseMouseCapture();
                 dragStart = null;
                 isDragging = false;
             }
