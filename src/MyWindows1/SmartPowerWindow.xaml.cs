@@ -302,7 +302,7 @@ namespace 上位机控制程序1.MyWindows1
                 refreshWidow();
             }else
             {
-                loadDeviceData();
+                refreshWidow();
             }
 
         }
