@@ -332,7 +332,7 @@ namespace 上位机控制程序1.Page
 
         private void bypass_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (EQ_Type.Tag.ToString() != "0" || EQ_Type.Tag.ToString() != "9")
+            if (EQ_Type.Tag.ToString() != "0" && EQ_Type.Tag.ToString() != "9")
             {
                 if (EQ_Type.SelectedIndex < 7 && EQ_Type.SelectedIndex >= 0)
                 {
@@ -361,6 +361,12 @@ namespace 上位机控制程序1.Page
                     Q.IsEnabled = false;
                     Boost.IsEnabled = false;
                 }
+            }
+            else
+            {
+                Fre.IsEnabled = true;
+                Q.IsEnabled = true;
+                Boost.IsEnabled = true;
             }
 
             EQ_Type.IsEnabled = true;
