@@ -265,10 +265,10 @@ namespace 上位机控制程序1.MyControls2
         private void UserControl_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
             ll_out1.IsDisplaydB = true;
+            bindingCHdata();
             InitControlValue();
             BD1_2();
             level_binding();
-            bindingCHdata();
             isload = true;
             if (QuanJu.Basic1.MaxGain > 45 || !Uesr.IsWhole())
             {
