@@ -22,15 +22,16 @@ namespace 上位机控制程序1.MyWindows
            
             VER.Content = "Version：1.1.8.341741";
         }
+        static Version edition;//SetEdition 设置的版本（程序集的版本运行时改不了）
         static public Version GetEdition()
         {
+            if (edition != null) return edition;
             System.Reflection.Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
             return asm.GetName().Version;
         }
         static public void SetEdition(int major, int minor, int build, int revision)
         {
-            System.Reflection.Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
-            asm.GetName().Version = new Version(major, minor, build, revision);
+            edition = new Version(major, minor, build, revision);
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)
