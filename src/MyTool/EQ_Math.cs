@@ -105,8 +105,27 @@ namespace 上位机控制程序1.MyTool
             return HZ;
         }
 
+        //画布宽过数组时（全高清及更宽的窗口）加长数组
+        private void fitWidth()
+        {
+            int n = (int)canvas_ActualWidth + 1;
+            if (n <= allpoint.Length) return;
+            Array.Resize(ref allpoint, n);
+            Array.Resize(ref allpoint_XiangWei, n);
+            Array.Resize(ref allpoint2, n);
+            for (int j = 0; j < All_Y.Count; j++)
+            {
+                double[] y = All_Y[j], xiangwei = All_Y_XiangWei[j];
+                Array.Resize(ref y, n);
+                Array.Resize(ref xiangwei, n);
+                All_Y[j] = y;
+                All_Y_XiangWei[j] = xiangwei;
+            }
+        }
+
         public void setPloyLine(int duan)
         {
+            fitWidth();
             GeometryGroup geometryGroup2 = new GeometryGroup();
             int pathnum = 0;
             
@@ -200,6 +219,7 @@ namespace 上位机控制程序1.MyTool
         }
         public void setPloyLine2(int duan)
         {
+            fitWidth();
             testlist.Clear();
             for (int i = 0; i <= canvas_ActualWidth; i++)
             {
@@ -231,6 +251,7 @@ namespace 上位机控制程序1.MyTool
 
         public void setPloyLine_one(int duan)
         {
+            fitWidth();
             collection2.Clear();
             for (int i = 0; i <= canvas_ActualWidth; i++)
             {
@@ -282,6 +303,7 @@ namespace 上位机控制程序1.MyTool
 
         public void setPloyLine_one2(int duan)
         {
+            fitWidth();
             testlist_one.Clear();
             for (int i = 0; i <= canvas_ActualWidth; i++)
             {
