@@ -738,10 +738,33 @@ namespace 上位机控制程序1
             try
             {
                 XmlReader xml = XmlReader.Create(new StringReader(Xmlvalue));
-                object grid = XamlReader.Load(xml);
+                object grid = loadSaveData(xml);
                 return grid;
             }
             catch (Exception) { return null; }
+        }
+        /// <summary>
+        /// 读取 XamlServices.Save 保存的组、设备数据：只创建这些数据里的类型
+        /// </summary>
+        public static object loadSaveData(XmlReader xml)
+        {
+            SaveDataSchemaContext context = new SaveDataSchemaContext();
+            System.Xaml.XamlObjectWriter writer = new System.Xaml.XamlObjectWriter(context);
+            System.Xaml.XamlServices.Transform(new System.Xaml.XamlXmlReader(xml, context), writer);
+            return writer.Result;
+        }
+        class SaveDataSchemaContext : System.Xaml.XamlSchemaContext
+        {
+            static readonly Type[] types = { typeof(List<>), typeof(Dictionary<,>), typeof(Guid), typeof(int), typeof(string), typeof(NullExtension),
+                typeof(SaveGroup_Table), typeof(SaveGroup_Info), typeof(XamlData.Xaml_EQInfo), typeof(XamlData.Xaml_EQDot), typeof(XamlData.Xaml_VolInfo) };
+
+            protected override System.Xaml.XamlType GetXamlType(string xamlNamespace, string name, params System.Xaml.XamlType[] typeArguments)
+            {
+                System.Xaml.XamlType type = base.GetXamlType(xamlNamespace, name, typeArguments);
+                Type t = type == null ? null : type.UnderlyingType;
+                if (t != null && t.IsGenericType) t = t.GetGenericTypeDefinition();
+                return Array.IndexOf(types, t) >= 0 ? type : null;
+            }
         }
         /// <summary>  
         /// 获得任务栏区域  

@@ -757,7 +757,7 @@ namespace 上位机控制程序1.Designer_Page
                 //读取 Devices
                 if (Data != null)//没有该Data数据则默认没有设备
                 {
-                    object object_DeviceData = System.Windows.Markup.XamlReader.Load(XmlReader.Create(new StringReader(Data.Element("DeviceData").Value)));
+                    object object_DeviceData = Clipboard.loadSaveData(XmlReader.Create(new StringReader(Data.Element("DeviceData").Value)));
                     if (object_DeviceData is Dictionary<Guid, List<SaveGroup_Info>>)
                     {
                         Dictionary<Guid, List<SaveGroup_Info>> DevicesDictionary = object_DeviceData as Dictionary<Guid, List<SaveGroup_Info>>;
@@ -767,7 +767,7 @@ namespace 上位机控制程序1.Designer_Page
                     }
 
                     //读取Group
-                    object object_GroupData = System.Windows.Markup.XamlReader.Load(XmlReader.Create(new StringReader(Data.Element("GroupData").Value)));
+                    object object_GroupData = Clipboard.loadSaveData(XmlReader.Create(new StringReader(Data.Element("GroupData").Value)));
                     if (object_GroupData is List<SaveGroup_Table>)
                     {
                         List<SaveGroup_Table> Group_TablesDictionary = object_GroupData as List<SaveGroup_Table>;
